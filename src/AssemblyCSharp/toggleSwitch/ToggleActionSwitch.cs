@@ -1,0 +1,11 @@
+namespace AssemblyCSharp
+{
+	public class ToggleSwitchAction
+	{
+		public int toggleSwitchId;
+		public ToggleSwitchType toggleSwitchType;
+		public ToggleSwitchAction ()
+		{
+				}
+	}
+}

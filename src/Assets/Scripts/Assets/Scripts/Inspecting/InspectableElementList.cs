@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+public class InspectableElementList
+{
+	public List<InspectableElement> inspectableElementList;
+
+	public InspectableElementList ()
+	{
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
+
+public class ToggleSwitchTypeDropdown : DRDropdown
+{
+
+
+    public void Load()
+    {
+        List<string> options = new List<string>();
+        List<Dropdown.OptionData> optionsData = new List<Dropdown.OptionData>();
+
+        foreach ( ToggleSwitchType enumVal in Enum.GetValues(typeof(ToggleSwitchType))) {
+            string str = Strings.Get(enumVal.ToString());
+            options.Add(str);
+            optionsData.Add( new Dropdown.OptionData(str, null));          
+        }
+
+       
+
+        this.Load(options, optionsData);
+    }
+
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class SpellLevel {
+
+
+    public int spellId;
+    public int level;
+
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HelpWindowLevelUp : MonoBehaviour
+{
+    public GameObject tutoLevelUpForPad;
+
+    public void Start()
+    {
+        tutoLevelUpForPad.SetActive(DevUtils.hasAGamePad());
+    }
+}

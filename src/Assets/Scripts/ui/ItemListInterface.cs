@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class ItemListInterface : MonoBehaviour
+{
+    public abstract void reload();
+}

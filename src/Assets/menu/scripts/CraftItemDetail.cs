@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CraftItemDetail : ItemDetail
+{
+    public CraftItemDetail()
+    {
+    }
+
+    private void Start()
+    {
+        clean();
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using SydatiaNewsEngine;
+
+public class APIDeviceRequest : ServerRequest
+{
+	public string id;
+
+	public APIDeviceRequest (){}
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using UnityEngine;
+using LitJson;
+
+public class PriorityChange {
+	public int priorityBonus;
+	public PriorityCondition condition;
+	public int conditionValue;
+}
+
+public class IABehaviourList {
+	public List<IABehaviour> list;
+}
+
+public enum PriorityCondition {
+	NONE,
+	HP_MORE_THAN,
+	HP_LESS_THAN,
+	SHIELD_MORE_THAN,
+	SHIELD_LESS_THAN,
+	STATUS,
+	NOT_STATUS,
+	MONEY_MORE_THAN
+}

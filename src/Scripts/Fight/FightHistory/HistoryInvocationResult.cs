@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HistoryInvocationResult : HistoryDamageResult
+{
+	public HistoryInvocationResult(int monsterId)
+	{
+		invocationId = monsterId;
+	}
+}

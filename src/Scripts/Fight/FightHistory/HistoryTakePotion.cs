@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HistoryTakePotion : FightHistoryTurn
+{
+	public HistoryTakePotion(Fighter launcher, Item potion) {
+		takePotion = true;
+		this.launcher = launcher;
+		potionUsed = potion;
+	}
+}

@@ -1,0 +1,5 @@
+public class SecondaryEventTypeRate
+{
+    public SecondaryEventType type;
+    public float rate;
+}

@@ -1,0 +1,4 @@
+public class FindMatchRequest : PlayerRequest
+{
+	public FindMatchRequest(){}
+}

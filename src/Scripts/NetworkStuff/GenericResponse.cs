@@ -1,0 +1,5 @@
+public class GenericResponse
+{
+	public string result { get; set; }
+	public GenericResponse(){}
+}

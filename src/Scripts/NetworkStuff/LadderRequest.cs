@@ -1,0 +1,7 @@
+public class LadderRequest : PlayerRequest
+{
+	public int start;
+	public int limit;
+	
+	public LadderRequest(){}
+}

@@ -1,0 +1,7 @@
+public class MatchFound
+{
+	public string result;
+	public OnlineMatch data;
+
+	public MatchFound(){}
+}

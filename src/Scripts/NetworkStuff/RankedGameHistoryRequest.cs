@@ -1,0 +1,6 @@
+public class RankedGameHistoryRequest : FindMatchRequest
+{
+	public bool attacker;
+
+	public RankedGameHistoryRequest(){}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using SydatiaNewsEngine;
+
+public class RankedMatchHistoryList
+	{
+		public string result;
+		public List<RankedHistory> data;
+
+		public RankedMatchHistoryList(){}
+}

@@ -1,0 +1,8 @@
+public class SpecialKeyRequest
+{
+	public string specialKeyValue;
+
+	public SpecialKeyRequest(string specialKey){
+		specialKeyValue = specialKey;
+	}
+}

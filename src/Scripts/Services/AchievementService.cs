@@ -1,0 +1,11 @@
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine.UI;
+using System.Xml.Serialization;
+
+public class AchievementService
+{
+
+    public AchievementService()
+    {}
+}

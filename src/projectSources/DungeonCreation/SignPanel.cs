@@ -1,0 +1,5 @@
+public class SignPanel {
+
+  public string text;
+  public bool isATag;
+}
