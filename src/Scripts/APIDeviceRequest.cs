@@ -1,4 +1,3 @@
-using SydatiaNewsEngine;
 
 public class APIDeviceRequest : ServerRequest
 {

@@ -5,10 +5,7 @@ using UnityEngine.UI;
 using System;
 using System.Xml.Serialization;
 using InControl;
-using PersonalExtensions;
 using UnityEngine.SceneManagement;
-using PixelCrushers.DialogueSystem;
-using SonyPS4SavedGames;
 
 public class EquipmentMain : SceneWithBack {
 

@@ -7,7 +7,6 @@ using System.Linq;
 using System;
 
 using InControl;
-using sp2;
 using LitJson;
 
 public class Menus : MonoBehaviour {

@@ -5,11 +5,9 @@ using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using Facebook.Unity;
 
-using Prime31.ZestKit;
 using InControl;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using SI.Math;
 
 public class TestsMain : MonoBehaviour {
 

@@ -1,6 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Utils;
 
 public class CraftItem {
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Utils;
 using System;
 using System.Linq;
 

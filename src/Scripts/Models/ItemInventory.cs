@@ -1,7 +1,4 @@
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Utils;
 
 public class ItemInventory: IComparable {
     public ItemInventory()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using SimpleJson;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using InControl;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using utils;
-using System.Runtime.Remoting.Messaging;
 
 public class SkinSelector : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using PathologicalGames;
 using UnityEngine.UI;
 using Facebook.Unity;
 using LitJson;

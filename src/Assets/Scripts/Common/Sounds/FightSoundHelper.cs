@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Managers;
 using UnityEngine;
 
 public class FightSoundHelper : SoundHelper {

@@ -3,8 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
-using UnityEngine.Networking;
 using System;
 
 public class EarlyAccessFixShortcut

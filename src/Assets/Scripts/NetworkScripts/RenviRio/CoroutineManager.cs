@@ -1,5 +1,4 @@
 using UnityEngine;
-using SydatiaUtil;
 
 namespace RenviRio {
 	public class CoroutineManager : MonoBehaviour {

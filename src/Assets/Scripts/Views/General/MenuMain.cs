@@ -9,9 +9,7 @@ using System;
 using LitJson;
 using UnityEngine.SceneManagement;
 
-using arenaUtils;
 using InControl;
-using com.ootii.Messages;
 
 
 public class MenuMain : SceneWithBack

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLanguage;
 using UnityEngine.SceneManagement;
 
 public class GoldTextInView: MonoBehaviour {

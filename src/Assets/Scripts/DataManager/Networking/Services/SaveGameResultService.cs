@@ -4,7 +4,6 @@ using System.Text;
 
 
 using System;
-using SimpleJSON;
 using LitJson;
 
 

@@ -1,3 +1,4 @@
+using AssemblyCSharp;
 using UnityEngine;
 using UnityEngine.UI;
 

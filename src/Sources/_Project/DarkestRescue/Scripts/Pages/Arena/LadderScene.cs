@@ -6,7 +6,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 using SA.Common.Pattern;
 
 public class LadderScene : SceneWithBack

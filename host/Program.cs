@@ -1,0 +1,164 @@
+// The start: plays Unity's part for the game's scripts. It loads a scene (its root scripts, from the table below),
+// then reads typed commands, one a line, until `quit` or the end of input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    // Each scene that the code loads, and the script(s) its root holds.
+    public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+    {
+        { "SplashScene", new[] { "SplashMain" } },
+        { "MenuScene", new[] { "MenuMain", "Menus" } },
+        { "CampaignScene", new[] { "CampaignMain", "Menus" } },
+        { "ExplorationScene", new[] { "ExplorationMain" } },
+        { "FightScene", new[] { "FightMain" } },
+        { "CraftScene", new[] { "CraftMain", "Menus" } },
+        { "ShopScene", new[] { "ShopMain", "Menus" } },
+        { "ArenaScene", new[] { "ArenaMain", "Menus" } },
+        { "LadderListScene", new[] { "LadderScene", "Menus" } },
+        { "ProfileScene", new[] { "EquipmentMain", "Menus" } },
+        { "FriendsScene", new[] { "FriendsMain", "Menus" } },
+        { "DungeonCreationScene", new[] { "DungeonCreationMain" } },
+        { "BuilderScene", new[] { "BuilderMain", "Menus" } },
+        { "ManorScene", new[] { "ManorMain", "Menus" } },
+        { "InfiniteDungeonScene", new[] { "InfiniteDungeonMain", "Menus" } },
+        { "RouletteScene", new[] { "RouletteMain", "Menus" } },
+        { "SkinScene", new[] { "SkinMain", "Menus" } },
+        { "SettingsScene", new[] { "SettingsMain" } },
+        { "CreditsScene", new[] { "CreditsScene" } },
+        { "QuestEditor", new[] { "QuestEditorMain" } },
+        { "trailerRecord", new[] { "TrailerRecorder" } },
+        { "BehaviourEditor", new[] { "BehaviourEditorMain" } },
+        { "TestsScene", new[] { "TestsMain" } },
+        { "TestGamePad", new[] { "TestGamePadMain" } },
+    };
+
+    static readonly Assembly Game = Assembly.Load("Game");
+
+    public static int Main(string[] args)
+    {
+        Engine.SceneLoader = BuildScene;
+        Run(args.Length > 0 ? args[0] : "SplashScene", Console.In, Console.Out);
+        return 0;
+    }
+
+    public static void Run(string scene, System.IO.TextReader input, System.IO.TextWriter output)
+    {
+        Out = output;
+        Engine.SceneLoader = BuildScene;
+        Engine.LoadScene(scene);
+        Engine.Frame();
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (line == "quit") break;
+            try { Command(line); }
+            catch (Exception e) { Out.WriteLine("error: " + (e.InnerException ?? e).Message); }
+        }
+    }
+
+    static System.IO.TextWriter Out = Console.Out;
+
+    static void BuildScene(string name)
+    {
+        string[] scripts;
+        if (!Scenes.TryGetValue(name, out scripts)) { Out.WriteLine("scene " + name + ": unknown scene"); return; }
+        Out.WriteLine("scene " + name);
+        GameObject root = new GameObject(name);
+        foreach (string script in scripts)
+        {
+            Type type = Game.GetType(script);
+            if (type == null) Out.WriteLine("scene " + name + ": " + script + " is not in the build yet");
+            else root.AddComponent(type);
+        }
+    }
+
+    static void Command(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, 2);
+        string rest = words.Length > 1 ? words[1] : "";
+        switch (words[0])
+        {
+            case "scene":
+                SceneManager.LoadScene(rest.Trim());
+                Engine.Frame();
+                break;
+            case "click":
+                Click(rest);
+                Engine.Frame();
+                break;
+            case "type":
+                TypeInto(rest);
+                Engine.Frame();
+                break;
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true));
+                Engine.Frame();
+                break;
+            case "frames":
+                for (int i = int.Parse(rest.Trim()); i > 0; i--) Engine.Frame();
+                break;
+            case "texts":
+                foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+                    if (!string.IsNullOrEmpty(text.text)) Out.WriteLine(PathOf(text.transform) + ": " + text.text);
+                break;
+            default:
+                Out.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+
+    static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
+
+    static Component Find(string typeName)
+    {
+        Type type = Game.GetType(typeName) ?? typeof(Text).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+        if (type == null) throw new Exception(typeName + " is not in the build");
+        Component found = (Component)UnityEngine.Object.FindObjectOfType(type);
+        if (found == null) throw new Exception("no active " + typeName + " in the scene");
+        return found;
+    }
+
+    static void Click(string rest)
+    {
+        string[] parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        int dot = parts[0].LastIndexOf('.');
+        Component target = Find(parts[0].Substring(0, dot));
+        string name = parts[0].Substring(dot + 1);
+        string[] args = parts.Skip(1).ToArray();
+        MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+        if (method == null) throw new Exception(parts[0] + " takes no " + args.Length + " argument(s)");
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = new object[args.Length];
+        for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+        method.Invoke(target, values);
+    }
+
+    static object Convert(string value, Type type)
+    {
+        if (type == typeof(string)) return value;
+        if (type.IsEnum) return Enum.Parse(type, value, true);
+        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+
+    static void TypeInto(string rest)
+    {
+        string[] parts = rest.Split(new[] { ' ' }, 2);
+        int dot = parts[0].LastIndexOf('.');
+        Component target = Find(parts[0].Substring(0, dot));
+        string name = parts[0].Substring(dot + 1);
+        FieldInfo field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (field == null) throw new Exception(parts[0] + " is no field");
+        ((InputField)field.GetValue(target)).text = parts.Length > 1 ? parts[1] : "";
+    }
+}

@@ -1,0 +1,5 @@
+public class Consts {
+	public enum SpellId {
+		POTIONS = 10
+	}
+}

@@ -1,0 +1,9 @@
+public enum FightEventType
+{
+	NONE,
+	NORMAL,
+	FOG,
+	CRUMBLING,
+	CAMOUFLAGE,
+	SAND_STORM
+}

@@ -1,0 +1,7 @@
+public enum HealType
+{
+	HEAL,
+	MANA_REGEN,
+	STAMINA_REGEN,
+	BEER
+}

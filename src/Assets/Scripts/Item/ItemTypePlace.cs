@@ -1,0 +1,4 @@
+public enum ItemTypePlace
+{
+	WEAPON = (int)Place.WEAPON
+}

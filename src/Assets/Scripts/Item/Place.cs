@@ -1,0 +1,12 @@
+public enum Place
+{
+	UNDEFINED,
+	WEAPON,
+	LEFT_HAND,
+	HELMET,
+	ARMOR,
+	BELT,
+	BOOTS,
+	RING,
+	AMULET
+}

@@ -1,0 +1,7 @@
+public enum SubCategory
+{
+	bow = 1,
+	mojo,
+	shield,
+	spear
+}

@@ -1,0 +1,6 @@
+public class CustomSound
+{
+	public string soundKey;
+	public int soundProba;
+	public string soundToUse;
+}

@@ -1,0 +1,5 @@
+public class DropRate
+{
+	public int drop;
+	public int rate;
+}

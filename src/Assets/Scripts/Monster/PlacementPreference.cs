@@ -1,0 +1,6 @@
+public enum PlacementPreference
+{
+	NONE,
+	FRONT,
+	BACK
+}

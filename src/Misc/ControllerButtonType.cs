@@ -1,0 +1,7 @@
+public enum ControllerButtonType
+{
+    A,
+    B,
+    X,
+    Y
+}

@@ -1,0 +1,8 @@
+public enum MusicType
+{
+	MENU,
+	FIGHT,
+	BOSS,
+	EXPLORATION,
+	DUNGEON_CREATION
+}

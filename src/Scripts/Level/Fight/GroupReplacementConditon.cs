@@ -1,0 +1,4 @@
+public enum GroupReplacementConditon
+{
+	HAS_CHAR
+}

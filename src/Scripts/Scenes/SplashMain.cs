@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class SplashMain : MonoBehaviour {
+
+	public GameObject cloudSaveDialog;
+	private CloudSave cloudSaveProposed;
+	private bool leaving;
+
+	// PlayerModel loads the save, or makes a new game on the first start
+	void Start() {
+		PlayerModel.Instance.splashMain = this;
+		PlayerModel.Instance.currentScene = "SplashScene";
+		cloudSaveDialog.SetActive(false);
+		if (PlayerModel.Instance.SAVE_CORRUPTED) {
+			Debug.LogError("the save can't be read: it is left as it is");
+		}
+	}
+
+	void Update() {
+		if (leaving || cloudSaveDialog.activeSelf || PlayerModel.Instance.waitingAsyncLoad) {
+			return;
+		}
+		leaving = true;
+		SceneTransition.LoadScene("MenuScene");
+	}
+
+	public void ShowConfirmDialogForCloudSave(CloudSave cloudSave) {
+		cloudSaveProposed = cloudSave;
+		cloudSaveDialog.SetActive(true);
+	}
+
+	public void ConfirmCloudSave() {
+		PlayerModel.Instance.settings.isCloudEnableOnMobile = true;
+		MobileCloudManager.LoadFromCloud(cloudSaveProposed);
+		cloudSaveDialog.SetActive(false);
+	}
+
+	public void RefuseCloudSave() {
+		cloudSaveDialog.SetActive(false);
+	}
+}

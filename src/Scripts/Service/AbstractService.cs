@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using LitJson;
+using UnityEngine;
+
+public abstract class AbstractService {
+	private static string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080";
+
+	protected Action done;
+	protected Action error;
+	protected string hash;
+	public string response;
+	public ServerError serverError;
+	public AsyncContainerManager containersManager;
+	private WWW www;
+
+	public AbstractService(Action _done, Action _error) {
+		this.done = _done;
+		this.error = _error;
+	}
+
+	public abstract string GetServerPage();
+
+	public abstract string JSONEncode();
+
+	public static bool isPreprod() {
+		return serverUrl.Contains("preprod");
+	}
+
+	public static void switchUrlTo(string url) {
+		serverUrl = url;
+	}
+
+	public void Start() {
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+		headers.Add("Content-Type", "application/json");
+		if (hash != null) {
+			headers.Add("hash", hash);
+		}
+		if (containersManager != null) {
+			containersManager.displayLoader();
+		}
+		www = new WWW(serverUrl + GetServerPage(), Encoding.UTF8.GetBytes(JSONEncode()), headers);
+	}
+
+	// true once the server has answered; the done or error action has then been called
+	public bool Update() {
+		if (www == null || !www.isDone) {
+			return false;
+		}
+		response = www.text;
+		if (www.error == null) {
+			if (containersManager != null) {
+				containersManager.displayContent();
+			}
+			if (done != null) {
+				done();
+			}
+			return true;
+		}
+		Debug.LogError("server error on " + GetServerPage() + " : " + www.error);
+		try {
+			serverError = JsonMapper.ToObject<ServerError>(response);
+		} catch (Exception) {
+			serverError = null;
+		}
+		if (serverError == null || serverError.errorMessage == null) {
+			serverError = new ServerError();
+			serverError.errorMessage = www.error;
+		}
+		if (containersManager != null) {
+			containersManager.displayRetry();
+		}
+		if (error != null) {
+			error();
+		}
+		return true;
+	}
+}
+
+public class ServerError {
+	public string errorMessage;
+}

@@ -1,0 +1,11 @@
+public enum MenuButtonType
+{
+    OTHER,
+    SHOP_BUTTON,
+    WORKSHOP_BUTTON,
+    ARENA_BUTTON,
+    MY_DUNGEONS_BUTTON,
+    TAVERN_BUTTON,
+    INFINITE_DUNGEON_BUTTON,
+    SKIN_BUTTON
+}

@@ -1,0 +1,16 @@
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: a plain int value here, with the conversions the game uses.
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    public struct ObscuredInt
+    {
+        readonly int value;
+
+        ObscuredInt(int value) { this.value = value; }
+
+        public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
+
+        public static implicit operator int(ObscuredInt obscured) { return obscured.value; }
+
+        public override string ToString() { return value.ToString(); }
+    }
+}

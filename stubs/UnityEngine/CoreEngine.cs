@@ -1,0 +1,404 @@
+// Stand-in for Unity's player loop (Unity is not available here): lifecycle messages, scene wiring, coroutines,
+// Invoke timers, Time, scene loading handed over to the host (host/ calls Engine), yield instructions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
+        public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
+        public static float unscaledTime { get; internal set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; internal set; }
+    }
+
+    public class YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
+        public override bool keepWaiting { get { return Time.unscaledTime < until; } }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal string method;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object waiting;
+        internal float resumeAt;
+        internal bool done;
+        internal bool Runs(IEnumerator e) { return stack.Contains(e); }
+    }
+
+    public static class Engine
+    {
+        public const float FrameStep = 1f / 30f;
+        internal const string DontDestroyScene = "DontDestroyOnLoad";
+        public static string currentScene { get; private set; }
+        internal static string pendingScene;
+        internal static AsyncOperation pendingLoad;
+        /// <summary>The host builds the scene of this name (its root scripts); set by host/.</summary>
+        public static Action<string> SceneLoader;
+
+        static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly HashSet<Component> awoken = new HashSet<Component>();
+        static readonly HashSet<Component> onEnabled = new HashSet<Component>();
+        static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
+        static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
+        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Timer> timers = new List<Timer>();
+        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
+        class Timer { public MonoBehaviour target; public string method; public float at, repeat; }
+
+        internal static void Register(GameObject go) { objects.Add(go); }
+        internal static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed && !o.isAsset).ToList(); }
+
+        /// <summary>Loads a scene now: the objects of the current scene are destroyed, then the host builds the new one.</summary>
+        public static void LoadScene(string name)
+        {
+            foreach (GameObject go in objects.ToList())
+                if (!go.destroyed && go.transform.parent == null && go.scene != DontDestroyScene) DestroyNow(go);
+            currentScene = name;
+            if (SceneLoader != null) SceneLoader(name);
+        }
+
+        internal static void RequestScene(string name, AsyncOperation op)
+        {
+            pendingScene = name;
+            pendingLoad = op;
+        }
+
+        /// <summary>One frame: Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
+        public static void Frame()
+        {
+            Time.frameCount++;
+            Time.unscaledTime += FrameStep;
+            Time.time += FrameStep * Time.timeScale;
+            foreach (MonoBehaviour b in toStart.ToList())
+                if (!b.destroyed && b.isActiveAndEnabled) StartNow(b);
+            foreach (MonoBehaviour b in Behaviours()) if (started.Contains(b)) CallMessage(b, "Update", null);
+            foreach (Timer t in timers.ToList())
+            {
+                if (t.at > Time.time || !timers.Contains(t)) continue;
+                if (t.target.destroyed || !t.target.gameObject.activeInHierarchy) { timers.Remove(t); continue; }
+                if (t.repeat < 0) timers.Remove(t); else t.at += Math.Max(t.repeat, FrameStep);
+                CallMessage(t.target, t.method, null);
+            }
+            foreach (Coroutine c in coroutines.ToList()) if (!(c.waiting is WaitForEndOfFrame) && Ready(c)) Step(c);
+            foreach (MonoBehaviour b in Behaviours()) if (started.Contains(b)) CallMessage(b, "LateUpdate", null);
+            foreach (Coroutine c in coroutines.ToList()) if (c.waiting is WaitForEndOfFrame) Step(c);
+            foreach (var pair in toDestroy.ToList())
+                if (pair.Value <= Time.time) { toDestroy.Remove(pair); DestroyNow(pair.Key); }
+            Input.EndFrame();
+            if (pendingScene != null)
+            {
+                string name = pendingScene;
+                AsyncOperation op = pendingLoad;
+                pendingScene = null;
+                LoadScene(name);
+                if (op != null) op.isDone = true;
+            }
+        }
+
+        static List<MonoBehaviour> Behaviours()
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (GameObject go in Live())
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (c is MonoBehaviour && ((MonoBehaviour)c).enabled) list.Add((MonoBehaviour)c);
+            return list;
+        }
+
+        static void StartNow(MonoBehaviour b)
+        {
+            toStart.Remove(b);
+            started.Add(b);
+            object result = CallMessage(b, "Start", null);
+            if (result is IEnumerator) b.StartCoroutine((IEnumerator)result);
+        }
+
+        // Scene wiring: what a saved scene would hold in a script's serialized object fields.
+        internal static void Wire(Component c) { Wire(c, 0); }
+        static void Wire(Component c, int depth)
+        {
+            if (depth > 3) return;
+            foreach (FieldInfo f in Object.SerializedFields(c.GetType(), false))
+            {
+                Type t = f.FieldType;
+                if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || f.GetValue(c) != null) continue;
+                if (t == typeof(Object)) continue;
+                object value;
+                bool projectScript = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Engine).Assembly;
+                Object existing = projectScript ? ExistingScript(t) : null;
+                if (existing != null) value = existing;
+                else if (t == typeof(GameObject)) value = Child(c, f.Name);
+                else if (typeof(Transform).IsAssignableFrom(t)) value = Child(c, f.Name).transform;
+                else if (typeof(Component).IsAssignableFrom(t))
+                {
+                    GameObject holder = Child(c, f.Name);
+                    Component made = (Component)Activator.CreateInstance(t, true);
+                    made.gameObject = holder;
+                    made.name = holder.name;
+                    holder.components.Add(made);
+                    Wire(made, depth + 1);
+                    value = made;
+                }
+                else value = Activator.CreateInstance(t, true);
+                if (value is Object && ((Object)value).name == null) ((Object)value).name = f.Name;
+                f.SetValue(c, value);
+            }
+        }
+
+        static Object ExistingScript(Type t)
+        {
+            foreach (GameObject go in objects)
+                if (!go.destroyed && !go.isAsset)
+                    foreach (Component c in go.components) if (t.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        static GameObject Child(Component c, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(c.transform, false);
+            return go;
+        }
+
+        internal static void Activate(GameObject go)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (Component c in go.components.ToList()) Activate(c);
+            foreach (Transform child in go.transform.children.ToList()) Activate(child.gameObject);
+        }
+
+        internal static void Activate(Component c)
+        {
+            if (!(c is MonoBehaviour) || c.destroyed || !c.gameObject.activeInHierarchy) return;
+            MonoBehaviour b = (MonoBehaviour)c;
+            if (awoken.Add(b)) CallMessage(b, "Awake", null);
+            if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy || onEnabled.Contains(b)) return;
+            onEnabled.Add(b);
+            CallMessage(b, "OnEnable", null);
+            if (!started.Contains(b) && !toStart.Contains(b)) toStart.Add(b);
+        }
+
+        internal static void Deactivate(GameObject go)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (Component c in go.components.ToList())
+            {
+                if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, x => true);
+                Disable(c);
+            }
+            foreach (Transform child in go.transform.children.ToList()) Deactivate(child.gameObject);
+        }
+
+        static void Disable(Component c)
+        {
+            if (onEnabled.Remove(c)) CallMessage(c, "OnDisable", null);
+        }
+
+        internal static void SetEnabled(Behaviour b, bool value)
+        {
+            if (value) Activate(b); else Disable(b);
+        }
+
+        internal static void ScheduleDestroy(Object obj, float at) { toDestroy.Add(new KeyValuePair<Object, float>(obj, at)); }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (ReferenceEquals(obj, null) || obj.destroyed) return;
+            GameObject go = obj as GameObject;
+            if (go != null)
+            {
+                foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
+                foreach (Component c in go.components.ToList()) DestroyNow(c);
+                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                go.destroyed = true;
+                objects.Remove(go);
+                return;
+            }
+            Component comp = obj as Component;
+            if (comp != null)
+            {
+                Disable(comp);
+                if (comp is MonoBehaviour)
+                {
+                    StopCoroutines((MonoBehaviour)comp, x => true);
+                    CancelTimers((MonoBehaviour)comp, null);
+                    if (awoken.Remove(comp)) CallMessage(comp, "OnDestroy", null);
+                    started.Remove((MonoBehaviour)comp);
+                    toStart.Remove((MonoBehaviour)comp);
+                }
+                if (!(comp is Transform)) comp.gameObject.components.Remove(comp);
+            }
+            obj.destroyed = true;
+        }
+
+        /// <summary>Calls a message method (private too) by name; an exception is logged, as Unity does, and play goes on.</summary>
+        internal static object CallMessage(Component target, string name, object value)
+        {
+            Type type = target.GetType();
+            string key = type.FullName + "." + name + (value == null ? "" : "/1");
+            MethodInfo m;
+            if (!methods.TryGetValue(key, out m))
+            {
+                for (Type t = type; t != null && m == null; t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (value == null ? 0 : 1))
+                        ?? (value == null ? null : t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0));
+                methods[key] = m;
+            }
+            if (m == null) return null;
+            try
+            {
+                return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { value });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+                return null;
+            }
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            Coroutine c = new Coroutine { owner = owner };
+            if (routine == null) { c.done = true; return c; }
+            c.method = routine.GetType().Name.Split('>')[0].TrimStart('<');
+            c.stack.Push(routine);
+            coroutines.Add(c);
+            Step(c);
+            return c;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        {
+            foreach (Coroutine c in coroutines.ToList())
+                if (c.owner == (object)owner && which(c)) { c.done = true; coroutines.Remove(c); }
+        }
+
+        static bool Ready(Coroutine c)
+        {
+            object w = c.waiting;
+            if (c.owner.destroyed) { c.done = true; coroutines.Remove(c); return false; }
+            if (w is WaitForSeconds) return Time.time >= c.resumeAt;
+            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
+            if (w is Coroutine) return ((Coroutine)w).done;
+            if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
+            return true;
+        }
+
+        static void Step(Coroutine c)
+        {
+            while (c.stack.Count > 0 && !c.done)
+            {
+                IEnumerator top = c.stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); more = false; c.stack.Clear(); }
+                if (!more)
+                {
+                    if (c.stack.Count > 0) c.stack.Pop();
+                    continue;
+                }
+                object current = top.Current;
+                if (current is IEnumerator && !(current is CustomYieldInstruction)) { c.stack.Push((IEnumerator)current); continue; }
+                c.waiting = current;
+                if (current is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)current).seconds;
+                return;
+            }
+            c.done = true;
+            coroutines.Remove(c);
+        }
+
+        internal static void AddTimer(MonoBehaviour target, string method, float time, float repeat)
+        {
+            timers.Add(new Timer { target = target, method = method, at = Time.time + time, repeat = repeat });
+        }
+        internal static void CancelTimers(MonoBehaviour target, string method)
+        {
+            timers.RemoveAll(t => t.target == (object)target && (method == null || t.method == method));
+        }
+        internal static bool HasTimer(MonoBehaviour target, string method)
+        {
+            return timers.Any(t => t.target == (object)target && (method == null || t.method == method));
+        }
+
+        /// <summary>The host's key command: the key is held down for the next frame.</summary>
+        public static void PressKey(KeyCode key) { Input.PressForOneFrame(key); }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() { return new Scene { name = Engine.currentScene }; }
+        public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, null); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, null); }
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Engine.RequestScene(sceneName, op);
+            return op;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for UnityEngine.EventSystems (Unity is not available here): UIBehaviour, the pointer/drag handler interfaces, event data, EventSystem, EventTrigger.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
+    public class BaseEventData { }
+
+    public class PointerEventData : BaseEventData { }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem instance;
+        internal GameObject selected;
+
+        // Every UI scene holds one event system; the first use makes it.
+        public static EventSystem current
+        {
+            get
+            {
+                if (instance == null) instance = new GameObject("EventSystem").AddComponent<EventSystem>();
+                return instance;
+            }
+        }
+
+        // True when the mouse is inside the screen rectangle of an active UI graphic (overlay canvas: world units are pixels).
+        public bool IsPointerOverGameObject()
+        {
+            Vector3 p = Input.mousePosition;
+            foreach (Graphic g in FindObjectsOfType<Graphic>())
+            {
+                RectTransform rt = g.rectTransform;
+                Rect r = rt.rect;
+                Vector3 o = rt.position;
+                if (p.x >= o.x + r.x && p.x < o.x + r.x + r.width && p.y >= o.y + r.y && p.y < o.y + r.y + r.height) return true;
+            }
+            return false;
+        }
+    }
+
+    public enum EventTriggerType { PointerDown }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        List<Entry> entries = new List<Entry>();
+        public List<Entry> triggers { get { return entries; } }
+    }
+}
