@@ -11,14 +11,15 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // Each scene that the code loads, and the script(s) its root holds.
+    // Each scene that the code loads, and the scripts its root objects hold: the first on an object named after the
+    // scene, each other on an object of its own (singletons that survive scene loads keep their own object).
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
-        { "SplashScene", new[] { "SplashMain" } },
+        { "SplashScene", new[] { "SplashMain", "Strings", "SoundHelper", "MusicHelper" } },
         { "MenuScene", new[] { "MenuMain", "Menus" } },
         { "CampaignScene", new[] { "CampaignMain", "Menus" } },
         { "ExplorationScene", new[] { "ExplorationMain" } },
-        { "FightScene", new[] { "FightMain" } },
+        { "FightScene", new[] { "FightMain", "FightSoundHelper" } },
         { "CraftScene", new[] { "CraftMain", "Menus" } },
         { "ShopScene", new[] { "ShopMain", "Menus" } },
         { "ArenaScene", new[] { "ArenaMain", "Menus" } },
@@ -54,7 +55,7 @@ public static class Program
         Out = output;
         Engine.SceneLoader = BuildScene;
         Engine.LoadScene(scene);
-        Engine.Frame();
+        Settle();
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -68,18 +69,25 @@ public static class Program
 
     static System.IO.TextWriter Out = Console.Out;
 
+    // One frame, and more while frames end by loading a scene, so that the new scene has started.
+    static void Settle()
+    {
+        for (int i = 0; Engine.Frame() && i < 20; i++) { }
+    }
+
     static void BuildScene(string name)
     {
         string[] scripts;
         if (!Scenes.TryGetValue(name, out scripts)) { Out.WriteLine("scene " + name + ": unknown scene"); return; }
         Out.WriteLine("scene " + name);
-        GameObject root = new GameObject(name);
+        var roots = new List<KeyValuePair<string, Type>>();
         foreach (string script in scripts)
         {
             Type type = Game.GetType(script);
             if (type == null) Out.WriteLine("scene " + name + ": " + script + " is not in the build yet");
-            else root.AddComponent(type);
+            else roots.Add(new KeyValuePair<string, Type>(script == scripts[0] ? name : script, type));
         }
+        Engine.AddRootScripts(roots);
     }
 
     static void Command(string line)
@@ -90,22 +98,22 @@ public static class Program
         {
             case "scene":
                 SceneManager.LoadScene(rest.Trim());
-                Engine.Frame();
+                Settle();
                 break;
             case "click":
                 Click(rest);
-                Engine.Frame();
+                Settle();
                 break;
             case "type":
                 TypeInto(rest);
-                Engine.Frame();
+                Settle();
                 break;
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true));
-                Engine.Frame();
+                Settle();
                 break;
             case "frames":
-                for (int i = int.Parse(rest.Trim()); i > 0; i--) Engine.Frame();
+                for (int i = int.Parse(rest.Trim()); i > 0; i--) if (Engine.Frame()) Settle();
                 break;
             case "texts":
                 foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())

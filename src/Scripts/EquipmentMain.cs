@@ -549,7 +549,7 @@ public class EquipmentMain : SceneWithBack {
                 charInFight.warrior = selectedWarrior;
                 spellBehaviour.loadSpellForLauncher(spell.spellId, charInFight);
 
-                    spellBehaviour.spellDetailContainer.GetComponent<SpellDetailContainer>().LoadSpell(spell, this.selectedWarrior);
+                    spellBehaviour.spellDetailContainer.GetComponent<SpellDetailContainer>().LoadSpell(spell, selectedWarrior);
 
                 spellBehaviourIndex++;
 			}
@@ -567,7 +567,7 @@ public class EquipmentMain : SceneWithBack {
                     CharInFight charInFight = new CharInFight();
                     charInFight.warrior = selectedWarrior;
                     spellBehaviour.loadSpellForLauncher(spell.spellId, charInFight);
-                    spellBehaviour.spellDetailContainer.GetComponent<SpellDetailContainer>().LoadSpell(spell, this.selectedWarrior);
+                    spellBehaviour.spellDetailContainer.GetComponent<SpellDetailContainer>().LoadSpell(spell, selectedWarrior);
 
                     spellBehaviourIndex++;
                 }

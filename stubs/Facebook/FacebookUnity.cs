@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): Facebook is not here, so FB is never initialised (the project never calls FB.Init), nobody is signed in, and a login or invite dialog answers cancelled.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): Facebook is not here, so FB is never initialised (the project never calls FB.Init), nobody is signed in, a login or invite dialog answers cancelled, and a Graph API call answers an error (not signed in).
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +21,11 @@ namespace Facebook.Unity
         string Url { get; }
     }
 
-    class Result : ILoginResult, IAppLinkResult
+    public interface IGraphResult : IResult { }
+
+    public enum HttpMethod { GET }
+
+    class Result : ILoginResult, IAppLinkResult, IGraphResult
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
@@ -51,6 +55,11 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             callback(Result.Cancel());
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
+        {
+            callback(new Result { Error = "not signed in to Facebook", RawResult = "{}", ResultDictionary = new Dictionary<string, object>() });
         }
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)

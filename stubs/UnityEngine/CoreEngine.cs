@@ -116,8 +116,9 @@ namespace UnityEngine
             pendingLoad = op;
         }
 
-        /// <summary>One frame: Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
-        public static void Frame()
+        /// <summary>One frame: Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroys, scene load.
+        /// True when the frame ended by loading a scene.</summary>
+        public static bool Frame()
         {
             Time.frameCount++;
             Time.unscaledTime += FrameStep;
@@ -145,7 +146,9 @@ namespace UnityEngine
                 pendingScene = null;
                 LoadScene(name);
                 if (op != null) op.isDone = true;
+                return true;
             }
+            return false;
         }
 
         static List<MonoBehaviour> Behaviours()
@@ -166,15 +169,42 @@ namespace UnityEngine
             if (result is IEnumerator) b.StartCoroutine((IEnumerator)result);
         }
 
+        static List<Component> deferredWiring;
+
+        /// <summary>The host builds a scene's root objects: all their scripts are in the scene before any is wired
+        /// (so they find each other), then they wake up.</summary>
+        public static void AddRootScripts(IEnumerable<KeyValuePair<string, Type>> scripts)
+        {
+            var roots = new List<GameObject>();
+            deferredWiring = new List<Component>();
+            foreach (var script in scripts)
+            {
+                GameObject go = new GameObject(script.Key);
+                go.activeSelf = false;
+                go.AddComponent(script.Value);
+                roots.Add(go);
+            }
+            List<Component> added = deferredWiring;
+            deferredWiring = null;
+            foreach (Component c in added) Wire(c);
+            foreach (GameObject go in roots) go.SetActive(true);
+        }
+
         // Scene wiring: what a saved scene would hold in a script's serialized object fields.
-        internal static void Wire(Component c) { Wire(c, 0); }
+        internal static void Wire(Component c)
+        {
+            if (deferredWiring != null) deferredWiring.Add(c); else Wire(c, 0);
+        }
         static void Wire(Component c, int depth)
         {
             if (depth > 3) return;
             foreach (FieldInfo f in Object.SerializedFields(c.GetType(), false))
             {
                 Type t = f.FieldType;
-                if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
+                if (t.IsArray) { f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0)); continue; }
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(t)); continue; }
+                if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract) continue;
                 if (t == typeof(Object)) continue;
                 object value;
                 bool projectScript = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Engine).Assembly;

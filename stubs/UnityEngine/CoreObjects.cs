@@ -409,6 +409,8 @@ namespace UnityEngine
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
+        public Vector3 forward { get { Quaternion q = rotation; return new Vector3(2 * (q.x * q.z + q.w * q.y), 2 * (q.y * q.z - q.w * q.x), 1 - 2 * (q.x * q.x + q.y * q.y)); } }
+        public Vector3 TransformPoint(Vector3 point) { return position + point; }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }

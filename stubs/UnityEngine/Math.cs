@@ -60,6 +60,7 @@ namespace UnityEngine
             double cx = Math.Cos(x * d), sx = Math.Sin(x * d), cy = Math.Cos(y * d), sy = Math.Sin(y * d), cz = Math.Cos(z * d), sz = Math.Sin(z * d);
             return new Quaternion((float)(sx * cy * cz + cx * sy * sz), (float)(cx * sy * cz - sx * cy * sz), (float)(cx * cy * sz - sx * sy * cz), (float)(cx * cy * cz + sx * sy * sz));
         }
+        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
         public Vector3 eulerAngles
         {
             get

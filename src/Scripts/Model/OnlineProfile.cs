@@ -41,6 +41,21 @@ public class OnlineProfile
         return league;
     }
 
+    public string getLeagueText()
+    {
+        return Strings.Get("LEAGUE_" + getLeague());
+    }
+
+    public Sprite getLeagueSprite()
+    {
+        return Resources.Load<Sprite>("sprites/arena/league_" + getLeague());
+    }
+
+    public string getRankText()
+    {
+        return points + " " + Strings.Get("ARENA_POINTS");
+    }
+
     public string GetNameForSharing()
     {
         return playerName;

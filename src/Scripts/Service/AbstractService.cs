@@ -13,6 +13,8 @@ public abstract class AbstractService {
 	public string response;
 	public ServerError serverError;
 	public AsyncContainerManager containersManager;
+	public GameObject onlyLoader;
+	public bool ignoreDungeonNotFound;
 	private WWW www;
 
 	public AbstractService(Action _done, Action _error) {
@@ -41,6 +43,9 @@ public abstract class AbstractService {
 		if (containersManager != null) {
 			containersManager.displayLoader();
 		}
+		if (onlyLoader != null) {
+			onlyLoader.SetActive(true);
+		}
 		www = new WWW(serverUrl + GetServerPage(), Encoding.UTF8.GetBytes(JSONEncode()), headers);
 	}
 
@@ -50,6 +55,9 @@ public abstract class AbstractService {
 			return false;
 		}
 		response = www.text;
+		if (onlyLoader != null) {
+			onlyLoader.SetActive(false);
+		}
 		if (www.error == null) {
 			if (containersManager != null) {
 				containersManager.displayContent();
@@ -68,6 +76,12 @@ public abstract class AbstractService {
 		if (serverError == null || serverError.errorMessage == null) {
 			serverError = new ServerError();
 			serverError.errorMessage = www.error;
+		}
+		if (ignoreDungeonNotFound && serverError.errorMessage == "ERROR_DUNGEON_NOT_FOUND") {
+			if (done != null) {
+				done();
+			}
+			return true;
 		}
 		if (containersManager != null) {
 			containersManager.displayRetry();

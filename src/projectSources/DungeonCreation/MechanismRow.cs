@@ -96,7 +96,7 @@ public class MechanismRow : MonoBehaviour {
   }
 
   public void refreshRoomCell(Room room) {
-    DungeonCell cell = PlayerModel.Instance.dungeonCreationMain.explorationMap.getCellAtPos(room.posX, room.posY);
+    Cell cell = PlayerModel.Instance.dungeonCreationMain.explorationMap.getCellAtPos(room.posX, room.posY);
     cell.fillWithToken();
   }
 

@@ -34,6 +34,10 @@ public class CaractViewer :  ObjectInOverlay {
   private void OnGUI() {
   }
 
+  public void loadWithCaract(int value, string caract) {
+    loadWithCaract(value, caract, null);
+  }
+
   public void loadWithCaract(int value, string caract, List<EffectApplied> effectAppliedList) {
     loadWithCaract(value, caract, false, effectAppliedList);
   }

@@ -22,6 +22,12 @@ public class EffectInformation : ObjectInOverlay {
   public Text        overTextDuration;
 
   public bool        disabledHover;
+  public float preferedWidth {
+    set { RectTransform rt = GetComponent<RectTransform>(); rt.sizeDelta = new Vector2(value, rt.sizeDelta.y); }
+  }
+  public float preferedHeight {
+    set { RectTransform rt = GetComponent<RectTransform>(); rt.sizeDelta = new Vector2(rt.sizeDelta.x, value); }
+  }
 
   ////////////
   // INTERFACE

@@ -23,7 +23,7 @@ public class GameOverWindow : MonoBehaviour {
 			continueText.text = Strings.Get ("TOUCH_TO_CONTINUE_DESKTOP");
 		}
 
-		if (DungeonModel.Instance.dungeonType == DungeonModel.DungeonType.Quest) {
+		if (DungeonModel.Instance.dungeonType == DungeonType.CAMPAIGN) {
 			var traj = "GAME_OVER";
 
 			var data = new Dictionary<string, object> ();

@@ -1,16 +1,15 @@
 using UnityEngine;
 using GamepadBinding;
 using InControl;
-using BindingsExample;
 
 public class TestGamePadMain : MonoBehaviour {
 
-    PlayerActions playerActions;
+    Bindings playerActions;
     private string saveData;
 
     void OnEnable()
     {
-        playerActions = PlayerActions.CreateWithDefaultBindings();
+        playerActions = Bindings.CreateWithDefaultBindings();
         LoadBindings();
     }
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Facebook.Unity;
+using FacebookFriendsParsing;
+using LitJson;
 using UnityEngine;
 
 public class Player : LocalDataObject
@@ -55,6 +58,25 @@ public class Player : LocalDataObject
 			skinManager = new SkinManager();
 		}
 		return skinManager;
+	}
+
+	public void RefreshFacebookFriendsWithTheGame()
+	{
+		FB.API("/me/friends", HttpMethod.GET, result =>
+		{
+			if (!string.IsNullOrEmpty(result.Error))
+			{
+				Debug.LogError("facebook friends : " + result.Error);
+				return;
+			}
+			FacebookFriendList friendList = JsonMapper.ToObject<FacebookFriendList>(result.RawResult);
+			facebookIdList = new List<string>();
+			foreach (FacebookFriend friend in friendList.data)
+			{
+				facebookIdList.Add(friend.id);
+			}
+			Save();
+		});
 	}
 
 	public int getCurrentTheme()

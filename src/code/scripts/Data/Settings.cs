@@ -10,6 +10,7 @@ public class Settings : LocalDataObject
     public bool musicEnable;
     public float musicVolume;
     public bool fullScreen;
+    public SupportedResolution selectedResolution;
     public bool cameraFocused;
     public float cameraDistance;
     public float cameraDistanceDungeonBuilder;

@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Generic;
 
 public class SkinManager
 {
+    // Steam DLC app ids of skin packs 1 and 2 (_skin_1, _skin_2): placeholders, the real ids are not in the sources
+    private static readonly uint[] SKIN_PACK_DLC_IDS = { 1000001, 1000002 };
+
     public List<string> unlockedSkinList;
 
     public SkinManager()
@@ -34,5 +38,25 @@ public class SkinManager
         {
             unlockedSkinList.Add(productId);
         }
+    }
+
+    public static uint GetDLCIDOfSkin(string productId)
+    {
+        int pack = int.Parse(productId.Substring(productId.LastIndexOf("_skin_") + "_skin_".Length));
+        return SKIN_PACK_DLC_IDS[pack - 1];
+    }
+
+    public void RestorePurchaseAndroid()
+    {
+        Action<UM_PurchaseResult> restore = result =>
+        {
+            if (result.isSuccess)
+            {
+                UnlockSkin(result.product.id);
+            }
+        };
+        UM_InAppPurchaseManager.Client.OnPurchaseFinished += restore;
+        UM_InAppPurchaseManager.Client.RestorePurchases();
+        UM_InAppPurchaseManager.Client.OnPurchaseFinished -= restore;
     }
 }

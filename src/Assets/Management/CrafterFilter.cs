@@ -1,0 +1,11 @@
+public enum CrafterFilter
+{
+    BLACKSMITH,
+    METALWORKER,
+    SHOEMAKER,
+    CARPENTER,
+    JEWELER,
+    ALCHEMIST,
+    ENCHANTER,
+    ALL
+}

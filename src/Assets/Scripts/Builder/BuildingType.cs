@@ -1,0 +1,6 @@
+public enum BuildingType
+{
+	ARCHITECT = 0,
+	BESTIARY = 1,
+	ENGINEER = 2
+}

@@ -1,0 +1,8 @@
+public enum CreationToolType
+{
+	SELECT,
+	DRAW,
+	MOVE,
+	DELETE,
+	HIGHLIGHT
+}

@@ -1,0 +1,7 @@
+public enum CaseDirection
+{
+	TOP,
+	RIGHT,
+	BOTTOM,
+	LEFT
+}

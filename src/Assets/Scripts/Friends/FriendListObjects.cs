@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class FriendListObjects
+{
+    public List<FriendInvitation> invitations;
+    public List<Friend> friends;
+}

@@ -1,0 +1,5 @@
+public class FriendMatchAcceptObject
+{
+    public int matchId;
+    public Dungeon dungeon;
+}

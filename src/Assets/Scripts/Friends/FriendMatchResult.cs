@@ -1,0 +1,5 @@
+public class FriendMatchResult
+{
+    public Friend friend;
+    public int result;
+}

@@ -1,0 +1,4 @@
+public enum MovementBehaviour {
+	DEFAULT,
+	VERTICAL_ONLY
+}

@@ -1,0 +1,5 @@
+public enum OldVote {
+	NONE,
+	TRUE,
+	FALSE
+}

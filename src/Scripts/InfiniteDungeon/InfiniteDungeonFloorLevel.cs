@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InfiniteDungeonFloorLevel : MonoBehaviour
+{
+	public int theme;
+	public Text floorText;
+	public Image floorImage;
+	public Button launchButton;
+	public GameObject lockImage;
+	public GameObject doneImage;
+
+	// a floor opens once the one below has been achieved
+	public void loadFloor(int floor, int floorAchieved)
+	{
+		floorText.text = Strings.Get("FLOOR") + " " + floor;
+		floorImage.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/campaign/manor/floors/theme_" + theme + "/floor");
+		bool accessible = floor <= floorAchieved + 1;
+		launchButton.interactable = accessible;
+		lockImage.SetActive(!accessible);
+		doneImage.SetActive(floor <= floorAchieved);
+	}
+}

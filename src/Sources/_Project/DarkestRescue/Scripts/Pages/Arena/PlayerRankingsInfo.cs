@@ -1,0 +1,4 @@
+public class PlayerRankingsInfo
+{
+    public int position;
+}

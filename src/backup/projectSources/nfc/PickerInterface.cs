@@ -1,0 +1,3 @@
+public interface PickerInterface {
+  void select(string id, string imagePath);
+}
