@@ -45,7 +45,6 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        Engine.SceneLoader = BuildScene;
         Run(args.Length > 0 ? args[0] : "SplashScene", Console.In, Console.Out);
         return 0;
     }
@@ -65,6 +64,7 @@ public static class Program
             try { Command(line); }
             catch (Exception e) { Out.WriteLine("error: " + (e.InnerException ?? e).Message); }
         }
+        Engine.Quit();
     }
 
     static System.IO.TextWriter Out = Console.Out;
@@ -75,10 +75,10 @@ public static class Program
         for (int i = 0; Engine.Frame() && i < 20; i++) { }
     }
 
-    static void BuildScene(string name)
+    static int BuildScene(string name)
     {
         string[] scripts;
-        if (!Scenes.TryGetValue(name, out scripts)) { Out.WriteLine("scene " + name + ": unknown scene"); return; }
+        if (!Scenes.TryGetValue(name, out scripts)) { Out.WriteLine("scene " + name + ": unknown scene"); return -1; }
         Out.WriteLine("scene " + name);
         var roots = new List<KeyValuePair<string, Type>>();
         foreach (string script in scripts)
@@ -88,6 +88,7 @@ public static class Program
             else roots.Add(new KeyValuePair<string, Type>(script == scripts[0] ? name : script, type));
         }
         Engine.AddRootScripts(roots);
+        return Scenes.Keys.ToList().IndexOf(name);
     }
 
     static void Command(string line)
@@ -143,8 +144,9 @@ public static class Program
         Component target = Find(parts[0].Substring(0, dot));
         string name = parts[0].Substring(dot + 1);
         string[] args = parts.Skip(1).ToArray();
-        MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+        // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object.
+        MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length && (m.IsPublic || name.StartsWith("OnMouse")));
         if (method == null) throw new Exception(parts[0] + " takes no " + args.Length + " argument(s)");
         ParameterInfo[] ps = method.GetParameters();
         object[] values = new object[args.Length];

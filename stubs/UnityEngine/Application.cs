@@ -92,6 +92,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
+            Engine.Quit();
             Environment.Exit(0);
         }
     }

@@ -83,8 +83,8 @@ namespace UnityEngine
         public static string currentScene { get; private set; }
         internal static string pendingScene;
         internal static AsyncOperation pendingLoad;
-        /// <summary>The host builds the scene of this name (its root scripts); set by host/.</summary>
-        public static Action<string> SceneLoader;
+        /// <summary>The host builds the scene of this name (its root scripts) and gives its build index; set by host/.</summary>
+        public static Func<string, int> SceneLoader;
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly HashSet<Component> awoken = new HashSet<Component>();
@@ -107,7 +107,14 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList())
                 if (!go.destroyed && go.transform.parent == null && go.scene != DontDestroyScene) DestroyNow(go);
             currentScene = name;
-            if (SceneLoader != null) SceneLoader(name);
+            int level = SceneLoader == null ? -1 : SceneLoader(name);
+            foreach (MonoBehaviour b in Behaviours()) CallMessage(b, "OnLevelWasLoaded", level);
+        }
+
+        /// <summary>The player quits: every live script hears OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in Behaviours()) CallMessage(b, "OnApplicationQuit", null);
         }
 
         internal static void RequestScene(string name, AsyncOperation op)

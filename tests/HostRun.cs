@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Starts the game as a player would: the host program, in a process of its own, fed typed commands.
+static class HostRun
+{
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string dataDir, string commands, string scene = null)
+    {
+        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            WorkingDirectory = dataDir,
+        };
+        info.Environment["GAME_DATA_DIR"] = dataDir;
+        info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9";
+        using (Process process = Process.Start(info))
+        {
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginErrorReadLine();
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit(120000);
+            return output;
+        }
+    }
+}

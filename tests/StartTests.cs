@@ -1,0 +1,34 @@
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void FirstStartMakesAGameShowsTheMenuAndAMenuClickLeadsToTheScene()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(dir, "texts\nclick Menus.OnButtonClick ProfileScene\nquit\n");
+        Assert.Contains("scene SplashScene", output);
+        Assert.Contains("MenuScene/buildText: version 1.0.0", output);
+        Assert.Contains("scene ProfileScene", output);
+        Assert.True(File.Exists(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void SecondStartLoadsTheSave()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string playerFile = Path.Combine(dir, "player.json");
+        File.WriteAllText(playerFile, File.ReadAllText(playerFile).Replace("\"gold\":100", "\"gold\":345"));
+        Assert.Contains("Menus/bottomBar/goldText: 345", HostRun.Run(dir, "texts\nquit\n"));
+    }
+
+    [Fact]
+    public void AModeNotYetOpenStaysOnTheMenuWithAMessage()
+    {
+        string output = HostRun.Run(HostRun.NewDataDir(), "click Menus.OnButtonClick CraftScene\ntexts\nquit\n");
+        Assert.DoesNotContain("scene CraftScene", output);
+        Assert.Contains("MenuScene/infoContainer/infoText: This feature is not available", output);
+    }
+}
