@@ -1,4 +1,3 @@
 public class ServerRequest
 {
-	public ServerRequest(){}
 }

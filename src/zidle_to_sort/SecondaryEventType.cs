@@ -1,16 +1,16 @@
 public enum SecondaryEventType
 {
-	RESOURCE,
-	POTION,
-	ITEM,
-	WATER,
-	BUFF,
-	DEBUFF,
-	DAMAGE_DEBUFF,
-	POISON,
-	DRUNK_EFFECT,
-	HEAL,
-	MANA_HEAL,
-	STAMINA_HEAL,
-	MONSTERS
+    RESOURCE,
+    POTION,
+    ITEM,
+    WATER,
+    BUFF,
+    DEBUFF,
+    DAMAGE_DEBUFF,
+    POISON,
+    DRUNK_EFFECT,
+    HEAL,
+    MANA_HEAL,
+    STAMINA_HEAL,
+    MONSTERS
 }

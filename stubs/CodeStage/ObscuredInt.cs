@@ -1,4 +1,4 @@
-// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: a plain int value here, with the conversions the game uses.
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: a plain int value here, with the conversions the game uses (the LitJson stand-in reads data into it through the conversion from int).
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     public struct ObscuredInt

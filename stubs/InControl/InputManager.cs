@@ -1,5 +1,4 @@
-// Stand-in for InControl's InputManager, InputDevice, InputControlType and InControlManager (the InControl plug-in is not available here): the active device is a pad that the host attaches and sets (AttachPad, SetControlValue), else a device named "None" with nothing pressed.
-using System.Collections.Generic;
+// Stand-in for InControl's InputManager, InputDevice, InputControlType and InControlManager (the InControl plug-in is not available here): no pad is attached here (the host has no pad command), so the active device is one named "None" on which nothing is pressed.
 using UnityEngine;
 
 namespace InControl
@@ -16,22 +15,11 @@ namespace InControl
 
     public static class InputManager
     {
-        public static InputDevice ActiveDevice { get; private set; } = new InputDevice("None");
-
-        // For the host: plugs in a pad by that name; it becomes the active device.
-        public static InputDevice AttachPad(string name)
-        {
-            ActiveDevice = new InputDevice(name);
-            return ActiveDevice;
-        }
+        public static InputDevice ActiveDevice { get; } = new InputDevice("None");
     }
 
     public class InputDevice
     {
-        class Control { public float value, seen, last; public int frame = -1; }
-
-        readonly Dictionary<InputControlType, Control> controls = new Dictionary<InputControlType, Control>();
-
         public string Name { get; }
         public TwoAxisInputControl Direction { get; }
 
@@ -51,33 +39,10 @@ namespace InControl
             });
         }
 
-        // For the host: sets one control of this pad (0 = released, 1 = fully pressed or pushed); it holds until set again.
-        public void SetControlValue(InputControlType control, float value)
-        {
-            Get(control).value = value;
-        }
-
-        // The value now, or as last seen in an earlier frame (so a change counts as new in the first frame that reads it).
+        // No pad is attached (see the header): no control is pressed, now or in the previous frame.
         internal float GetValue(InputControlType type, bool lastFrame)
         {
-            Control control = Get(type);
-            if (control.frame != Time.frameCount)
-            {
-                control.last = control.seen;
-                control.frame = Time.frameCount;
-            }
-            control.seen = control.value;
-            return lastFrame ? control.last : control.value;
-        }
-
-        Control Get(InputControlType type)
-        {
-            if (!controls.TryGetValue(type, out Control control))
-            {
-                control = new Control();
-                controls[type] = control;
-            }
-            return control;
+            return 0f;
         }
     }
 

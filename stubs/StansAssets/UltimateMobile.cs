@@ -1,7 +1,6 @@
-// Stand-in for Stan's Assets Ultimate Mobile (UM_): the store connects but nothing is bought (only a test's own call, UM_InAppPurchaseManager.Client.SetBoughtForTest, marks a product bought); the game service follows Game Center, keeps best scores in memory and prints its UI; share sheets answer cancelled.
+// Stand-in for Stan's Assets Ultimate Mobile (UM_): the store connects but nothing is bought (a purchase answers failed, a restore finds nothing to restore); the game service follows Game Center, keeps best scores in memory and prints its UI; share sheets answer cancelled.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using SA.Common.Models;
 using SA.Common.Pattern;
 using UnityEngine;
@@ -24,8 +23,6 @@ public class UM_BillingConnectionResult
 
 public class UM_InAppClient
 {
-    readonly HashSet<string> bought = new HashSet<string>();
-
     public event Action<UM_BillingConnectionResult> OnServiceConnected;
     public event Action<UM_PurchaseResult> OnPurchaseFinished;
 
@@ -39,17 +36,12 @@ public class UM_InAppClient
 
     public void Purchase(string productId)
     {
-        Finish(productId, bought.Contains(productId));
+        Finish(productId, false);
     }
 
+    // Nothing was bought (see the header), so there is nothing to restore.
     public void RestorePurchases()
     {
-        foreach (string productId in bought.ToList()) Finish(productId, true);
-    }
-
-    public void SetBoughtForTest(string productId)
-    {
-        bought.Add(productId);
     }
 
     void Finish(string productId, bool success)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, SystemInfo and their enums (Unity is not available here): settings come from GAME_DATA_DIR and GAME_PLATFORM.
+// Stand-in for UnityEngine's Application, SystemInfo and their enums (Unity is not available here): settings come from GAME_DATA_DIR and GAME_PLATFORM; there is no graphics device, so SystemInfo's graphics figures are 0 and false.
 using System;
 using System.Globalization;
 using System.IO;

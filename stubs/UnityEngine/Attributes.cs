@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's script attributes (Unity is not available here): markers that scripts carry; there is no editor here.
+// Stand-in for UnityEngine's script attributes (Unity is not available here): markers that scripts carry; there is no editor here, and RequireComponent has nothing to do (GetComponent adds a missing component anyway).
 using System;
 
 namespace UnityEngine
@@ -6,8 +6,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

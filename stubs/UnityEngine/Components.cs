@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's built-in components (Unity is not available here): plain state that scripts set and read; nothing is drawn or heard.
+// Stand-in for UnityEngine's built-in components (Unity is not available here): plain state that scripts set and read; nothing is drawn, animated or heard, so an animator trigger has nothing to do.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,9 +7,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -110,7 +109,7 @@ namespace UnityEngine
         public int top { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft, MiddleLeft }
+    public enum TextAnchor { MiddleLeft }
 
     public class Collider2D : Behaviour { }
 

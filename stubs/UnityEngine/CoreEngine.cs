@@ -1,5 +1,6 @@
 // Stand-in for Unity's player loop (Unity is not available here): lifecycle messages, scene wiring, coroutines,
-// Invoke timers, Time, scene loading handed over to the host (host/ calls Engine), yield instructions.
+// Invoke timers, Time, scene loading handed over to the host (host/ calls Engine), yield instructions (a CustomYieldInstruction is
+// waited on through keepWaiting; its IEnumerator Reset has nothing to do).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,8 +15,6 @@ namespace UnityEngine
         public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -36,29 +35,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
-        public override bool keepWaiting { get { return Time.unscaledTime < until; } }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -68,12 +45,10 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;
         internal float resumeAt;
         internal bool done;
-        internal bool Runs(IEnumerator e) { return stack.Contains(e); }
     }
 
     public static class Engine
@@ -96,7 +71,7 @@ namespace UnityEngine
         static readonly List<Timer> timers = new List<Timer>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        class Timer { public MonoBehaviour target; public string method; public float at, repeat; }
+        class Timer { public MonoBehaviour target; public string method; public float at; }
 
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed && !o.isAsset).ToList(); }
@@ -136,8 +111,8 @@ namespace UnityEngine
             foreach (Timer t in timers.ToList())
             {
                 if (t.at > Time.time || !timers.Contains(t)) continue;
-                if (t.target.destroyed || !t.target.gameObject.activeInHierarchy) { timers.Remove(t); continue; }
-                if (t.repeat < 0) timers.Remove(t); else t.at += Math.Max(t.repeat, FrameStep);
+                timers.Remove(t);
+                if (t.target.destroyed || !t.target.gameObject.activeInHierarchy) continue;
                 CallMessage(t.target, t.method, null);
             }
             foreach (Coroutine c in coroutines.ToList()) if (!(c.waiting is WaitForEndOfFrame) && Ready(c)) Step(c);
@@ -273,7 +248,7 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToList())
             {
-                if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, x => true);
+                if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
                 Disable(c);
             }
             foreach (Transform child in go.transform.children.ToList()) Deactivate(child.gameObject);
@@ -310,7 +285,7 @@ namespace UnityEngine
                 Disable(comp);
                 if (comp is MonoBehaviour)
                 {
-                    StopCoroutines((MonoBehaviour)comp, x => true);
+                    StopCoroutines((MonoBehaviour)comp);
                     CancelTimers((MonoBehaviour)comp, null);
                     if (awoken.Remove(comp)) CallMessage(comp, "OnDestroy", null);
                     started.Remove((MonoBehaviour)comp);
@@ -352,17 +327,16 @@ namespace UnityEngine
         {
             Coroutine c = new Coroutine { owner = owner };
             if (routine == null) { c.done = true; return c; }
-            c.method = routine.GetType().Name.Split('>')[0].TrimStart('<');
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.ToList())
-                if (c.owner == (object)owner && which(c)) { c.done = true; coroutines.Remove(c); }
+                if (c.owner == (object)owner) { c.done = true; coroutines.Remove(c); }
         }
 
         static bool Ready(Coroutine c)
@@ -399,17 +373,13 @@ namespace UnityEngine
             coroutines.Remove(c);
         }
 
-        internal static void AddTimer(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddTimer(MonoBehaviour target, string method, float time)
         {
-            timers.Add(new Timer { target = target, method = method, at = Time.time + time, repeat = repeat });
+            timers.Add(new Timer { target = target, method = method, at = Time.time + time });
         }
         internal static void CancelTimers(MonoBehaviour target, string method)
         {
             timers.RemoveAll(t => t.target == (object)target && (method == null || t.method == method));
-        }
-        internal static bool HasTimer(MonoBehaviour target, string method)
-        {
-            return timers.Any(t => t.target == (object)target && (method == null || t.method == method));
         }
 
         /// <summary>The host's key command: the key is held down for the next frame.</summary>
@@ -419,8 +389,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         public string name { get; internal set; }
@@ -430,7 +398,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { name = Engine.currentScene }; }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, null); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, null); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();

@@ -18,7 +18,6 @@ namespace UnityEngine
         internal bool destroyed;
         public string name { get; set; }
 
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
         public override int GetHashCode() { return instanceId; }
@@ -33,8 +32,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public static Object Instantiate(Object original) { return Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Clone(original, parent); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object copy = Clone(original, null);
@@ -42,18 +39,8 @@ namespace UnityEngine
             GameObjectOf(copy).transform.rotation = rotation;
             return copy;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object copy = Clone(original, parent);
-            GameObjectOf(copy).transform.position = position;
-            GameObjectOf(copy).transform.rotation = rotation;
-            return copy;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         static GameObject GameObjectOf(Object o) { return o is GameObject ? (GameObject)o : ((Component)o).gameObject; }
 
@@ -154,7 +141,6 @@ namespace UnityEngine
             go.transform.root.gameObject.scene = Engine.DontDestroyScene;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
@@ -181,12 +167,7 @@ namespace UnityEngine
         public string tag { get; set; }
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -223,8 +204,6 @@ namespace UnityEngine
             if (value && !wasActive) Engine.Activate(this);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -253,17 +232,9 @@ namespace UnityEngine
                 c = AddComponent(type);
             return c;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type) { return (Component)GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -288,24 +259,12 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.components.OfType<T>());
-            return found.ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
         {
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour) Engine.CallMessage(c, methodName, value);
-        }
-        public void BroadcastMessage(string methodName)
-        {
-            SendMessage(methodName);
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName);
         }
 
         public static GameObject Find(string name)
@@ -317,8 +276,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.Live().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
@@ -333,19 +290,10 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string tag) { return owner.tag == tag; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
     }
 
     public class Behaviour : Component
@@ -367,21 +315,9 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return StartCoroutine((IEnumerator)Engine.CallMessage(this, methodName, value));
-        }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-        public void Invoke(string methodName, float time) { Engine.AddTimer(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddTimer(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.AddTimer(this, methodName, time); }
         public void CancelInvoke() { Engine.CancelTimers(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelTimers(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.HasTimer(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -408,7 +344,6 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
         public Vector3 forward { get { Quaternion q = rotation; return new Vector3(2 * (q.x * q.z + q.w * q.y), 2 * (q.y * q.z - q.w * q.x), 1 - 2 * (q.x * q.x + q.y * q.y)); } }
         public Vector3 TransformPoint(Vector3 point) { return position + point; }
 
@@ -449,22 +384,16 @@ namespace UnityEngine
 
         internal string PathName() { return parentTransform == null ? gameObject.name : parentTransform.PathName() + "/" + gameObject.name; }
 
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null) return;
             parentTransform.children.Remove(this);
             parentTransform.children.Insert(Math.Max(0, Math.Min(index, parentTransform.children.Count)), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
         public void Translate(Vector3 translation) { localPosition = localPosition + translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 eulers) { localEulerAngles = localEulerAngles + eulers; }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input, KeyCode and Touch (Unity is not available here): keys, mouse and touches hold what the host sets; nothing is pressed by default.
+// Stand-in for UnityEngine's Input, KeyCode and Touch (Unity is not available here): keys and mouse buttons hold what the host sets (its key command); nothing is pressed by default, and the host sets no touches, axes or mouse position, so there are no touches, axes read 0 and the mouse stays at (0, 0).
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,4 +1,5 @@
 using UnityEngine;
 
-public class EndOfTheGame : MonoBehaviour {
+public class EndOfTheGame : MonoBehaviour
+{
 }

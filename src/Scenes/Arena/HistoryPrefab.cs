@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class HistoryPrefab : MonoBehaviour
-{
+public class HistoryPrefab : MonoBehaviour {
     public Image iconImage;
     public Text playerNameText;
     public GameObject victoryContainer;
@@ -10,8 +9,7 @@ public class HistoryPrefab : MonoBehaviour
     public Text goldText;
     public Text starText;
 
-    public void loadRankedHistory(RankedHistory history, bool attacker)
-    {
+    public void loadRankedHistory(RankedHistory history, bool attacker) {
         gameObject.tag = "historyPrefab";
         iconImage.sprite = Resources.Load<Sprite>("sprites/icons/" + history.iconName);
         playerNameText.text = history.playerName;

@@ -1,15 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class PVPPlayerPanel : MonoBehaviour
-{
+public class PVPPlayerPanel : MonoBehaviour {
     public Image iconImage;
     public Text playerNameText;
     public Image leagueImage;
     public Text leagueText;
 
-    public void loadWithOnlineProfile(OnlineProfile profile)
-    {
+    public void loadWithOnlineProfile(OnlineProfile profile) {
         iconImage.sprite = profile.GetProfileImageSprite();
         playerNameText.text = profile.playerName;
         leagueImage.sprite = profile.getLeagueSprite();

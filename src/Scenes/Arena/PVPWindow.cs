@@ -1,7 +1,6 @@
 using UnityEngine;
 
-public class PVPWindow : MonoBehaviour
-{
+public class PVPWindow : MonoBehaviour {
     public PVPPlayerPanel player1;
     public PVPPlayerPanel player2;
 }

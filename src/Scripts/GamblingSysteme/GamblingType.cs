@@ -1,5 +1,4 @@
-public enum GamblingType
-{
+public enum GamblingType {
 	POTION_LEVEL_1,
 	POTION_LEVEL_2,
 	POTION_LEVEL_3,

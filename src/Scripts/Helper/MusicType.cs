@@ -1,5 +1,4 @@
-public enum MusicType
-{
+public enum MusicType {
 	MENU,
 	FIGHT,
 	BOSS,

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class InfiniteDungeonFloorLevel : MonoBehaviour
-{
+public class InfiniteDungeonFloorLevel : MonoBehaviour {
 	public int theme;
 	public Text floorText;
 	public Image floorImage;
@@ -11,8 +10,7 @@ public class InfiniteDungeonFloorLevel : MonoBehaviour
 	public GameObject doneImage;
 
 	// a floor opens once the one below has been achieved
-	public void loadFloor(int floor, int floorAchieved)
-	{
+	public void loadFloor(int floor, int floorAchieved) {
 		floorText.text = Strings.Get("FLOOR") + " " + floor;
 		floorImage.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/campaign/manor/floors/theme_" + theme + "/floor");
 		bool accessible = floor <= floorAchieved + 1;

@@ -2,8 +2,6 @@ public class ArenaReward {
 	public int year;
 	public int month;
 
-	public ArenaReward() {}
-
 	public ArenaReward(int year, int month) {
 		this.year = year;
 		this.month = month;

@@ -1,6 +1,6 @@
 public enum DialogCondition
 {
-	DEFAULT,
-	HAS_READ_DIALOG,
-	HAS_VISITED_ROOM
+    DEFAULT,
+    HAS_READ_DIALOG,
+    HAS_VISITED_ROOM
 }

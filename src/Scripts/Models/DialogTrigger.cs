@@ -1,4 +1,4 @@
 public enum DialogTrigger
 {
-	DURING
+    DURING
 }

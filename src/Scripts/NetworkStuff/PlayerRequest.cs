@@ -4,8 +4,6 @@ public class PlayerRequest
 	public string secretKey;
 	public Platform platform;
 
-	public PlayerRequest(){}
-
 	public void fillWithOnlineProfile(OnlineProfile onlineProfile){
 		this.deviceId = onlineProfile.deviceId;
 		this.secretKey = onlineProfile.secretKey;

@@ -1,41 +1,53 @@
 using UnityEngine;
+using UnityEngine.UI;
 
-public class SplashMain : MonoBehaviour {
-
+public class SplashMain : MonoBehaviour
+{
 	public GameObject cloudSaveDialog;
+	public Button confirmCloudSaveButton;
+	public Button refuseCloudSaveButton;
 	private CloudSave cloudSaveProposed;
 	private bool leaving;
 
 	// PlayerModel loads the save, or makes a new game on the first start
-	void Start() {
+	void Start()
+	{
 		PlayerModel.Instance.splashMain = this;
 		PlayerModel.Instance.currentScene = "SplashScene";
 		cloudSaveDialog.SetActive(false);
-		if (PlayerModel.Instance.SAVE_CORRUPTED) {
+		confirmCloudSaveButton.onClick.AddListener(ConfirmCloudSave);
+		refuseCloudSaveButton.onClick.AddListener(RefuseCloudSave);
+		if (PlayerModel.Instance.SAVE_CORRUPTED)
+		{
 			Debug.LogError("the save can't be read: it is left as it is");
 		}
 	}
 
-	void Update() {
-		if (leaving || cloudSaveDialog.activeSelf || PlayerModel.Instance.waitingAsyncLoad) {
+	void Update()
+	{
+		if (leaving || cloudSaveDialog.activeSelf || PlayerModel.Instance.waitingAsyncLoad)
+		{
 			return;
 		}
 		leaving = true;
 		SceneTransition.LoadScene("MenuScene");
 	}
 
-	public void ShowConfirmDialogForCloudSave(CloudSave cloudSave) {
+	public void ShowConfirmDialogForCloudSave(CloudSave cloudSave)
+	{
 		cloudSaveProposed = cloudSave;
 		cloudSaveDialog.SetActive(true);
 	}
 
-	public void ConfirmCloudSave() {
+	public void ConfirmCloudSave()
+	{
 		PlayerModel.Instance.settings.isCloudEnableOnMobile = true;
 		MobileCloudManager.LoadFromCloud(cloudSaveProposed);
 		cloudSaveDialog.SetActive(false);
 	}
 
-	public void RefuseCloudSave() {
+	public void RefuseCloudSave()
+	{
 		cloudSaveDialog.SetActive(false);
 	}
 }

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ExploRecordingUtils : MonoBehaviour
-{
+public class ExploRecordingUtils : MonoBehaviour {
 	private static ExploRecordingUtils instance;
 
 	public Texture2D thumbnail;
@@ -14,10 +13,8 @@ public class ExploRecordingUtils : MonoBehaviour
 	private bool paused;
 	private Dictionary<string, object> metadata = new Dictionary<string, object>();
 
-	public static ExploRecordingUtils Instance
-	{
-		get
-		{
+	public static ExploRecordingUtils Instance {
+		get {
 			if (instance == null) {
 				GameObject recorderGameObject = new GameObject("ExploRecordingUtils");
 				DontDestroyOnLoad(recorderGameObject);
@@ -28,25 +25,21 @@ public class ExploRecordingUtils : MonoBehaviour
 	}
 
 	// replays were recorded with Everyplay, which exists on iOS and Android only
-	public bool IsReplayRecordingSupported()
-	{
+	public bool IsReplayRecordingSupported() {
 		return DevUtils.isIOS() || DevUtils.isAndroid();
 	}
 
-	public bool IsReplayRecordingEnabled()
-	{
+	public bool IsReplayRecordingEnabled() {
 		return IsReplayRecordingSupported() && PlayerModel.Instance.settings.enabledRecording;
 	}
 
-	public void Init()
-	{
+	public void Init() {
 		thumbnail = null;
 		thumbnailDelegateAction = null;
 		metadata.Clear();
 	}
 
-	public void StartRecord()
-	{
+	public void StartRecord() {
 		if (!IsReplayRecordingEnabled()) {
 			return;
 		}
@@ -54,52 +47,43 @@ public class ExploRecordingUtils : MonoBehaviour
 		paused = false;
 	}
 
-	public void StopRecord()
-	{
+	public void StopRecord() {
 		recording = false;
 		paused = false;
 	}
 
-	public void Pause()
-	{
+	public void Pause() {
 		paused = recording;
 	}
 
-	public void Resume()
-	{
+	public void Resume() {
 		paused = false;
 	}
 
-	public bool isRecording()
-	{
+	public bool isRecording() {
 		return recording;
 	}
 
-	public void EnableCommentary(bool microphone, bool faceCam)
-	{
+	public void EnableCommentary(bool microphone, bool faceCam) {
 		metadata["microphone"] = microphone;
 		metadata["facecam"] = faceCam;
 	}
 
-	public void SetMetadata(string key, object value)
-	{
+	public void SetMetadata(string key, object value) {
 		metadata[key] = value;
 	}
 
-	public void CheckIfWeHaveToTakeThumbnail()
-	{
+	public void CheckIfWeHaveToTakeThumbnail() {
 		if (recording && !paused && thumbnail == null) {
 			TakeThumbnail();
 		}
 	}
 
-	public void TakeThumbnail()
-	{
+	public void TakeThumbnail() {
 		StartCoroutine(captureThumbnail());
 	}
 
-	private IEnumerator captureThumbnail()
-	{
+	private IEnumerator captureThumbnail() {
 		yield return new WaitForEndOfFrame();
 		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
@@ -110,16 +94,14 @@ public class ExploRecordingUtils : MonoBehaviour
 		}
 	}
 
-	public void ShareRecord(int matchId)
-	{
+	public void ShareRecord(int matchId) {
 		metadata["match_id"] = matchId;
 		object title;
 		metadata.TryGetValue("title", out title);
 		PlatformIntegrationManager.Instance.platformService.ShareOnSocialNetwork(SocialNetworkType.OTHER, title as string, ConstantsDR.GetStoreURL(), thumbnail);
 	}
 
-	public void PlayLastRecording()
-	{
+	public void PlayLastRecording() {
 		Debug.LogWarning("no replay player on this platform, last recording metadata : " + string.Join(", ", metadata));
 	}
 }

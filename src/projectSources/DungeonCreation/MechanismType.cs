@@ -1,9 +1,8 @@
-public enum MechanismType
-{
-	ENTRANCE,
-	TREASURE,
-	KEY,
-	DOOR,
-	MAGIC_DOOR,
-	SIGN_PANEL
+public enum MechanismType {
+  ENTRANCE,
+  TREASURE,
+  KEY,
+  DOOR,
+  MAGIC_DOOR,
+  SIGN_PANEL
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity is not available here): UIBehaviour, the pointer/drag handler interfaces, event data, EventSystem, EventTrigger.
+// Stand-in for UnityEngine.EventSystems (Unity is not available here): UIBehaviour, the pointer/drag handler interfaces (bare markers: nothing here sends pointer events), event data, EventSystem, EventTrigger.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -8,14 +8,14 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour { }
 
     public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { }
+    public interface IPointerExitHandler : IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { }
+    public interface IBeginDragHandler : IEventSystemHandler { }
+    public interface IDragHandler : IEventSystemHandler { }
+    public interface IEndDragHandler : IEventSystemHandler { }
+    public interface IDropHandler : IEventSystemHandler { }
 
     public class BaseEventData { }
 
@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static EventSystem instance;
-        internal GameObject selected;
 
         // Every UI scene holds one event system; the first use makes it.
         public static EventSystem current

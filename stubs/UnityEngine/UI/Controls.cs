@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's controls (Unity is not available here): Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar, InputField, Dropdown.
+// Stand-in for UnityEngine.UI's controls (Unity is not available here): Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar, InputField, Dropdown (nothing is drawn: an option's image is not kept, and selecting a control has nothing to do, no keyboard focus is shown).
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,7 +17,7 @@ namespace UnityEngine.UI
         public Transition transition { get; set; }
         public ColorBlock colors { get; set; }
         public Image image { get { return GetComponent<Image>(); } }
-        public void Select() { EventSystem.current.selected = gameObject; }
+        public void Select() { }
     }
 
     public class Button : Selectable
@@ -91,9 +91,8 @@ namespace UnityEngine.UI
         public class OptionData
         {
             internal readonly string text;
-            readonly Sprite image;
             public OptionData(string text) { this.text = text; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+            public OptionData(string text, Sprite image) : this(text) { }
         }
         public class DropdownEvent : UnityEvent<int> { }
         readonly DropdownEvent changed = new DropdownEvent();

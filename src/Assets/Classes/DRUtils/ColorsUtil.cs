@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-public class ColorsUtil {
+public class ColorsUtil
+{
 	public static Color blueColorForEffect = colorFromRGB(84, 168, 255);
 	public static Color darkOrangeText = colorFromRGB(214, 110, 30);
 	public static Color darkYellowTitle = colorFromRGB(200, 158, 41);
@@ -17,12 +18,14 @@ public class ColorsUtil {
 		colorFromRGB(220, 80, 220), colorFromRGB(255, 220, 60), colorFromRGB(60, 220, 220)
 	};
 
-	public static Color colorFromRGB(int r, int g, int b) {
+	public static Color colorFromRGB(int r, int g, int b)
+	{
 		return new Color(r / 255f, g / 255f, b / 255f);
 	}
 
 	// "RRGGBBAA"
-	public static Color HexToColor(string hex) {
+	public static Color HexToColor(string hex)
+	{
 		byte r = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
 		byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
 		byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
@@ -31,16 +34,19 @@ public class ColorsUtil {
 	}
 
 	// one background color per dungeon theme, theme 1 first
-	public static List<Color> themeColorList() {
+	public static List<Color> themeColorList()
+	{
 		return new List<Color> {
 			colorFromRGB(70, 80, 110), colorFromRGB(60, 100, 60), colorFromRGB(40, 110, 80),
 			colorFromRGB(170, 130, 70), colorFromRGB(100, 60, 110)
 		};
 	}
 
-	public static List<Color> getPortalColorList(int numberOfPortals) {
+	public static List<Color> getPortalColorList(int numberOfPortals)
+	{
 		List<Color> colors = new List<Color>();
-		for (int i = 0; i < numberOfPortals; i++) {
+		for (int i = 0; i < numberOfPortals; i++)
+		{
 			colors.Add(portalColors[i % portalColors.Length]);
 		}
 		return colors;

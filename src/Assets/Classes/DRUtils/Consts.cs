@@ -1,5 +1,7 @@
-public class Consts {
-	public enum SpellId {
+public class Consts
+{
+	public enum SpellId
+	{
 		POTIONS = 10
 	}
 }

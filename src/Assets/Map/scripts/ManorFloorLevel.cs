@@ -3,23 +3,23 @@ using UnityEngine.UI;
 
 public class ManorFloorLevel : MonoBehaviour
 {
-	public const int POURCENT_PER_FLOOR = 20;
+    public const int POURCENT_PER_FLOOR = 20;
 
-	public int theme;
-	public Text floorText;
-	public Image floorImage;
-	public Button launchButton;
-	public GameObject lockImage;
-	public GameObject doneImage;
+    public int theme;
+    public Text floorText;
+    public Image floorImage;
+    public Button launchButton;
+    public GameObject lockImage;
+    public GameObject doneImage;
 
-	// a floor opens once the one below is done; each floor done counts for 20% of the manor
-	public void loadFloor(int floor, int pourcentAchieved)
-	{
-		floorText.text = Strings.Get("FLOOR") + " " + floor;
-		floorImage.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/campaign/manor/floors/theme_" + theme + "/floor");
-		bool accessible = pourcentAchieved >= (floor - 1) * POURCENT_PER_FLOOR;
-		launchButton.interactable = accessible;
-		lockImage.SetActive(!accessible);
-		doneImage.SetActive(pourcentAchieved >= floor * POURCENT_PER_FLOOR);
-	}
+    // a floor opens once the one below is done; each floor done counts for 20% of the manor
+    public void loadFloor(int floor, int pourcentAchieved)
+    {
+        floorText.text = Strings.Get("FLOOR") + " " + floor;
+        floorImage.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/campaign/manor/floors/theme_" + theme + "/floor");
+        bool accessible = pourcentAchieved >= (floor - 1) * POURCENT_PER_FLOOR;
+        launchButton.interactable = accessible;
+        lockImage.SetActive(!accessible);
+        doneImage.SetActive(pourcentAchieved >= floor * POURCENT_PER_FLOOR);
+    }
 }

@@ -1,7 +1,6 @@
 using System;
 
 [Serializable]
-public class Friend : OnlineProfile
-{
+public class Friend : OnlineProfile {
 
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
-public class FriendListObjects
-{
+public class FriendListObjects {
     public List<FriendInvitation> invitations;
     public List<Friend> friends;
 }

@@ -1,5 +1,4 @@
-public class FriendMatchAcceptObject
-{
+public class FriendMatchAcceptObject {
     public int matchId;
     public Dungeon dungeon;
 }

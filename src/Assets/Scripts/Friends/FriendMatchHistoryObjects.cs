@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
-public class FriendMatchHistoryObjects
-{
+public class FriendMatchHistoryObjects {
     public List<FriendMatchRequest> requests;
     public List<FriendMatchResult> results;
 }

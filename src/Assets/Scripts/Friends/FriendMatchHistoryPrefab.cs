@@ -1,15 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FriendMatchHistoryPrefab : MonoBehaviour
-{
+public class FriendMatchHistoryPrefab : MonoBehaviour {
     public Image iconImage;
     public Text playerNameText;
     public GameObject victoryContainer;
     public GameObject defeatContainer;
 
-    public void load(FriendMatchResult history)
-    {
+    public void load(FriendMatchResult history) {
         gameObject.tag = "historyPrefab";
         iconImage.sprite = history.friend.GetProfileImageSprite();
         playerNameText.text = history.friend.playerName;

@@ -1,5 +1,4 @@
-public class FriendMatchRequest
-{
+public class FriendMatchRequest {
     public int matchId;
     public GameMode gameMode;
     public Friend friend;

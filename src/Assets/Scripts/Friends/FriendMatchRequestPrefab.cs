@@ -1,16 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FriendMatchRequestPrefab : MonoBehaviour
-{
+public class FriendMatchRequestPrefab : MonoBehaviour {
     public Image iconImage;
     public Text playerNameText;
     public Button playButton;
     public Button refuseButton;
     public GameObject waitingContainer;
 
-    public void Load(FriendsMain friendsMain, FriendMatchRequest request)
-    {
+    public void Load(FriendsMain friendsMain, FriendMatchRequest request) {
         gameObject.tag = "friendMatchPrefab";
         iconImage.sprite = request.friend.GetProfileImageSprite();
         playerNameText.text = request.friend.playerName;

@@ -1,5 +1,4 @@
-public class FriendMatchResult
-{
+public class FriendMatchResult {
     public Friend friend;
     public int result;
 }

@@ -1,7 +1,5 @@
-public class FriendMatchUtils
-{
-    public static bool IsYourTurnToPlay(FriendMatchRequest match)
-    {
+public class FriendMatchUtils {
+    public static bool IsYourTurnToPlay(FriendMatchRequest match) {
         OnlineProfile profile = PlayerModel.Instance.player.onlineProfile;
         return match.deviceIdToPlay == profile.deviceId && match.platformToPlay == profile.platform;
     }

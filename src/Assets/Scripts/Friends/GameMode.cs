@@ -1,4 +1,3 @@
-public enum GameMode
-{
+public enum GameMode {
     NORMAL = 0
 }

@@ -1,7 +1,7 @@
 public enum TypeRoom
 {
-	GROUP_ROOM,
-	TRAP_ROOM,
-	KEY_ROOM,
-	DOOR_ROOM
+    GROUP_ROOM,
+    TRAP_ROOM,
+    KEY_ROOM,
+    DOOR_ROOM
 }

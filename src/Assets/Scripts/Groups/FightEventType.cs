@@ -1,5 +1,4 @@
-public enum FightEventType
-{
+public enum FightEventType {
 	NONE,
 	NORMAL,
 	FOG,

@@ -4,66 +4,66 @@ using UnityEngine;
 
 // the platform of an online profile: the game's own builds run on Steam
 public enum Platform {
-	STEAM
+    STEAM
 }
 
 public enum SocialNetworkType {
-	FACEBOOK,
-	TWITTER,
-	WEIBO,
-	OTHER
+    FACEBOOK,
+    TWITTER,
+    WEIBO,
+    OTHER
 }
 
 public class PlayerInfos {
-	public string name;
-	public string platformId;
-	public Sprite platformSprite;
+    public string name;
+    public string platformId;
+    public Sprite platformSprite;
 }
 
 public class PlayerInfosCallback {
-	public Action<PlayerInfos> success;
-	public Action<string> error;
+    public Action<PlayerInfos> success;
+    public Action<string> error;
 
-	public PlayerInfosCallback(Action<PlayerInfos> onSuccess, Action<string> onError) {
-		this.success = onSuccess;
-		this.error = onError;
-	}
+    public PlayerInfosCallback(Action<PlayerInfos> onSuccess, Action<string> onError) {
+        this.success = onSuccess;
+        this.error = onError;
+    }
 }
 
 public class PlayerFriendListCallback {
-	public Action<List<PlatformFriend>> success;
-	public Action<string> error;
+    public Action<List<PlatformFriend>> success;
+    public Action<string> error;
 
-	public PlayerFriendListCallback(Action<List<PlatformFriend>> onSuccess, Action<string> onError) {
-		this.success = onSuccess;
-		this.error = onError;
-	}
+    public PlayerFriendListCallback(Action<List<PlatformFriend>> onSuccess, Action<string> onError) {
+        this.success = onSuccess;
+        this.error = onError;
+    }
 }
 
 public class PlatformFriend {
-	public enum StatusEnum {
-		ONLINE,
-		OFFLINE
-	}
+    public enum StatusEnum {
+        ONLINE,
+        OFFLINE
+    }
 
-	public string platformId;
-	public string name;
-	public StatusEnum status;
-	public Sprite iconSprite;
+    public string platformId;
+    public string name;
+    public StatusEnum status;
+    public Sprite iconSprite;
 
-	public PlatformFriend() {}
+    public PlatformFriend() {}
 
-	public PlatformFriend(string platformId) {
-		this.platformId = platformId;
-	}
+    public PlatformFriend(string platformId) {
+        this.platformId = platformId;
+    }
 }
 
 public class InstallInfos {
-	public bool installed;
-	public ulong punSizeOnDisk;
-	public string pchFolder;
-	public uint cchFolderSize = 1024;
-	public uint punTimeStamp;
+    public bool installed;
+    public ulong punSizeOnDisk;
+    public string pchFolder;
+    public uint cchFolderSize = 1024;
+    public uint punTimeStamp;
 }
 
 public class GetUserVoteCallback {

@@ -1,7 +1,7 @@
 public enum DungeonCategory
 {
-	STORY = 0,
-	PUZZLE = 1,
-	CHALLENGING = 2,
-	FUN = 3
+    STORY = 0,
+    PUZZLE = 1,
+    CHALLENGING = 2,
+    FUN = 3
 }

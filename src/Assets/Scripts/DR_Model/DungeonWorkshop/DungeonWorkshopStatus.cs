@@ -1,5 +1,5 @@
 public enum DungeonWorkshopStatus
 {
-	WORK_IN_PROGRESS = 0,
-	COMPLETED = 1
+    WORK_IN_PROGRESS = 0,
+    COMPLETED = 1
 }

@@ -1,6 +1,6 @@
 public enum PreviewAvailableEnum
 {
-	NONE = 0,
-	CUSTOM = 1,
-	THEME_1_INTRO = 2
+    NONE = 0,
+    CUSTOM = 1,
+    THEME_1_INTRO = 2
 }

@@ -1,6 +1,6 @@
 public enum DamageType
 {
-	PHYSICAL,
-	MAGICAL,
-	PUR
+    PHYSICAL,
+    MAGICAL,
+    PUR
 }

@@ -1,6 +1,6 @@
 public enum SkillType
 {
-	PASSIVE,
-	COUNTER,
-	OUT_OF_FIGHT
+    PASSIVE,
+    COUNTER,
+    OUT_OF_FIGHT
 }
