@@ -12,7 +12,7 @@ static class HostRun
         return dir;
     }
 
-    public static string Run(string dataDir, string commands, string scene = null)
+    public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer")
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
         {
@@ -20,6 +20,7 @@ static class HostRun
             WorkingDirectory = dataDir,
         };
         info.Environment["GAME_DATA_DIR"] = dataDir;
+        info.Environment["GAME_PLATFORM"] = platform;
         info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9";
         using (Process process = Process.Start(info))
         {

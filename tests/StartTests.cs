@@ -31,4 +31,15 @@ public class StartTests
         Assert.DoesNotContain("scene CraftScene", output);
         Assert.Contains("MenuScene/infoContainer/infoText: This feature is not available", output);
     }
+
+    [Fact]
+    public void OnAndroidTheLicenceIsCheckedAtStartAndARefusalMarksThePlayer()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "frames 2\nquit\n", platform: "Android");
+        Assert.Contains("\"isOnHackedVersion\":true", File.ReadAllText(Path.Combine(dir, "player.json")));
+        string steamDir = HostRun.NewDataDir();
+        HostRun.Run(steamDir, "frames 2\nquit\n");
+        Assert.Contains("\"isOnHackedVersion\":false", File.ReadAllText(Path.Combine(steamDir, "player.json")));
+    }
 }

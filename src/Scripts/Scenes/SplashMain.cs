@@ -21,6 +21,10 @@ public class SplashMain : MonoBehaviour
 		{
 			Debug.LogError("the save can't be read: it is left as it is");
 		}
+		if (DevUtils.isAndroid())
+		{
+			VelvaLix.LicenseChecking.CheckAndroidLicense();
+		}
 	}
 
 	void Update()
