@@ -12,7 +12,7 @@ static class HostRun
         return dir;
     }
 
-    public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer")
+    public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer", string language = "en_US.UTF-8")
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
         {
@@ -21,6 +21,7 @@ static class HostRun
         };
         info.Environment["GAME_DATA_DIR"] = dataDir;
         info.Environment["GAME_PLATFORM"] = platform;
+        info.Environment["LANG"] = language;
         info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9";
         using (Process process = Process.Start(info))
         {

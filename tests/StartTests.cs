@@ -42,4 +42,13 @@ public class StartTests
         HostRun.Run(steamDir, "frames 2\nquit\n");
         Assert.Contains("\"isOnHackedVersion\":false", File.ReadAllText(Path.Combine(steamDir, "player.json")));
     }
+
+    [Fact]
+    public void ANewGameKeepsTheSystemsLanguageAndTheScreensSpeakIt()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick CraftScene\ntexts\nquit\n", language: "fr_FR.UTF-8");
+        Assert.Contains("infoText: Cette fonctionnalité n'est pas disponible", output);
+        Assert.Contains("\"preferedLanguage\":\"French\"", File.ReadAllText(Path.Combine(dir, "settings.json")));
+    }
 }

@@ -172,7 +172,7 @@ namespace UnityEngine
             foreach (GameObject go in roots) go.SetActive(true);
         }
 
-        // Scene wiring: what a saved scene would hold in a script's serialized object fields.
+        // Scene wiring: what a saved scene would hold in a script's serialized fields: objects, and empty strings, lists, arrays.
         internal static void Wire(Component c)
         {
             if (deferredWiring != null) deferredWiring.Add(c); else Wire(c, 0);
@@ -184,6 +184,7 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (f.GetValue(c) != null) continue;
+                if (t == typeof(string)) { f.SetValue(c, ""); continue; }
                 if (t.IsArray) { f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0)); continue; }
                 if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(t)); continue; }
                 if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract) continue;

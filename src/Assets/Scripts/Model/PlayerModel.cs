@@ -113,6 +113,7 @@ public partial class PlayerModel
         bench = new Bench();
         inventory = new Inventory();
         settings = new Settings();
+        settings.preferedLanguage = Strings.getCurrentLanguage();
         workshop = new Workshop();
         builderInformations = new BuilderInformations();
         dungeonInProgress = new DungeonInProgress();
