@@ -45,29 +45,21 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        Run(args.Length > 0 ? args[0] : "SplashScene", Console.In, Console.Out);
-        return 0;
-    }
-
-    public static void Run(string scene, System.IO.TextReader input, System.IO.TextWriter output)
-    {
-        Out = output;
         Engine.SceneLoader = BuildScene;
-        Engine.LoadScene(scene);
+        Engine.LoadScene(args.Length > 0 ? args[0] : "SplashScene");
         Settle();
         string line;
-        while ((line = input.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             if (line == "quit") break;
             try { Command(line); }
-            catch (Exception e) { Out.WriteLine("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
         }
         Engine.Quit();
+        return 0;
     }
-
-    static System.IO.TextWriter Out = Console.Out;
 
     // One frame, and more while frames end by loading a scene, so that the new scene has started.
     static void Settle()
@@ -78,13 +70,13 @@ public static class Program
     static int BuildScene(string name)
     {
         string[] scripts;
-        if (!Scenes.TryGetValue(name, out scripts)) { Out.WriteLine("scene " + name + ": unknown scene"); return -1; }
-        Out.WriteLine("scene " + name);
+        if (!Scenes.TryGetValue(name, out scripts)) { Console.WriteLine("scene " + name + ": unknown scene"); return -1; }
+        Console.WriteLine("scene " + name);
         var roots = new List<KeyValuePair<string, Type>>();
         foreach (string script in scripts)
         {
             Type type = Game.GetType(script);
-            if (type == null) Out.WriteLine("scene " + name + ": " + script + " is not in the build yet");
+            if (type == null) Console.WriteLine("scene " + name + ": " + script + " is not in the build yet");
             else roots.Add(new KeyValuePair<string, Type>(script == scripts[0] ? name : script, type));
         }
         Engine.AddRootScripts(roots);
@@ -118,18 +110,22 @@ public static class Program
                 break;
             case "texts":
                 foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-                    if (!string.IsNullOrEmpty(text.text)) Out.WriteLine(PathOf(text.transform) + ": " + text.text);
+                    if (!string.IsNullOrEmpty(text.text)) Console.WriteLine(PathOf(text.transform) + ": " + text.text);
                 break;
             default:
-                Out.WriteLine("unknown command: " + words[0]);
+                Console.WriteLine("unknown command: " + words[0]);
                 break;
         }
     }
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
-    static Component Find(string typeName)
+    // The scene's object of the type named before the dot, and the member named after it.
+    static Component Find(string typeAndMember, out string member)
     {
+        int dot = typeAndMember.LastIndexOf('.');
+        string typeName = typeAndMember.Substring(0, dot);
+        member = typeAndMember.Substring(dot + 1);
         Type type = Game.GetType(typeName) ?? typeof(Text).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
         if (type == null) throw new Exception(typeName + " is not in the build");
         Component found = (Component)UnityEngine.Object.FindObjectOfType(type);
@@ -140,9 +136,8 @@ public static class Program
     static void Click(string rest)
     {
         string[] parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        int dot = parts[0].LastIndexOf('.');
-        Component target = Find(parts[0].Substring(0, dot));
-        string name = parts[0].Substring(dot + 1);
+        string name;
+        Component target = Find(parts[0], out name);
         string[] args = parts.Skip(1).ToArray();
         // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object.
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
@@ -164,9 +159,8 @@ public static class Program
     static void TypeInto(string rest)
     {
         string[] parts = rest.Split(new[] { ' ' }, 2);
-        int dot = parts[0].LastIndexOf('.');
-        Component target = Find(parts[0].Substring(0, dot));
-        string name = parts[0].Substring(dot + 1);
+        string name;
+        Component target = Find(parts[0], out name);
         FieldInfo field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         if (field == null) throw new Exception(parts[0] + " is no field");
         ((InputField)field.GetValue(target)).text = parts.Length > 1 ? parts[1] : "";
