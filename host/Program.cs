@@ -6,39 +6,53 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
+public sealed class Scene
+{
+    public readonly string[] scripts, facts;
+    public Scene(string scripts, params string[] facts) { this.scripts = scripts.Split(' '); this.facts = facts; }
+}
+
 public static class Program
 {
-    // Each scene that the code loads, and the scripts its root objects hold: the first on an object named after the
-    // scene, each other on an object of its own (singletons that survive scene loads keep their own object).
-    public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+    // Each scene that the code loads: the scripts its root objects hold (the first on an object named after the scene,
+    // each other on an object of its own; singletons that survive scene loads keep their own object), then the scene's
+    // facts (README "Scene and prefab facts").
+    public static readonly Dictionary<string, Scene> Scenes = new Dictionary<string, Scene>
     {
-        { "SplashScene", new[] { "SplashMain", "Strings", "SoundHelper", "MusicHelper" } },
-        { "MenuScene", new[] { "MenuMain", "Menus" } },
-        { "CampaignScene", new[] { "CampaignMain", "Menus" } },
-        { "ExplorationScene", new[] { "ExplorationMain" } },
-        { "FightScene", new[] { "FightMain", "FightSoundHelper" } },
-        { "CraftScene", new[] { "CraftMain", "Menus" } },
-        { "ShopScene", new[] { "ShopMain", "Menus" } },
-        { "ArenaScene", new[] { "ArenaMain", "Menus" } },
-        { "LadderListScene", new[] { "LadderScene", "Menus" } },
-        { "ProfileScene", new[] { "EquipmentMain", "Menus" } },
-        { "FriendsScene", new[] { "FriendsMain", "Menus" } },
-        { "DungeonCreationScene", new[] { "DungeonCreationMain" } },
-        { "BuilderScene", new[] { "BuilderMain", "Menus" } },
-        { "ManorScene", new[] { "ManorMain", "Menus" } },
-        { "InfiniteDungeonScene", new[] { "InfiniteDungeonMain", "Menus" } },
-        { "RouletteScene", new[] { "RouletteMain", "Menus" } },
-        { "SkinScene", new[] { "SkinMain", "Menus" } },
-        { "SettingsScene", new[] { "SettingsMain" } },
-        { "CreditsScene", new[] { "CreditsScene" } },
-        { "QuestEditor", new[] { "QuestEditorMain" } },
-        { "trailerRecord", new[] { "TrailerRecorder" } },
-        { "BehaviourEditor", new[] { "BehaviourEditorMain" } },
-        { "TestsScene", new[] { "TestsMain" } },
-        { "TestGamePad", new[] { "TestGamePadMain" } },
+        { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
+        { "MenuScene", new Scene("MenuMain Menus",
+            "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
+            "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "root Canvas", "root DisplayGeneral",
+            "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
+            "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
+            "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
+            "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET") },
+        { "CampaignScene", new Scene("CampaignMain Menus") },
+        { "ExplorationScene", new Scene("ExplorationMain") },
+        { "FightScene", new Scene("FightMain FightSoundHelper") },
+        { "CraftScene", new Scene("CraftMain Menus") },
+        { "ShopScene", new Scene("ShopMain Menus") },
+        { "ArenaScene", new Scene("ArenaMain Menus") },
+        { "LadderListScene", new Scene("LadderScene Menus") },
+        { "ProfileScene", new Scene("EquipmentMain Menus") },
+        { "FriendsScene", new Scene("FriendsMain Menus") },
+        { "DungeonCreationScene", new Scene("DungeonCreationMain") },
+        { "BuilderScene", new Scene("BuilderMain Menus") },
+        { "ManorScene", new Scene("ManorMain Menus") },
+        { "InfiniteDungeonScene", new Scene("InfiniteDungeonMain Menus") },
+        { "RouletteScene", new Scene("RouletteMain Menus") },
+        { "SkinScene", new Scene("SkinMain Menus") },
+        { "SettingsScene", new Scene("SettingsMain") },
+        { "CreditsScene", new Scene("CreditsScene") },
+        { "QuestEditor", new Scene("QuestEditorMain") },
+        { "trailerRecord", new Scene("TrailerRecorder") },
+        { "BehaviourEditor", new Scene("BehaviourEditorMain") },
+        { "TestsScene", new Scene("TestsMain") },
+        { "TestGamePad", new Scene("TestGamePadMain") },
     };
 
     static readonly Assembly Game = Assembly.Load("Game");
@@ -69,8 +83,9 @@ public static class Program
 
     static int BuildScene(string name)
     {
-        string[] scripts;
-        if (!Scenes.TryGetValue(name, out scripts)) { Console.WriteLine("scene " + name + ": unknown scene"); return -1; }
+        Scene scene;
+        if (!Scenes.TryGetValue(name, out scene)) { Console.WriteLine("scene " + name + ": unknown scene"); return -1; }
+        string[] scripts = scene.scripts;
         Console.WriteLine("scene " + name);
         var roots = new List<KeyValuePair<string, Type>>();
         foreach (string script in scripts)
@@ -79,7 +94,7 @@ public static class Program
             if (type == null) Console.WriteLine("scene " + name + ": " + script + " is not in the build yet");
             else roots.Add(new KeyValuePair<string, Type>(script == scripts[0] ? name : script, type));
         }
-        Engine.AddRootScripts(roots);
+        Engine.AddRootScripts(roots, scene.facts);
         return Scenes.Keys.ToList().IndexOf(name);
     }
 
@@ -102,8 +117,11 @@ public static class Program
                 Settle();
                 break;
             case "key":
-                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true));
+                foreach (string key in rest.Trim().Split('+')) Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
                 Settle();
+                break;
+            case "wait":
+                System.Threading.Thread.Sleep((int)(float.Parse(rest.Trim(), CultureInfo.InvariantCulture) * 1000));
                 break;
             case "frames":
                 for (int i = int.Parse(rest.Trim()); i > 0; i--) if (Engine.Frame()) Settle();
@@ -120,17 +138,19 @@ public static class Program
 
     static string PathOf(Transform t) { return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name; }
 
-    // The scene's object of the type named before the dot, and the member named after it.
+    // The scene's object of the type named before the dot (Type#N: the N-th active one, scene order), and the member
+    // named after it.
     static Component Find(string typeAndMember, out string member)
     {
         int dot = typeAndMember.LastIndexOf('.');
-        string typeName = typeAndMember.Substring(0, dot);
+        string[] typeName = typeAndMember.Substring(0, dot).Split('#');
         member = typeAndMember.Substring(dot + 1);
-        Type type = Game.GetType(typeName) ?? typeof(Text).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-        if (type == null) throw new Exception(typeName + " is not in the build");
-        Component found = (Component)UnityEngine.Object.FindObjectOfType(type);
-        if (found == null) throw new Exception("no active " + typeName + " in the scene");
-        return found;
+        Type type = Game.GetType(typeName[0]) ?? typeof(Text).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName[0]);
+        if (type == null) throw new Exception(typeName[0] + " is not in the build");
+        UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
+        int n = typeName.Length > 1 ? int.Parse(typeName[1]) : 0;
+        if (found.Length <= n) throw new Exception("no active " + string.Join("#", typeName) + " in the scene");
+        return (Component)found[n];
     }
 
     static void Click(string rest)
@@ -139,13 +159,16 @@ public static class Program
         string name;
         Component target = Find(parts[0], out name);
         string[] args = parts.Skip(1).ToArray();
-        // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object.
+        // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object; a pointer
+        // event's data is a plain one.
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length && (m.IsPublic || name.StartsWith("OnMouse")));
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !typeof(BaseEventData).IsAssignableFrom(p.ParameterType)) == args.Length
+                && (m.IsPublic || name.StartsWith("OnMouse")));
         if (method == null) throw new Exception(parts[0] + " takes no " + args.Length + " argument(s)");
         ParameterInfo[] ps = method.GetParameters();
-        object[] values = new object[args.Length];
-        for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+        object[] values = new object[ps.Length];
+        for (int i = 0, a = 0; i < ps.Length; i++)
+            values[i] = typeof(BaseEventData).IsAssignableFrom(ps[i].ParameterType) ? Activator.CreateInstance(ps[i].ParameterType) : Convert(args[a++], ps[i].ParameterType);
         method.Invoke(target, values);
     }
 

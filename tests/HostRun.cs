@@ -12,6 +12,8 @@ static class HostRun
         return dir;
     }
 
+    public static string Errors;
+
     public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer", string language = "en_US.UTF-8")
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
@@ -25,12 +27,15 @@ static class HostRun
         info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9";
         using (Process process = Process.Start(info))
         {
-            process.ErrorDataReceived += (s, e) => { };
+            var errors = new System.Text.StringBuilder();
+            process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
             process.BeginErrorReadLine();
             process.StandardInput.Write(commands);
             process.StandardInput.Close();
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit(120000);
+            process.WaitForExit();
+            Errors = errors.ToString();
             return output;
         }
     }

@@ -29,7 +29,7 @@ public class StartTests
     {
         string output = HostRun.Run(HostRun.NewDataDir(), "click Menus.OnButtonClick CraftScene\ntexts\nquit\n");
         Assert.DoesNotContain("scene CraftScene", output);
-        Assert.Contains("MenuScene/infoContainer/infoText: This feature is not available", output);
+        Assert.Contains("infoContainer/infoText: This feature is not available", output);
     }
 
     [Fact]

@@ -14,6 +14,7 @@ namespace LitJson
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings {
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             DateParseHandling = DateParseHandling.None,
+            EqualityComparer = ReferenceEqualityComparer.Instance,
             Converters = { new ImplicitOperatorConverter() }
         };
 

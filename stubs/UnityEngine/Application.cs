@@ -31,15 +31,13 @@ namespace UnityEngine
             {
                 RuntimePlatform p;
                 string value = Environment.GetEnvironmentVariable("GAME_PLATFORM");
-                if (!string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out p)) return p;
+                if (!string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out p) && !p.ToString().EndsWith("Editor")) return p;
                 return RuntimePlatform.LinuxPlayer;
             }
         }
 
-        public static bool isEditor
-        {
-            get { RuntimePlatform p = platform; return p == RuntimePlatform.LinuxEditor || p == RuntimePlatform.WindowsEditor || p == RuntimePlatform.OSXEditor; }
-        }
+        // A player build: never the editor (editor-only branches would pass purchases).
+        public static bool isEditor { get { return false; } }
 
         public static SystemLanguage systemLanguage
         {

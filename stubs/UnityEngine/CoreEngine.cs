@@ -62,10 +62,11 @@ namespace UnityEngine
         public static Func<string, int> SceneLoader;
 
         static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly HashSet<Component> awoken = new HashSet<Component>();
-        static readonly HashSet<Component> onEnabled = new HashSet<Component>();
+        static readonly HashSet<Component> awoken = new HashSet<Component>(ReferenceEqualityComparer.Instance);
+        static readonly HashSet<Component> onEnabled = new HashSet<Component>(ReferenceEqualityComparer.Instance);
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
-        static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
+        static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>(ReferenceEqualityComparer.Instance);
+        static readonly HashSet<MonoBehaviour> starting = new HashSet<MonoBehaviour>(ReferenceEqualityComparer.Instance);
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<Timer> timers = new List<Timer>();
@@ -102,6 +103,7 @@ namespace UnityEngine
         /// True when the frame ended by loading a scene.</summary>
         public static bool Frame()
         {
+            WWW.WaitForOpen();
             Time.frameCount++;
             Time.unscaledTime += FrameStep;
             Time.time += FrameStep * Time.timeScale;
@@ -112,7 +114,7 @@ namespace UnityEngine
             {
                 if (t.at > Time.time || !timers.Contains(t)) continue;
                 timers.Remove(t);
-                if (t.target.destroyed || !t.target.gameObject.activeInHierarchy) continue;
+                if (t.target.destroyed) continue;
                 CallMessage(t.target, t.method, null);
             }
             foreach (Coroutine c in coroutines.ToList()) if (!(c.waiting is WaitForEndOfFrame) && Ready(c)) Step(c);
@@ -145,20 +147,26 @@ namespace UnityEngine
 
         static void StartNow(MonoBehaviour b)
         {
-            toStart.Remove(b);
+            Unstart(b);
             started.Add(b);
             object result = CallMessage(b, "Start", null);
             if (result is IEnumerator) b.StartCoroutine((IEnumerator)result);
+        }
+
+        static void Unstart(MonoBehaviour b)
+        {
+            if (starting.Remove(b)) toStart.RemoveAll(x => ReferenceEquals(x, b));
         }
 
         static List<Component> deferredWiring;
 
         /// <summary>The host builds a scene's root objects: all their scripts are in the scene before any is wired
         /// (so they find each other), then they wake up.</summary>
-        public static void AddRootScripts(IEnumerable<KeyValuePair<string, Type>> scripts)
+        public static void AddRootScripts(IEnumerable<KeyValuePair<string, Type>> scripts, IEnumerable<string> facts)
         {
-            var roots = new List<GameObject>();
+            Facts.scene = new Facts(facts);
             deferredWiring = new List<Component>();
+            var roots = Facts.scene.MakeRoots().ToList();
             foreach (var script in scripts)
             {
                 GameObject go = new GameObject(script.Key);
@@ -179,49 +187,75 @@ namespace UnityEngine
         }
         static void Wire(Component c, int depth)
         {
-            if (depth > 3) return;
             foreach (FieldInfo f in Object.SerializedFields(c.GetType(), false))
             {
                 Type t = f.FieldType;
                 if (f.GetValue(c) != null) continue;
+                string[] fact = Facts.For(c.GetType(), f.Name, '.') ?? new string[0];
+                if (fact.Contains("empty")) continue;
+                if (fact.Length > 1 && fact[0] == "=") { f.SetValue(c, Facts.Value(t, string.Join(" ", fact.Skip(1)))); continue; }
+                if (fact.Contains("self")) { f.SetValue(c, t == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(t)); continue; }
+                int count = fact.Select(w => { int n; return int.TryParse(w, out n) ? n : 0; }).FirstOrDefault(n => n > 0);
                 if (t == typeof(string)) { f.SetValue(c, ""); continue; }
-                if (t.IsArray) { f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0)); continue; }
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(t)); continue; }
-                if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract) continue;
-                if (t == typeof(Object)) continue;
-                object value;
+                Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+                if (element != null)
+                {
+                    IList list = t.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < count; i++)
+                    {
+                        object entry = Made(c, element, f.Name + i, fact.Concat(Facts.For(c.GetType(), f.Name + "#" + i, '.') ?? new string[0]).ToArray(), depth, 0);
+                        if (t.IsArray) list[i] = entry; else list.Add(entry);
+                    }
+                    f.SetValue(c, list);
+                    continue;
+                }
+                if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Object)) continue;
                 bool projectScript = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Engine).Assembly;
                 Object existing = projectScript ? ExistingScript(t) : null;
-                if (existing != null) value = existing;
-                else if (t == typeof(GameObject)) value = Child(c, f.Name);
-                else if (typeof(Transform).IsAssignableFrom(t)) value = Child(c, f.Name).transform;
-                else if (typeof(Component).IsAssignableFrom(t))
-                {
-                    GameObject holder = Child(c, f.Name);
-                    Component made = (Component)Activator.CreateInstance(t, true);
-                    made.gameObject = holder;
-                    made.name = holder.name;
-                    holder.components.Add(made);
-                    Wire(made, depth + 1);
-                    value = made;
-                }
-                else value = Activator.CreateInstance(t, true);
+                object value = existing ?? Made(c, t, f.Name, fact, depth, count);
                 if (value is Object && ((Object)value).name == null) ((Object)value).name = f.Name;
-                f.SetValue(c, value);
+                if (value != null) f.SetValue(c, value);
             }
+            Facts.MakeChildren(c);
         }
 
+        // An object that a saved scene would hold in a field (or a list's entry), made on its own object under the
+        // script's; a fact's count gives a GameObject or Transform that many children, its names add components.
+        static object Made(Component c, Type t, string name, string[] fact, int depth, int children)
+        {
+            if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Object)) return null;
+            if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
+                return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null ? null : Activator.CreateInstance(t, true);
+            if (depth > 6 && t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) return null;
+            GameObject holder = Child(c, name);
+            if (fact.Contains("inactive")) holder.activeSelf = false;
+            if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t))
+            {
+                for (int i = 0; i < children; i++) Facts.AddComponents(Child(holder.transform, name + i), fact);
+                if (children == 0) Facts.AddComponents(holder, fact);
+                return t == typeof(GameObject) ? (object)holder : holder.transform;
+            }
+            Component made = (Component)Activator.CreateInstance(t, true);
+            made.gameObject = holder;
+            made.name = holder.name;
+            holder.components.Add(made);
+            Wire(made, depth + 1);
+            Facts.AddComponents(holder, fact);
+            return made;
+        }
+
+        // A scene's root script, or one that survives scene loads: what a saved scene's field may point at.
         static Object ExistingScript(Type t)
         {
             foreach (GameObject go in objects)
-                if (!go.destroyed && !go.isAsset)
+                if (!go.destroyed && !go.isAsset && (go.transform.parent == null || go.transform.root.gameObject.scene == DontDestroyScene))
                     foreach (Component c in go.components) if (t.IsInstanceOfType(c)) return c;
             return null;
         }
 
         static GameObject Child(Component c, string name)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject(name, !c.transform.root.gameObject.isAsset);
             go.transform.SetParent(c.transform, false);
             return go;
         }
@@ -241,7 +275,7 @@ namespace UnityEngine
             if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy || onEnabled.Contains(b)) return;
             onEnabled.Add(b);
             CallMessage(b, "OnEnable", null);
-            if (!started.Contains(b) && !toStart.Contains(b)) toStart.Add(b);
+            if (!started.Contains(b) && starting.Add(b)) toStart.Add(b);
         }
 
         internal static void Deactivate(GameObject go)
@@ -290,9 +324,9 @@ namespace UnityEngine
                     CancelTimers((MonoBehaviour)comp, null);
                     if (awoken.Remove(comp)) CallMessage(comp, "OnDestroy", null);
                     started.Remove((MonoBehaviour)comp);
-                    toStart.Remove((MonoBehaviour)comp);
+                    Unstart((MonoBehaviour)comp);
                 }
-                if (!(comp is Transform)) comp.gameObject.components.Remove(comp);
+                if (!(comp is Transform)) comp.gameObject.components.RemoveAll(x => ReferenceEquals(x, comp));
             }
             obj.destroyed = true;
         }

@@ -50,12 +50,12 @@ namespace UnityEngine
             if (!(original is GameObject) && !(original is Component))
             {
                 Object plain = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, plain, new Dictionary<object, object>());
+                CopyFields(original, plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
                 plain.name = original.name + "(Clone)";
                 return plain;
             }
             GameObject source = GameObjectOf(original);
-            var map = new Dictionary<object, object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyHierarchy(source, map);
             copy.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
@@ -70,6 +70,7 @@ namespace UnityEngine
         static GameObject CopyHierarchy(GameObject source, Dictionary<object, object> map)
         {
             GameObject copy = new GameObject(source.name, false);
+            Engine.Register(copy);
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.activeSelf = source.activeSelf;
@@ -355,6 +356,8 @@ namespace UnityEngine
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
+            for (Transform t = newParent; t != null; t = t.parentTransform)
+                if (t == this) { Debug.LogError("Cannot set " + name + " as a parent of itself or its children"); return; }
             Vector3 world = position;
             bool wasActive = gameObject.activeInHierarchy;
             if (parentTransform != null) parentTransform.children.Remove(this);
@@ -393,7 +396,13 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) { localPosition = localPosition + translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 eulers) { localEulerAngles = localEulerAngles + eulers; }
+        public void Rotate(Vector3 eulers)
+        {
+            Quaternion a = localRotation, b = Quaternion.Euler(eulers);
+            localRotation = new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+            localEulerAngles = localEulerAngles + eulers;
+        }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }

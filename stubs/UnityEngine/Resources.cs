@@ -50,7 +50,11 @@ namespace UnityEngine
                 Texture2D texture = (Texture2D)Cached(file, typeof(Texture2D));
                 asset = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
-            else if (kind == typeof(GameObject)) asset = GameObject.CreateAsset(name);
+            else if (kind == typeof(GameObject))
+            {
+                asset = GameObject.CreateAsset(name);
+                new Facts(File.ReadAllLines(file)).BuildPrefab((GameObject)asset);
+            }
             else asset = (Object)Activator.CreateInstance(kind);
             asset.name = name;
             cache[key] = new WeakReference<Object>(asset);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -11,10 +12,11 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
+        static int open;
         volatile bool done;
         string responseText, failure;
 
-        public WWW(string url) { Task.Run(() => Send(new HttpRequestMessage(HttpMethod.Get, url))); }
+        public WWW(string url) { Start(new HttpRequestMessage(HttpMethod.Get, url)); }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -25,7 +27,19 @@ namespace UnityEngine
                     request.Content.Headers.Remove(h.Key);
                     request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
+            Start(request);
+        }
+
+        void Start(HttpRequestMessage request)
+        {
+            Interlocked.Increment(ref open);
             Task.Run(() => Send(request));
+        }
+
+        // A frame waits for the open requests (the host's frames don't depend on the network's timing).
+        internal static void WaitForOpen()
+        {
+            for (int i = 0; Volatile.Read(ref open) > 0 && i < 30000; i++) Thread.Sleep(1);
         }
 
         async Task Send(HttpRequestMessage request)
@@ -44,6 +58,7 @@ namespace UnityEngine
                 failure = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
             done = true;
+            Interlocked.Decrement(ref open);
         }
 
         public bool isDone { get { return done; } }

@@ -1,0 +1,154 @@
+// Stand-in for what a saved Unity scene or prefab holds (Unity's scene files are not written here): scene and prefab
+// facts, one a line, read by scene wiring (see README "Scene and prefab facts"). A scene's facts come from the host's
+// table; a prefab's are the text of its .prefab file.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+    public sealed class Facts
+    {
+        internal static Facts scene = new Facts(new string[0]), prefab;
+        readonly List<string[]> lines = new List<string[]>();
+
+        public Facts(IEnumerable<string> text)
+        {
+            foreach (string line in text)
+            {
+                string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToArray();
+                if (words.Length > 0 && !words[0].StartsWith("#")) lines.Add(words);
+            }
+        }
+
+        static IEnumerable<string[]> All() { return (prefab == null ? Enumerable.Empty<string[]>() : prefab.lines).Concat(scene.lines); }
+
+        // The words after "Type.field" (or "Type/child"), for the component's type or one of its bases.
+        internal static string[] For(Type type, string member, char separator)
+        {
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (string[] words in All())
+                    if (words[0] == t.Name + separator + member) return words.Skip(1).ToArray();
+            return null;
+        }
+
+        internal static IEnumerable<KeyValuePair<string, string[]>> Children(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (string[] words in All())
+                    if (words[0].StartsWith(t.Name + "/")) yield return new KeyValuePair<string, string[]>(words[0].Substring(t.Name.Length + 1), words.Skip(1).ToArray());
+        }
+
+        internal static Type TypeNamed(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Type t in a.GetTypes())
+                    if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+            throw new ArgumentException("fact names an unknown component: " + name);
+        }
+
+        // Words that add components (`Image`), name the object (`name=Stuff-WEAPON`) or set a component's serialized
+        // value (`ItemObjectOnChar.place=WEAPON`).
+        internal static void AddComponents(GameObject go, IEnumerable<string> words)
+        {
+            foreach (string word in words)
+                if (char.IsUpper(word[0]) && !word.Contains("=") && go.Find(TypeNamed(word)) == null) go.AddComponent(TypeNamed(word));
+            foreach (string word in words.Where(w => w.Contains("=") && w.Length > 1))
+            {
+                string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
+                if (member[0] == "name") { go.name = pair[1]; continue; }
+                Component c = go.GetComponent(TypeNamed(member[0]));
+                FieldInfo f = c.GetType().GetField(member[1]);
+                if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
+                else c.GetType().GetProperty(member[1]).SetValue(c, Value(c.GetType().GetProperty(member[1]).PropertyType, pair[1]));
+            }
+        }
+
+        // The scene's root objects named by `root NAME Component...` lines.
+        internal IEnumerable<GameObject> MakeRoots()
+        {
+            foreach (string[] words in lines.Where(w => w[0] == "root"))
+            {
+                GameObject go = new GameObject(words[1]);
+                go.activeSelf = false;
+                AddComponents(go, words.Skip(2));
+                yield return go;
+            }
+        }
+
+        // A prefab's own lines: its tag, components (`SpriteRenderer sprite`: the named members hold a blank asset),
+        // children (`/path Component...`); its `Type.field` lines apply while its components are wired.
+        internal void BuildPrefab(GameObject asset)
+        {
+            Facts outer = prefab;
+            prefab = this;
+            foreach (string[] words in lines)
+            {
+                if (words[0] == "tag") asset.tag = words[1];
+                else if (words[0].StartsWith("/")) AddComponents(Path(asset.transform, words[0].Substring(1)), words.Skip(1));
+                else if (!words[0].Contains(".") && !words[0].Contains("/"))
+                {
+                    Component c = asset.Find(TypeNamed(words[0])) ?? asset.AddComponent(TypeNamed(words[0]));
+                    foreach (string member in words.Skip(1)) SetBlank(c, member);
+                }
+            }
+            prefab = outer;
+        }
+
+        static GameObject Path(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = t.Find(part);
+                if (next == null)
+                {
+                    next = new GameObject(part, !t.root.gameObject.isAsset).transform;
+                    next.SetParent(t, false);
+                }
+                t = next;
+            }
+            return t.gameObject;
+        }
+
+        static void SetBlank(Component c, string member)
+        {
+            PropertyInfo p = c.GetType().GetProperty(member);
+            Type type = p != null ? p.PropertyType : c.GetType().GetField(member).FieldType;
+            object blank = type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)) : Activator.CreateInstance(type, true);
+            if (p != null) p.SetValue(c, blank); else c.GetType().GetField(member).SetValue(c, blank);
+        }
+
+        // A serialized value: numbers, text, true/false, enum names; a list or array takes them comma-separated.
+        internal static object Value(Type type, string text)
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && typeof(IList).IsAssignableFrom(type) ? type.GetGenericArguments()[0] : null;
+            if (element == null) return Scalar(type, text);
+            object[] items = text.Split(',').Select(s => Scalar(element, s.Trim())).ToArray();
+            if (type.IsArray)
+            {
+                Array a = Array.CreateInstance(element, items.Length);
+                for (int i = 0; i < items.Length; i++) a.SetValue(items[i], i);
+                return a;
+            }
+            IList list = (IList)Activator.CreateInstance(type);
+            foreach (object o in items) list.Add(o);
+            return list;
+        }
+
+        static object Scalar(Type type, string text)
+        {
+            if (type.IsEnum) return Enum.Parse(type, text, true);
+            return type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        internal static void MakeChildren(Component c)
+        {
+            foreach (var child in Children(c.GetType()))
+                if (c.transform.Find(child.Key) == null) AddComponents(Path(c.transform, child.Key), child.Value);
+        }
+    }
+}
