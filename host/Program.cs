@@ -48,10 +48,10 @@ public static class Program
         { "SkinScene", new Scene("SkinMain Menus") },
         { "SettingsScene", new Scene("SettingsMain") },
         { "CreditsScene", new Scene("CreditsScene") },
-        { "QuestEditor", new Scene("QuestEditorMain") },
+        { "QuestEditor", new Scene("QuestEditorMain Strings") },
         { "trailerRecord", new Scene("TrailerRecorder") },
-        { "BehaviourEditor", new Scene("BehaviourEditorMain") },
-        { "TestsScene", new Scene("TestsMain") },
+        { "BehaviourEditor", new Scene("BehaviourEditorMain Strings", "BehaviourEditorMain.newBehaviourWindow inactive") },
+        { "TestsScene", new Scene("TestsMain Strings TranslationDescriptionGenerator AchievementTests CloudTest LeaderboardTesting") },
         { "TestGamePad", new Scene("TestGamePadMain") },
     };
 

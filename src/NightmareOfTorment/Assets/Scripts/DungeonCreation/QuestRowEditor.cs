@@ -112,6 +112,7 @@ public class QuestRowEditor : MyDungeonPrefab
 
 
         string jsonQuest = JsonMapper.ToJson(linkedQuest);
+        System.IO.Directory.CreateDirectory(ContextWriter.getPathOfFile("quests_generated"));
         ContextWriter.WriteInFilePath(ContextWriter.getPathOfFile("quests_generated/quest-" + linkedQuest.number + ".json"), jsonQuest);
     }
 }
