@@ -11,15 +11,25 @@ public class ManorFloorLevel : MonoBehaviour
     public Button launchButton;
     public GameObject lockImage;
     public GameObject doneImage;
+    private int floor;
 
     // a floor opens once the one below is done; each floor done counts for 20% of the manor
     public void loadFloor(int floor, int pourcentAchieved)
     {
+        this.floor = floor;
+        launchButton.onClick.RemoveAllListeners();
+        launchButton.onClick.AddListener(launch);
         floorText.text = Strings.Get("FLOOR") + " " + floor;
         floorImage.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/campaign/manor/floors/theme_" + theme + "/floor");
         bool accessible = pourcentAchieved >= (floor - 1) * POURCENT_PER_FLOOR;
         launchButton.interactable = accessible;
         lockImage.SetActive(!accessible);
         doneImage.SetActive(pourcentAchieved >= floor * POURCENT_PER_FLOOR);
+    }
+
+    // the floor's button: its main launches this floor
+    public void launch()
+    {
+        PlayerModel.Instance.manorMain.launchLevel(floor);
     }
 }
