@@ -12,9 +12,9 @@ public class GameDataTests
         Assert.Equal("SMALL_HEALTH_POTION", game.getItem(10000).name);
         Assert.Null(game.getItem(424242));
         Assert.Equal("IRON_SKIN", game.getTalentWithId(101).name);
-        Assert.Equal(3, game.GetQuestList().Count);
+        Assert.Equal(70, game.GetQuestList().Count);
         var potions = game.getAllItemByType(Item.TYPE_POTION);
-        Assert.Equal(6, potions.Count);
+        Assert.Equal(10, potions.Count);
         Assert.All(potions, item => Assert.Equal(Item.TYPE_POTION, item.type));
     }
 

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Every id that a line of code names stands in the shipped data, with the meaning the code gives it.
+public class GameDataIdsTests
+{
+    [Fact]
+    public void EachQuestFromZeroToTheLastLoadsWithAHeroicVersionAndTheQuestsUseEachDungeonFeature()
+    {
+        InProcess.FreshPlayer();
+        var quests = GameModel.Instance.GetQuestList();
+        Assert.Equal(Enumerable.Range(0, 70), quests.Select(q => q.number));
+        foreach (Quest quest in quests)
+        {
+            Assert.Equal(quest.number <= 10 ? 1 : quest.number <= 29 ? 2 : quest.number <= 48 ? 3 : 4, quest.dungeon.theme);
+            Quest heroic = GameModel.Instance.GetHeroicQuest(quest.number);
+            Room treasure = heroic.dungeon.getTreasureRoom();
+            Assert.Contains(heroic.dungeon.roomList, r => r.hasAGroup() && !r.hasKey && !r.hasDoor && r.getDistanceToRoom(treasure) > 1);
+        }
+        Assert.Equal(5, quests.Single(q => q.isManor).manorLevelList.Count);
+        Assert.True(quests.Single(q => q.isInfiniteDungeon).number > DRUtils.getNumberOfQuestPerTheme(1));
+        var rooms = quests.SelectMany(q => q.dungeon.roomList).ToList();
+        Func<Room, bool>[] features = { r => r.hasKey, r => r.hasDoor, r => r.trapId > 0, r => r.toggleSwitch != null,
+            r => r.toggleSwitchActionLinked != null, r => r.portal != null, r => r.linkedToPortalId > 0, r => r.hasMagicDoor && r.password != null,
+            r => r.signPanel != null, r => r.vase != VaseType.NONE, r => r.getNumberOfExit() == 1 && r.isEmpty() };
+        Assert.All(features, feature => Assert.Contains(rooms, r => feature(r)));
+    }
+
+    [Fact]
+    public void ClassesSpellsGroupsItemsSkillsMonstersAndStringsHoldTheIdsTheCodeNames()
+    {
+        InProcess.FreshPlayer();
+        GameModel game = GameModel.Instance;
+        Assert.Equal(Enumerable.Range(0, 10), game.classeList.Select(c => c.classeId));
+        Assert.All(game.classeList.Skip(2), c => Assert.NotNull(game.getTalentWithId(c.classeId * 100 + 1)));
+        Assert.Equal("POTIONS", game.spellList.ElementAt(10).name);
+        Assert.Equal(41, game.spellList.ElementAt(41).spellId);
+        Assert.Equal(35, game.groupList.ElementAt(35).id);
+        int[] items = { 26, 49, 98, 99, 100, 101, 102, 103, 104, 105, 106, 107, 108, 109, 110, 111, 112, 113, 120, 1058, 10006, 10007, 10008, 10009 };
+        Assert.All(items, id => Assert.NotNull(game.getItem(id)));
+        Assert.Contains(game.getAllItems(), i => i.isPirate && i.type == Item.TYPE_EQUIPEMENT && !i.isHeroic);
+        Assert.Contains(game.getAllItems(), i => i.resetSkills);
+        Assert.All(Enumerable.Range(1, 4), theme => Assert.Equal(4, game.getAllItems().Count(i => i.isHeroic && i.lvl_req == theme * 2)));
+        Assert.All(new[] { 0, 2, 4, 6, 16, 19, 21, 27, 28 }, id => Assert.Equal(SkillType.OUT_OF_FIGHT, game.skillList.ElementAt(id).type));
+        Assert.Equal("THUNDER_GOLEM", game.monsterList.ElementAt(3).name);
+
+        new GameObject("strings").AddComponent<Strings>();
+        var english = Strings.GetDictionaryForTesting("English");
+        Assert.Equal(english.Keys.OrderBy(k => k), Strings.GetDictionaryForTesting("French").Keys.OrderBy(k => k));
+        var names = game.classeList.Select(c => c.name).Concat(game.spellList.Select(s => s.name)).Concat(game.skillList.Select(s => s.name))
+            .Concat(game.getAllItems().Select(i => i.name)).Concat(game.monsterList.Select(m => m.name))
+            .Concat(game.GetQuestList().Select(q => "QUEST_" + q.number + "_NAME"))
+            .Concat(new[] { "INTRODUCTION_Q0", "INTRODUCTION_Q11", "OPEN_TREASURE", "CONFIRM_EXIT", "HEROIC_MODE", "ARENA_REWARD", "SHARE_ARENA_WIN_5", "GIANT", "FUN", "THEME_5" });
+        Assert.All(names, key => Assert.True(english.ContainsKey(key), key));
+    }
+}
