@@ -228,6 +228,8 @@ namespace UnityEngine
                 return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null ? null : Activator.CreateInstance(t, true);
             if (depth > 6 && t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) return null;
             GameObject holder = Child(c, name);
+            string under = fact.FirstOrDefault(w => w.StartsWith("in="));
+            if (under != null) holder.transform.SetParent(c.transform.Find(under.Substring(3)), false);
             if (fact.Contains("inactive")) holder.activeSelf = false;
             if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t))
             {

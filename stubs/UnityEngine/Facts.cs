@@ -61,6 +61,7 @@ namespace UnityEngine
             {
                 string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
                 if (member[0] == "name") { go.name = pair[1]; continue; }
+                if (member[0] == "in") continue;
                 Component c = go.GetComponent(TypeNamed(member[0]));
                 FieldInfo f = c.GetType().GetField(member[1]);
                 if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));

@@ -1,7 +1,7 @@
 public enum ItemInScene
 {
     INVENTORY,
-    EQUIP,
+    EQUIP = INVENTORY,
     UNEQUIP,
     POTIONS,
     SHOP_BUY,
