@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamUser, SteamFriends, SteamUtils, SteamUserStats and SteamRemoteStorage: the one signed-in user (plain grey avatar, no friends), stats and leaderboards in memory, Steam Cloud files in <persistentDataPath>/steam_cloud.
+// Stand-in for Steamworks.NET's SteamUser, SteamApps (no DLC owned), SteamFriends, SteamUtils, SteamUserStats and SteamRemoteStorage: the one signed-in user (plain grey avatar, no friends), stats and leaderboards in memory, Steam Cloud files in <persistentDataPath>/steam_cloud.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,14 @@ namespace Steamworks
         public static CSteamID GetSteamID()
         {
             return new CSteamID(SteamAPI.UserId);
+        }
+    }
+
+    public static class SteamApps
+    {
+        public static bool BIsDlcInstalled(AppId_t app)
+        {
+            return false;
         }
     }
 

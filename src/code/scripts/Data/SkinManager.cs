@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 public class SkinManager
 {
-    // Steam DLC app ids of skin packs 1 and 2 (_skin_1, _skin_2): placeholders, the real ids are not in the sources
-    private static readonly uint[] SKIN_PACK_DLC_IDS = { 1000001, 1000002 };
+    // Steam DLC app id of each skin (_skin_N): placeholders, the real ids are not in the sources; skin 0 is the base skin, no DLC
+    private static readonly uint[] SKIN_PACK_DLC_IDS = { 0, 1000001, 1000002, 1000003 };
 
     public List<string> unlockedSkinList;
 
@@ -29,6 +29,10 @@ public class SkinManager
         {
             return true;
         }
+        if (DevUtils.shouldUseSteam() && productId.Contains("_skin_") && Steamworks.SteamApps.BIsDlcInstalled(new Steamworks.AppId_t(GetDLCIDOfSkin(productId))))
+        {
+            return true;
+        }
         return (hasUnlockAllSkin && productId.EndsWith("_skin_1")) || (hasUnlockedPack2 && productId.EndsWith("_skin_2"));
     }
 
@@ -43,7 +47,7 @@ public class SkinManager
     public static uint GetDLCIDOfSkin(string productId)
     {
         int pack = int.Parse(productId.Substring(productId.LastIndexOf("_skin_") + "_skin_".Length));
-        return SKIN_PACK_DLC_IDS[pack - 1];
+        return SKIN_PACK_DLC_IDS[pack];
     }
 
     public void RestorePurchaseAndroid()
@@ -57,6 +61,5 @@ public class SkinManager
         };
         UM_InAppPurchaseManager.Client.OnPurchaseFinished += restore;
         UM_InAppPurchaseManager.Client.RestorePurchases();
-        UM_InAppPurchaseManager.Client.OnPurchaseFinished -= restore;
     }
 }
