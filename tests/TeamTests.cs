@@ -1,0 +1,75 @@
+using System.IO;
+using Xunit;
+
+// The character window from the menu's team bar: heroes, equipment, talents; skins stay locked when a purchase fails.
+public class TeamTests
+{
+    static string Save(string inventory, string talentPoints = "0")
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        File.WriteAllText(Path.Combine(dir, "inventory.json"), "{\"STORAGE_FILE\":\"inventory.json\",\"itemInventoryList\":[" + inventory + "]}");
+        string team = Path.Combine(dir, "team.json");
+        File.WriteAllText(team, File.ReadAllText(team).Replace("\"talentPoints\":0", "\"talentPoints\":" + talentPoints));
+        return dir;
+    }
+
+    [Fact]
+    public void TheTeamBarOpensTheWindowOnTheHeroWithItsStatsAndTabs()
+    {
+        string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
+        Assert.Contains("characterInformationWindow/charName: Elian", output);
+        Assert.Contains("characterInformationWindow/stat-str/bonusLabel: +2", output);
+        Assert.Contains("skillList0/title: Disarm trap", output);
+    }
+
+    [Fact]
+    public void AnItemIsEquippedByDoubleClickOrDropAndComparedWithTheOneWorn()
+    {
+        string dir = Save("{\"itemId\":22,\"number\":1},{\"itemId\":13,\"number\":1}");
+        string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnPointerEnter\nkey LeftShift\ntexts\n"
+            + "click ItemObject#0.OnMouseUp true\nclick ItemObject#0.OnMouseUp true\nclick ItemObject#1.OnBeginDrag\nclick ItemObjectOnChar#1.OnDrop\n"
+            + "click ItemObjectOnChar#0.OnMouseUp\nclick ItemObjectOnChar#0.OnMouseUp\ntexts\nquit\n");
+        Assert.Contains("itemDetail/itemName: Iron sword", output);
+        Assert.Contains("itemDetail/itemName: Wooden sword", output);
+        Assert.Contains("infoContainer/infoText: Level too low", output);
+        Assert.Contains("stat-armor/bonusLabel: +2", output);
+        string team = File.ReadAllText(Path.Combine(dir, "team.json"));
+        Assert.Contains("{\"itemId\":13,\"place\":2}", team);
+        Assert.DoesNotContain("\"place\":1}", team);
+    }
+
+    [Fact]
+    public void ATalentIsUpgradedWithAPointAndResetGivesThePointsBack()
+    {
+        string dir = Save("", "2");
+        string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 2\nframes 2\nclick TalentDisplayer#0.openTalentLevelDetail\n"
+            + "click TalentLevelDetail.Upgrade\nframes 1\ntexts\nquit\n");
+        Assert.Contains("talentPanel/pointNumberText: 1", output);
+        Assert.Contains("talent1/talentPrefab(Clone)/talentPointsText: 1/3", output);
+        HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 2\nclick TalentPanel.resetAllPoints\nquit\n");
+        Assert.Contains("\"talentPoints\":0", File.ReadAllText(Path.Combine(dir, "team.json")));
+        Assert.Contains("\"talentLevelList\":[]", File.ReadAllText(Path.Combine(dir, "team.json")));
+    }
+
+    [Fact]
+    public void SkinPurchasesFailAndTheSkinStaysLocked()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick SkinScene\nclick SkinMain.UnlockAllSkins\nclick SkinMain.RestorePurchases\ntexts\nquit\n");
+        Assert.Contains("purchase Failed : {\"isSuccess\":false,\"product\":{\"id\":\"unlock_all_skins\"}}", HostRun.Errors);
+        Assert.Contains("infoText: Purchases restored", output);
+        Assert.Contains("\"unlockedSkinList\":[]", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void ASkinsDlcIsOwnedOnlyWhenTheStoreSaysSo()
+    {
+        InProcess.FreshPlayer();
+        SkinManager skins = new SkinManager();
+        Assert.False(skins.HasUnlockSkin("elian_skin_1"));
+        skins.UnlockSkin("unlock_all_skins");
+        Assert.True(skins.HasUnlockSkin("elian_skin_1"));
+        Assert.False(skins.HasUnlockSkin("elian_skin_2"));
+    }
+}
