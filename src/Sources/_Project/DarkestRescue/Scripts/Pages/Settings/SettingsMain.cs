@@ -238,6 +238,7 @@ public class SettingsMain : SceneWithBack
         {
             GameObject shortcutPrefab = (GameObject)Instantiate(Resources.Load("prefabs/settings/shortcutPrefab"));
             Shortcut theShortcut = shortcutPrefab.GetComponent<Shortcut>();
+            theShortcut.action = shortcutAction;
             theShortcut.labelShortcutText.key = shortcutAction.ToString();
             theShortcut.labelShortcutText.reloadText();
             PlayerShortcut playerShortcut = ShortcutsService.Get(shortcutAction);
