@@ -48,7 +48,7 @@ public static class Program
         { "SkinScene", new Scene("SkinMain Menus") },
         { "SettingsScene", new Scene("SettingsMain",
             "SettingsMain.panelList 5 inactive", "MenuWithSelectableElements.gameObjectWithList empty", "MenuWithSelectableElements.gameObjectToIgnoreInRaycastDetector empty", "SettingsMain.panelList#4 CloudSettingsPanel",
-            "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "SettingsMain/resolutionContainer/resolution ResolutionPanel",
+            "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel",
             "SettingsMain/panelList2/sound SoundPanel", "SettingsMain/panelList2/music MusicPanel",
             "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },

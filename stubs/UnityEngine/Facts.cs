@@ -62,6 +62,13 @@ namespace UnityEngine
                 string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
                 if (member[0] == "name") { go.name = pair[1]; continue; }
                 Component c = go.GetComponent(TypeNamed(member[0]));
+                // A toggle's listener set in the scene: `Toggle.onValueChanged=Script.Method`, on the script above it.
+                if (c.GetType().GetProperty(member[1])?.GetValue(c) is Events.UnityEvent<bool> e)
+                {
+                    string[] call = pair[1].Split('.');
+                    e.AddListener(v => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
+                    continue;
+                }
                 FieldInfo f = c.GetType().GetField(member[1]);
                 if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
                 else c.GetType().GetProperty(member[1]).SetValue(c, Value(c.GetType().GetProperty(member[1]).PropertyType, pair[1]));
