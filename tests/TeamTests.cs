@@ -20,7 +20,7 @@ public class TeamTests
         string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
         Assert.Contains("characterInformationWindow/charName: Elian", output);
         Assert.Contains("characterInformationWindow/stat-str/bonusLabel: +2", output);
-        Assert.Contains("skillList0/title: Disarm trap", output);
+        Assert.Contains("skillList0/title: Scout", output);
     }
 
     [Fact]
