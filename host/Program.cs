@@ -38,7 +38,7 @@ public static class Program
         { "ShopScene", new Scene("ShopMain Menus") },
         { "ArenaScene", new Scene("ArenaMain Menus") },
         { "LadderListScene", new Scene("LadderScene Menus") },
-        { "ProfileScene", new Scene("EquipmentMain Menus") },
+        { "ProfileScene", new Scene("ProfileMain", "\"ProfileMain/icon1\" IconPicker IconPicker.imageName=icon1", "\"ProfileMain/icon2\" IconPicker IconPicker.imageName=icon2") },
         { "FriendsScene", new Scene("FriendsMain Menus") },
         { "DungeonCreationScene", new Scene("DungeonCreationMain") },
         { "BuilderScene", new Scene("BuilderMain Menus") },

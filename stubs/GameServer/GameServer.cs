@@ -40,7 +40,8 @@ static class GameServer {
         listener.Start();
         Console.WriteLine("game server stand-in on " + url + ", data in " + Path.GetFullPath(dataDir));
         while (true) {
-            Handle(listener.GetContext());
+            // a game that quits while its call is open has gone: the answer has no one to reach
+            try { Handle(listener.GetContext()); } catch (HttpListenerException) { }
         }
     }
 

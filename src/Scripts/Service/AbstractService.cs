@@ -35,6 +35,7 @@ public abstract class AbstractService {
 	}
 
 	public void Start() {
+		byte[] body = Encoding.UTF8.GetBytes(JSONEncode());
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		headers.Add("Content-Type", "application/json");
 		if (hash != null) {
@@ -46,7 +47,7 @@ public abstract class AbstractService {
 		if (onlyLoader != null) {
 			onlyLoader.SetActive(true);
 		}
-		www = new WWW(serverUrl + GetServerPage(), Encoding.UTF8.GetBytes(JSONEncode()), headers);
+		www = new WWW(serverUrl + GetServerPage(), body, headers);
 	}
 
 	// true once the server has answered; the done or error action has then been called
