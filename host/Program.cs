@@ -18,6 +18,15 @@ public sealed class Scene
 
 public static class Program
 {
+    // What Menus (menus, bottom bar, team, equipment) relies on, in each scene that holds it.
+    static readonly string[] MenusFacts = {
+        "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
+        "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "root Canvas", "root DisplayGeneral",
+        "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
+        "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
+        "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
+        "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET" };
+
     // Each scene that the code loads: the scripts its root objects hold (the first on an object named after the scene,
     // each other on an object of its own; singletons that survive scene loads keep their own object), then the scene's
     // facts (README "Scene and prefab facts").
@@ -36,10 +45,10 @@ public static class Program
         { "FightScene", new Scene("FightMain FightSoundHelper") },
         { "CraftScene", new Scene("CraftMain Menus") },
         { "ShopScene", new Scene("ShopMain Menus") },
-        { "ArenaScene", new Scene("ArenaMain Menus") },
-        { "LadderListScene", new Scene("LadderScene Menus") },
+        { "ArenaScene", new Scene("ArenaMain Menus", MenusFacts) },
+        { "LadderListScene", new Scene("LadderScene Menus", MenusFacts) },
         { "ProfileScene", new Scene("ProfileMain", "\"ProfileMain/icon1\" IconPicker IconPicker.imageName=icon1", "\"ProfileMain/icon2\" IconPicker IconPicker.imageName=icon2") },
-        { "FriendsScene", new Scene("FriendsMain Menus") },
+        { "FriendsScene", new Scene("FriendsMain Menus", MenusFacts) },
         { "DungeonCreationScene", new Scene("DungeonCreationMain") },
         { "BuilderScene", new Scene("BuilderMain Menus") },
         { "ManorScene", new Scene("ManorMain Menus") },

@@ -86,7 +86,9 @@ public partial class PlayerModel
 
     private void loadParts(bool fromBackup)
     {
-        player = JsonMapper.ToObject<Player>(readPart(new Player(), fromBackup));
+        // a dungeon in the save (the online profile's) reads the player's campaign while it loads
+        player = new Player();
+        player = JsonMapper.ToObject<Player>(readPart(player, fromBackup));
         team = JsonMapper.ToObject<Team>(readPart(new Team(), fromBackup));
         bench = JsonMapper.ToObject<Bench>(readPart(new Bench(), fromBackup));
         inventory = JsonMapper.ToObject<Inventory>(readPart(new Inventory(), fromBackup));

@@ -135,6 +135,12 @@ public class MenuMain : SceneWithBack
         this.saveDungeonRequest = null;
       }
     }
+    if (this.profileService != null) {
+      bool result = this.profileService.Update();
+      if (result == true) {
+        this.profileService = null;
+      }
+    }
     if (this.feedbackService != null) {
       bool result = this.feedbackService.Update();
       if (result == true) {
