@@ -168,6 +168,15 @@ public static class Program
         string name;
         Component target = Find(parts[0], out name);
         string[] args = parts.Skip(1).ToArray();
+        // A button held in that field (a row's own buttons): its listeners.
+        FieldInfo button = target.GetType().GetField(name);
+        if (button != null && button.FieldType == typeof(Button))
+        {
+            Button pressed = (Button)button.GetValue(target);
+            if (!pressed.gameObject.activeInHierarchy) throw new Exception(parts[0] + " is not shown");
+            pressed.onClick.Invoke();
+            return;
+        }
         // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object; a pointer
         // event's data is a plain one.
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)

@@ -85,6 +85,10 @@ public class BottomBar : TeamLoader {
 
     void Update()
     {
+        if (friendListService != null && friendListService.Update())
+        {
+            friendListService = null;
+        }
     }
 
     void LateUpdate()
