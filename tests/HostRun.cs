@@ -14,7 +14,7 @@ static class HostRun
 
     public static string Errors;
 
-    public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer", string language = "en_US.UTF-8")
+    public static string Run(string dataDir, string commands, string scene = null, string platform = "LinuxPlayer", string language = "en_US.UTF-8", string server = "http://127.0.0.1:9", string steamId = "76561197960265729")
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
         {
@@ -24,7 +24,8 @@ static class HostRun
         info.Environment["GAME_DATA_DIR"] = dataDir;
         info.Environment["GAME_PLATFORM"] = platform;
         info.Environment["LANG"] = language;
-        info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9";
+        info.Environment["GAME_SERVER_URL"] = server;
+        info.Environment["STEAM_USER_ID"] = steamId;
         using (Process process = Process.Start(info))
         {
             var errors = new System.Text.StringBuilder();
