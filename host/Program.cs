@@ -13,19 +13,25 @@ using UnityEngine.UI;
 public sealed class Scene
 {
     public readonly string[] scripts, facts;
-    public Scene(string scripts, params string[] facts) { this.scripts = scripts.Split(' '); this.facts = facts; }
+    public Scene(string scripts, params string[] facts)
+    {
+        this.scripts = scripts.Split(' ');
+        this.facts = this.scripts.Contains("Menus") ? Program.MenusFacts.Concat(facts).ToArray() : facts;
+    }
 }
 
 public static class Program
 {
-    // What Menus (menus, bottom bar, team, equipment) relies on, in each scene that holds it.
-    static readonly string[] MenusFacts = {
+    // What Menus (menus, bottom bar, team, the character window) relies on, in each scene that holds it.
+    public static readonly string[] MenusFacts = {
         "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
         "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "root Canvas", "root DisplayGeneral",
         "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
         "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
         "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
-        "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET" };
+        "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET",
+            "SpellBehaviour.launcherFighter empty", "EquipmentMain.talentLevelDetail inactive",
+            "\"EquipmentMain/stat-str\" StatContainer StatContainer.caract=str", "\"EquipmentMain/stat-armor\" StatContainer StatContainer.caract=armor" };
 
     // Each scene that the code loads: the scripts its root objects hold (the first on an object named after the scene,
     // each other on an object of its own; singletons that survive scene loads keep their own object), then the scene's
@@ -33,31 +39,22 @@ public static class Program
     public static readonly Dictionary<string, Scene> Scenes = new Dictionary<string, Scene>
     {
         { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
-        { "MenuScene", new Scene("MenuMain Menus",
-            "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
-            "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "root Canvas", "root DisplayGeneral",
-            "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
-            "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
-            "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
-            "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET",
-            "SpellBehaviour.launcherFighter empty", "EquipmentMain.talentLevelDetail inactive",
-            "\"EquipmentMain/stat-str\" StatContainer StatContainer.caract=str", "\"EquipmentMain/stat-armor\" StatContainer StatContainer.caract=armor") },
+        { "MenuScene", new Scene("MenuMain Menus") },
         { "CampaignScene", new Scene("CampaignMain Menus") },
         { "ExplorationScene", new Scene("ExplorationMain") },
         { "FightScene", new Scene("FightMain FightSoundHelper") },
         { "CraftScene", new Scene("CraftMain Menus") },
         { "ShopScene", new Scene("ShopMain Menus") },
-        { "ArenaScene", new Scene("ArenaMain Menus", MenusFacts) },
-        { "LadderListScene", new Scene("LadderScene Menus", MenusFacts) },
+        { "ArenaScene", new Scene("ArenaMain Menus") },
+        { "LadderListScene", new Scene("LadderScene Menus") },
         { "ProfileScene", new Scene("ProfileMain", "\"ProfileMain/icon1\" IconPicker IconPicker.imageName=icon1", "\"ProfileMain/icon2\" IconPicker IconPicker.imageName=icon2") },
-        { "FriendsScene", new Scene("FriendsMain Menus", MenusFacts) },
+        { "FriendsScene", new Scene("FriendsMain Menus") },
         { "DungeonCreationScene", new Scene("DungeonCreationMain") },
         { "BuilderScene", new Scene("BuilderMain Menus") },
         { "ManorScene", new Scene("ManorMain Menus", "ManorMain.manorFloorLevelList 5", "ManorMain.loaderWindow inactive") },
         { "InfiniteDungeonScene", new Scene("InfiniteDungeonMain Menus", "InfiniteDungeonMain.infiniteDungeonFloorLevelList 1", "InfiniteDungeonMain.loaderWindow inactive") },
         { "RouletteScene", new Scene("RouletteMain Menus") },
-        { "SkinScene", new Scene("SkinMain Menus", "SkinMain.characterFaceList 10", "SkinMain.characterBackgroundList 10", "TeamLoader.charMenuInfoList 5",
-            "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4", "EquipmentMain.charSelectorList 5", "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive") },
+        { "SkinScene", new Scene("SkinMain Menus", "SkinMain.characterFaceList 10", "SkinMain.characterBackgroundList 10") },
         { "SettingsScene", new Scene("SettingsMain",
             "SettingsMain.panelList 5 inactive", "MenuWithSelectableElements.gameObjectWithList empty", "MenuWithSelectableElements.gameObjectToIgnoreInRaycastDetector empty", "SettingsMain.panelList#4 CloudSettingsPanel",
             "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel",
