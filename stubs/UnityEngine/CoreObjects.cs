@@ -358,6 +358,7 @@ namespace UnityEngine
         {
             for (Transform t = newParent; t != null; t = t.parentTransform)
                 if (t == this) { Debug.LogError("Cannot set " + name + " as a parent of itself or its children"); return; }
+            if (ReferenceEquals(newParent, parentTransform)) return; // as in Unity: the same parent keeps the sibling index
             Vector3 world = position;
             bool wasActive = gameObject.activeInHierarchy;
             if (parentTransform != null) parentTransform.children.Remove(this);

@@ -51,7 +51,7 @@ namespace UnityEngine
             throw new ArgumentException("fact names an unknown component: " + name);
         }
 
-        // Words that add components (`Image`), name the object (`name=Stuff-WEAPON`) or set a component's serialized
+        // Words that add components (`Image`), name the object (`name=Stuff-WEAPON`), move it under a sibling (`parent=X`) or set a component's serialized
         // value (`ItemObjectOnChar.place=WEAPON`).
         internal static void AddComponents(GameObject go, IEnumerable<string> words)
         {
@@ -61,6 +61,7 @@ namespace UnityEngine
             {
                 string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
                 if (member[0] == "name") { go.name = pair[1]; continue; }
+                if (member[0] == "parent") { go.transform.SetParent(go.transform.parent.Find(pair[1]), false); continue; }
                 Component c = go.GetComponent(TypeNamed(member[0]));
                 FieldInfo f = c.GetType().GetField(member[1]);
                 if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
