@@ -51,7 +51,7 @@ namespace UnityEngine
             throw new ArgumentException("fact names an unknown component: " + name);
         }
 
-        // Words that add components (`Image`), name the object (`name=Stuff-WEAPON`) or set a component's serialized
+        // Words that add components (`Image`), name the object (`name=Stuff-WEAPON`), move it under a sibling (`parent=X`) or set a component's serialized
         // value (`ItemObjectOnChar.place=WEAPON`).
         internal static void AddComponents(GameObject go, IEnumerable<string> words)
         {
@@ -61,7 +61,7 @@ namespace UnityEngine
             {
                 string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
                 if (member[0] == "name") { go.name = pair[1]; continue; }
-                if (member[0] == "in") continue;
+                if (member[0] == "parent") continue;
                 Component c = go.GetComponent(TypeNamed(member[0]));
                 // A toggle's listener set in the scene: `Toggle.onValueChanged=Script.Method`, on the script above it.
                 if (c.GetType().GetProperty(member[1])?.GetValue(c) is Events.UnityEvent<bool> e)
