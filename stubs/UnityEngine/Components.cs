@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's built-in components (Unity is not available here): plain state that scripts set and read; nothing is drawn, animated or heard, so an animator trigger has nothing to do.
+// Stand-in for UnityEngine's built-in components (Unity is not available here): plain state that scripts set and read; nothing is drawn, animated or heard; an animator trigger sends the animation events that its controller file lists.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,7 +8,12 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public void SetTrigger(string name) { }
+        // The controller's animation events, "trigger method delay" lines: the object hears the method after the delay.
+        public void SetTrigger(string name)
+        {
+            foreach (string[] e in (runtimeAnimatorController?.events ?? new string[0]).Select(l => l.Split(' ')).Where(e => e[0] == name))
+                foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour>().ToList()) b.Invoke(e[1], float.Parse(e[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }

@@ -122,7 +122,7 @@ namespace UnityEngine
             if (p != null) p.SetValue(c, blank); else c.GetType().GetField(member).SetValue(c, blank);
         }
 
-        // A serialized value: numbers, text, true/false, enum names; a list or array takes them comma-separated.
+        // A serialized value: numbers, text, true/false, enum names, an asset by its Resources path; a list or array takes them comma-separated.
         internal static object Value(Type type, string text)
         {
             Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && typeof(IList).IsAssignableFrom(type) ? type.GetGenericArguments()[0] : null;
@@ -142,6 +142,7 @@ namespace UnityEngine
         static object Scalar(Type type, string text)
         {
             if (type.IsEnum) return Enum.Parse(type, text, true);
+            if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(text, type);
             return type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 

@@ -55,6 +55,7 @@ namespace UnityEngine
                 asset = GameObject.CreateAsset(name);
                 new Facts(File.ReadAllLines(file)).BuildPrefab((GameObject)asset);
             }
+            else if (kind == typeof(RuntimeAnimatorController)) asset = new RuntimeAnimatorController { events = File.ReadAllLines(file) };
             else asset = (Object)Activator.CreateInstance(kind);
             asset.name = name;
             cache[key] = new WeakReference<Object>(asset);

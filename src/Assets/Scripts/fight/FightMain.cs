@@ -77,6 +77,20 @@ public class FightMain : MonoBehaviour {
         beginTurn();
     }
 
+    void Update() {
+        if (saveGameService != null && saveGameService.Update()) {
+            saveGameService = null;
+        }
+        if (!FightModel.Instance.canInteract()) {
+            return;
+        }
+        for (int i = 0; i < 3; i++) {
+            if (ShortcutsService.doesShortcutPressedByPlayer(ShortcutAction.SPELL_1 + i)) {
+                ((CharInFight)launcher).spellList[i].GetComponent<SpellBehaviour>().keyShortcutPressed();
+            }
+        }
+    }
+
     private void loadCharacters() {
         for (int position = 0; position < characterObjectList.Count; position++) {
             Warrior warrior = DungeonModel.Instance.team.getWarriorAtPosition(position);

@@ -1,7 +1,7 @@
 public enum TargetType
 {
     NONE,
+    NO_TARGET = NONE,
     SINGLE_TARGET,
-    MULTI_TARGET,
-    NO_TARGET
+    MULTI_TARGET
 }

@@ -1,0 +1,41 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The fight: quest 0's first monster group against the new game's team, on the host's FightScene.
+public class FightTests
+{
+    readonly ITestOutputHelper log;
+    public FightTests(ITestOutputHelper log) { this.log = log; }
+
+    static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE)
+    {
+        InProcess.FreshPlayer();
+        DungeonModel.Instance.dungeon = GameModel.Instance.GetQuestList().First().dungeon;
+        DungeonModel.Instance.team = PlayerModel.Instance.team;
+        FightModel.Instance.monsterGroup = GameModel.Instance.groupList.ElementAt(group);
+        FightModel.Instance.fightEventType = fightEvent;
+        MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
+        Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
+        Engine.LoadScene("FightScene");
+        Frames(2);
+        return FightModel.Instance.fightMain;
+    }
+
+    static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+    [Fact]
+    public void Scratch()
+    {
+        FightMain fight = StartFight(0);
+        log.WriteLine("launcher " + fight.launcher + " can " + fight.canSelectSpell + " turns " + FightModel.Instance.turnList.Count);
+        CharInFight hero = (CharInFight)fight.launcher;
+        hero.spellList[0].GetComponent<SpellBehaviour>().select();
+        MonsterInFight rat = fight.monsterObjectList[0].GetComponent<MonsterInFight>();
+        log.WriteLine("rat " + rat.monster.life + " target " + rat.targetType + " stored " + fight.targetListStored.Count);
+        rat.PointerDown();
+        for (int i = 0; i < 40; i++) { Frames(10); log.WriteLine(i + " rat " + rat.monster.life + " hero " + hero.warrior.life + " turn " + FightModel.Instance.currentTurnIndex + " over " + fight.fightIsOver + " can " + fight.canSelectSpell); }
+    }
+}
