@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -25,6 +27,36 @@ public class FightTests
     }
 
     static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+    // Each hero's turn: its first spell on the first monster standing, until the fight ends.
+    static void PlayToTheEnd(FightMain fight)
+    {
+        for (int i = 0; i < 400 && !fight.fightIsOver; i++)
+        {
+            if (FightModel.Instance.canInteract())
+            {
+                ((CharInFight)fight.launcher).spellList[0].GetComponent<SpellBehaviour>().select();
+                fight.monsterObjectList.Select(o => o.GetComponent<MonsterInFight>()).First(m => m.gameObject.activeSelf && m.isAlive()).PointerDown();
+            }
+            Frames(10);
+        }
+    }
+
+    [Fact]
+    public void AFightWonGivesGoldAndExpSavesTheTeamAndGoesBackToExploration()
+    {
+        FightMain fight = StartFight(0);
+        string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+        Warrior hero = PlayerModel.Instance.team.warriorList.Single();
+        PlayToTheEnd(fight);
+        Assert.True(fight.winWindow.gameObject.activeSelf);
+        Assert.Equal(100 + 2 * (GameModel.Instance.monsterList[0].price / 20), PlayerModel.Instance.player.gold);
+        Assert.Equal(2 * GameModel.Instance.monsterList[0].exp, hero.exp);
+        fight.winWindow.finishFight();
+        Frames(3);
+        Assert.Equal("ExplorationScene", Engine.currentScene);
+        Assert.Contains("\"exp\":" + hero.exp, File.ReadAllText(Path.Combine(dir, "team.json")));
+    }
 
     [Fact]
     public void Scratch()
