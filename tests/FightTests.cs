@@ -14,13 +14,15 @@ public class FightTests
 
     static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE)
     {
-        InProcess.FreshPlayer();
-        DungeonModel.Instance.dungeon = GameModel.Instance.GetQuestList().First().dungeon;
+        MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
+        Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
+        Engine.LoadScene("SplashScene");
+        Frames(3);
+        DungeonModel.Instance.currentQuest = GameModel.Instance.GetQuestList().First();
+        DungeonModel.Instance.dungeon = DungeonModel.Instance.currentQuest.dungeon;
         DungeonModel.Instance.team = PlayerModel.Instance.team;
         FightModel.Instance.monsterGroup = GameModel.Instance.groupList.ElementAt(group);
         FightModel.Instance.fightEventType = fightEvent;
-        MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
-        Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
         Engine.LoadScene("FightScene");
         Frames(2);
         return FightModel.Instance.fightMain;
@@ -45,8 +47,8 @@ public class FightTests
     [Fact]
     public void AFightWonGivesGoldAndExpSavesTheTeamAndGoesBackToExploration()
     {
+        string dir = InProcess.FreshPlayer();
         FightMain fight = StartFight(0);
-        string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
         Warrior hero = PlayerModel.Instance.team.warriorList.Single();
         PlayToTheEnd(fight);
         Assert.True(fight.winWindow.gameObject.activeSelf);
@@ -59,8 +61,24 @@ public class FightTests
     }
 
     [Fact]
+    public void AFightLostShowsTheGameOverWindowAndLeadsBackToTheCampaign()
+    {
+        InProcess.FreshPlayer();
+        PlayerModel.Instance.team.warriorList.Single().life = 1;
+        FightMain fight = StartFight(3);
+        PlayToTheEnd(fight);
+        Assert.True(fight.gameOverWindow.activeSelf);
+        Assert.False(fight.winWindow.gameObject.activeSelf);
+        fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
+        Frames(3);
+        Assert.Equal("CampaignScene", Engine.currentScene);
+        Assert.Equal(PlayerModel.Instance.team.warriorList.Single().maxLife, PlayerModel.Instance.team.warriorList.Single().life);
+    }
+
+    [Fact]
     public void Scratch()
     {
+        InProcess.FreshPlayer();
         FightMain fight = StartFight(0);
         log.WriteLine("launcher " + fight.launcher + " can " + fight.canSelectSpell + " turns " + FightModel.Instance.turnList.Count);
         CharInFight hero = (CharInFight)fight.launcher;
