@@ -36,7 +36,7 @@ public static class Program
         { "FightScene", new Scene("FightMain FightSoundHelper TurnContainer HistoryPanel",
             "FightMain.characterObjectList 5 CharInFight Animator.runtimeAnimatorController=animations/char_animator", "FightMain.monsterObjectList 6 MonsterInFight", "FightMain.projectileList 6 GenericProjectile",
             "CharInFight.spellList 3 SpellBehaviour SpellDetailContainer", "SpellBehaviour.launcherFighter empty", "CaractViewer.hover empty",
-            "SupportSpellContainer.spellSupportList 3 SpellBehaviour", "InfoFighter.barreList 3", "InfoFighter.textList 3",
+            "SupportSpellContainer.spellSupportList 3 SpellBehaviour", "SupportSpellContainer.spellSupportList#0 SpellBehaviour.spellId=10", "SupportSpellContainer.spellSupportList#1 SpellBehaviour.spellId=41", "InfoFighter.barreList 3", "InfoFighter.textList 3",
             "WinWindow.prefabCharEndFightList 5 EndFightCharBehaviour", "\"EndFightCharBehaviour/Char face\" Image", "TurnContainer.turnDetailList 11 TurnDetail") },
         { "CraftScene", new Scene("CraftMain Menus") },
         { "ShopScene", new Scene("ShopMain Menus") },
