@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -14,7 +15,7 @@ public class FightTests
     readonly ITestOutputHelper log;
     public FightTests(ITestOutputHelper log) { this.log = log; }
 
-    static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE)
+    static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE, DungeonType type = DungeonType.CAMPAIGN)
     {
         MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
         Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
@@ -22,6 +23,8 @@ public class FightTests
         Frames(3);
         DungeonModel.Instance.currentQuest = GameModel.Instance.GetQuestList().First();
         DungeonModel.Instance.dungeon = DungeonModel.Instance.currentQuest.dungeon;
+        DungeonModel.Instance.dungeonType = type;
+        DungeonModel.Instance.match = new OnlineMatch { matchId = 7 };
         DungeonModel.Instance.team = PlayerModel.Instance.team;
         FightModel.Instance.monsterGroup = GameModel.Instance.groupList.ElementAt(group);
         FightModel.Instance.fightEventType = fightEvent;
@@ -50,12 +53,13 @@ public class FightTests
     public void AFightWonGivesGoldAndExpSavesTheTeamAndGoesBackToExploration()
     {
         string dir = InProcess.FreshPlayer();
-        FightMain fight = StartFight(0);
         Warrior hero = PlayerModel.Instance.team.warriorList.Single();
+        hero.winExp(hero.getExpForNextLevel() - 1);
+        FightMain fight = StartFight(0);
         PlayToTheEnd(fight);
         Assert.True(fight.winWindow.gameObject.activeSelf);
         Assert.Equal(100 + 2 * (GameModel.Instance.monsterList[0].price / 20), PlayerModel.Instance.player.gold);
-        Assert.Equal(2 * GameModel.Instance.monsterList[0].exp, hero.exp);
+        Assert.Equal(2, hero.level);
         fight.winWindow.finishFight();
         Frames(3);
         Assert.Equal("ExplorationScene", Engine.currentScene);
@@ -65,16 +69,32 @@ public class FightTests
     [Fact]
     public void AFightLostShowsTheGameOverWindowAndLeadsBackToTheCampaign()
     {
-        InProcess.FreshPlayer();
-        PlayerModel.Instance.team.warriorList.Single().life = 1;
-        FightMain fight = StartFight(3);
-        PlayToTheEnd(fight);
+        FightMain fight = LoseAFight(DungeonType.CAMPAIGN);
         Assert.True(fight.gameOverWindow.activeSelf);
         Assert.False(fight.winWindow.gameObject.activeSelf);
         fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
         Frames(3);
         Assert.Equal("CampaignScene", Engine.currentScene);
         Assert.Equal(PlayerModel.Instance.team.warriorList.Single().maxLife, PlayerModel.Instance.team.warriorList.Single().life);
+    }
+
+    static FightMain LoseAFight(DungeonType type)
+    {
+        InProcess.FreshPlayer();
+        PlayerModel.Instance.team.warriorList.Single().life = 1;
+        FightMain fight = StartFight(3, FightEventType.NONE, type);
+        PlayToTheEnd(fight);
+        return fight;
+    }
+
+    [Fact]
+    public void AnArenaMatchLostSendsItsResultAndWhenTheCallEndsGoesBackToTheArena()
+    {
+        FightMain fight = LoseAFight(DungeonType.ARENA);
+        fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
+        Assert.Equal("FightScene", Engine.currentScene);
+        Frames(5);
+        Assert.Equal("ArenaScene", Engine.currentScene);
     }
 
     static CharInFight Hero(FightMain fight) { return fight.characterObjectList[2].GetComponent<CharInFight>(); }
@@ -192,12 +212,13 @@ public class FightTests
     {
         InProcess.FreshPlayer();
         FightMain fight = StartFight(0);
-        log.WriteLine("launcher " + fight.launcher + " can " + fight.canSelectSpell + " turns " + FightModel.Instance.turnList.Count);
-        CharInFight hero = (CharInFight)fight.launcher;
-        hero.spellList[0].GetComponent<SpellBehaviour>().select();
-        MonsterInFight rat = fight.monsterObjectList[0].GetComponent<MonsterInFight>();
-        log.WriteLine("rat " + rat.monster.life + " target " + rat.targetType + " stored " + fight.targetListStored.Count);
-        rat.PointerDown();
-        for (int i = 0; i < 40; i++) { Frames(10); log.WriteLine(i + " rat " + rat.monster.life + " hero " + hero.warrior.life + " turn " + FightModel.Instance.currentTurnIndex + " over " + fight.fightIsOver + " can " + fight.canSelectSpell); }
+        fight.infoFighter.GetComponent<InfoFighter>().showDetail();
+        Frames(2);
+        log.WriteLine("detail " + fight.fighterFullDetail.gameObject.activeSelf);
+        typeof(CharInFight).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Hero(fight), null);
+        PlayToTheEnd(fight);
+        Warrior hero = PlayerModel.Instance.team.warriorList.Single();
+        log.WriteLine("level " + hero.level + " exp " + hero.exp + " next " + hero.getExpForNextLevel());
+        foreach (Text t in Object.FindObjectsOfType<Text>()) if (!string.IsNullOrEmpty(t.text)) log.WriteLine(t.name + ": " + t.text);
     }
 }
