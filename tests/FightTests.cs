@@ -5,22 +5,18 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
-// The fight: quest 0's first monster group against the new game's team, on the host's FightScene.
+// The fight, started as ExplorationMain.StartFight does (the models set, then the host's FightScene), in process: the
+// monster room of quest 0 cannot be reached through exploration yet.
 public class FightTests
 {
-    readonly ITestOutputHelper log;
-    public FightTests(ITestOutputHelper log) { this.log = log; }
-
     static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE, DungeonType type = DungeonType.CAMPAIGN)
     {
         MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
         Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
-        Engine.LoadScene("SplashScene");
-        Frames(3);
+        // the splash's music player, which lives through every scene
+        if (MusicHelper.Instance == null) new GameObject("MusicHelper").AddComponent<MusicHelper>();
         DungeonModel.Instance.currentQuest = GameModel.Instance.GetQuestList().First();
         DungeonModel.Instance.dungeon = DungeonModel.Instance.currentQuest.dungeon;
         DungeonModel.Instance.dungeonType = type;
@@ -205,20 +201,5 @@ public class FightTests
         Assert.Equal(heal.priority, PriorityConditionUtils.getPriorityOfSpell(heal, shaman, fight.monsterObjectList, fight.characterObjectList));
         shaman.monster.life = shaman.monster.maxLife / 3;
         Assert.Equal(heal.priority + 3, PriorityConditionUtils.getPriorityOfSpell(heal, shaman, fight.monsterObjectList, fight.characterObjectList));
-    }
-
-    [Fact]
-    public void Scratch()
-    {
-        InProcess.FreshPlayer();
-        FightMain fight = StartFight(0);
-        fight.infoFighter.GetComponent<InfoFighter>().showDetail();
-        Frames(2);
-        log.WriteLine("detail " + fight.fighterFullDetail.gameObject.activeSelf);
-        typeof(CharInFight).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Hero(fight), null);
-        PlayToTheEnd(fight);
-        Warrior hero = PlayerModel.Instance.team.warriorList.Single();
-        log.WriteLine("level " + hero.level + " exp " + hero.exp + " next " + hero.getExpForNextLevel());
-        foreach (Text t in Object.FindObjectsOfType<Text>()) if (!string.IsNullOrEmpty(t.text)) log.WriteLine(t.name + ": " + t.text);
     }
 }
