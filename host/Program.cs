@@ -71,7 +71,7 @@ public static class Program
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },
         { "CreditsScene", new Scene("CreditsScene") },
         { "QuestEditor", new Scene("QuestEditorMain Strings") },
-        { "trailerRecord", new Scene("TrailerRecorder") },
+        { "trailerRecord", new Scene("TrailerRecorder Strings") },
         { "BehaviourEditor", new Scene("BehaviourEditorMain Strings", "BehaviourEditorMain.newBehaviourWindow inactive") },
         { "TestsScene", new Scene("TestsMain Strings TranslationDescriptionGenerator AchievementTests CloudTest LeaderboardTesting") },
         { "TestGamePad", new Scene("TestGamePadMain") },

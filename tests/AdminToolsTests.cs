@@ -45,4 +45,15 @@ public class AdminToolsTests
         HostRun.Run(HostRun.NewDataDir(), "key Escape\nkey KeypadEnter\nkey UpArrow\nquit\n", "TestGamePad");
         Assert.Equal(new[] { "button B", "button A", "Up" }, HostRun.Errors.Split('\n').Where(l => l == "button B" || l == "button A" || l == "Up"));
     }
+
+    [Fact]
+    public void TheTrailerRecorderFromTheMenuLoadsAFightWithItsTeam()
+    {
+        string output = HostRun.Run(HostRun.NewDataDir(), "key LeftControl+LeftShift+T\nclick TrailerRecorder.launchFakeFightForFrank\nframes 3\ntexts\nquit\n");
+        Assert.Contains("scene trailerRecord\nscene FightScene", output);
+        InProcess.FreshPlayer();
+        int fighters = LevelDesignTestHelper.fakeTeamTrailerFrankJungle().warriorList.Count + GameModel.Instance.groupList.ElementAt(19).monsterInPositionList.Count;
+        Assert.Equal(fighters, Regex.Matches(output, "turnDetailList\\d+/debugSpeed").Count);
+        Assert.Contains("infoFighter/nameText: Elian", output);
+    }
 }
