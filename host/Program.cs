@@ -35,7 +35,7 @@ public static class Program
         { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
         { "MenuScene", new Scene("MenuMain Menus",
             "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
-            "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "root Canvas", "root DisplayGeneral",
+            "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "MyTeamModal.draggedItem empty", "root Canvas", "root DisplayGeneral",
             "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
             "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
             "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
