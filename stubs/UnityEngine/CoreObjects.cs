@@ -356,6 +356,7 @@ namespace UnityEngine
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
+            if (newParent != null && newParent == parentTransform) return; // the same parent keeps the sibling order, as in Unity
             for (Transform t = newParent; t != null; t = t.parentTransform)
                 if (t == this) { Debug.LogError("Cannot set " + name + " as a parent of itself or its children"); return; }
             Vector3 world = position;

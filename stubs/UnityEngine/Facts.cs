@@ -130,7 +130,7 @@ namespace UnityEngine
             if (p != null) p.SetValue(c, blank); else c.GetType().GetField(member).SetValue(c, blank);
         }
 
-        // A serialized value: numbers, text, true/false, enum names; a list or array takes them comma-separated.
+        // A serialized value: numbers, text, true/false, enum names, a sprite's resource path; a list or array takes them comma-separated.
         internal static object Value(Type type, string text)
         {
             Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && typeof(IList).IsAssignableFrom(type) ? type.GetGenericArguments()[0] : null;
@@ -150,6 +150,7 @@ namespace UnityEngine
         static object Scalar(Type type, string text)
         {
             if (type.IsEnum) return Enum.Parse(type, text, true);
+            if (type == typeof(Sprite)) return Resources.Load<Sprite>(text);
             return type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
