@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // The character window from the menu's team bar: heroes, equipment, talents; skins stay locked when a purchase fails.
@@ -12,6 +13,49 @@ public class TeamTests
         string team = Path.Combine(dir, "team.json");
         File.WriteAllText(team, File.ReadAllText(team).Replace("\"talentPoints\":0", "\"talentPoints\":" + talentPoints));
         return dir;
+    }
+
+    static void AddThorgrim(string dir, string file)
+    {
+        JsonNode hero = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "team.json")))["warriorList"][0].DeepClone(), list = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, file)));
+        hero["classeId"] = 1;
+        hero["position"] = 0;
+        list["warriorList"].AsArray().Add(hero);
+        File.WriteAllText(Path.Combine(dir, file), list.ToJsonString());
+    }
+
+    [Fact]
+    public void TwoHeroesDraggedOntoEachOtherSwitchPlacesAndTheOrderIsSaved()
+    {
+        string dir = Save("");
+        AddThorgrim(dir, "team.json");
+        string output = HostRun.Run(dir, "click RightMenu.manageTeam\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\ntexts\nquit\n");
+        Assert.True(output.IndexOf("TrapResultOnChar(Clone)/charName: Elian") < output.IndexOf("TrapResultOnChar(Clone)/charName: Thorgrim"));
+        Assert.Contains("\"classeId\":0,\"level\":1,\"exp\":0,\"position\":0", File.ReadAllText(Path.Combine(dir, "team.json")));
+    }
+
+    [Fact]
+    public void AHeroFromTheBenchTakesTheTeamHerosPlace()
+    {
+        string dir = Save("");
+        AddThorgrim(dir, "bench.json");
+        string output = HostRun.Run(dir, "click RightMenu.manageTeam\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\n"
+            + "click TrapResultOnChar#5.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\ntexts\nquit\n");
+        Assert.Contains("benchListContainer/TrapResultOnChar(Clone)/charName: Elian", output);
+        Assert.Contains("\"classeId\":1", File.ReadAllText(Path.Combine(dir, "team.json")));
+        Assert.Contains("\"classeId\":0", File.ReadAllText(Path.Combine(dir, "bench.json")));
+    }
+
+    [Fact]
+    public void TheForgetfulnessPotionResetsTheTalentsOnceConfirmed()
+    {
+        string dir = Save("{\"itemId\":10006,\"number\":1}");
+        string team = Path.Combine(dir, "team.json");
+        File.WriteAllText(team, File.ReadAllText(team).Replace("\"talentLevelList\":[]", "\"talentLevelList\":[{\"talentId\":1,\"level\":1}]"));
+        string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnMouseUp true\nclick ItemObject#0.OnMouseUp true\ntexts\nclick ConfirmDialog.confirm\nquit\n");
+        Assert.Contains("ConfirmDialog(Clone)/contentText: Are you sure you want to reset the talents?", output);
+        Assert.Contains("\"talentLevelList\":[]", File.ReadAllText(team));
+        Assert.Contains("{\"itemId\":10006,\"number\":0}", File.ReadAllText(Path.Combine(dir, "inventory.json")));
     }
 
     [Fact]
@@ -59,6 +103,18 @@ public class TeamTests
         string output = HostRun.Run(dir, "click Menus.OnButtonClick SkinScene\nclick SkinMain.UnlockAllSkins\nclick SkinMain.RestorePurchases\ntexts\nquit\n");
         Assert.Contains("purchase Failed : {\"isSuccess\":false,\"product\":{\"id\":\"unlock_all_skins\"}}", HostRun.Errors);
         Assert.Contains("infoText: Purchases restored", output);
+        Assert.Contains("\"unlockedSkinList\":[]", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void SkinSceneShowsTheNextHerosSkinsAndABuyThereOrInTheWindowFails()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick SkinScene\nclick SkinMain.SelectNextCharacter\nclick SkinSceneSelector#1.SelectSkin\ntexts\n"
+            + "scene MenuScene\nclick CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.OpenSkinPanel\nclick SkinSelector#1.ClickOnImage\nquit\n");
+        Assert.Contains("skinSelectorGrid/skinSceneSelector(Clone)/nameText: Thorgrim, skin 1", output);
+        Assert.Contains("IN_APP_FLOW {step=BUY_CANCEL_OR_ERROR, product=thorgrim_skin_1}", HostRun.Errors);
+        Assert.Contains("IN_APP_FLOW {step=BUY_CANCEL_OR_ERROR, product=elian_skin_1}", HostRun.Errors);
         Assert.Contains("\"unlockedSkinList\":[]", File.ReadAllText(Path.Combine(dir, "player.json")));
     }
 
