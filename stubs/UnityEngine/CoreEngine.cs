@@ -190,8 +190,9 @@ namespace UnityEngine
             foreach (FieldInfo f in Object.SerializedFields(c.GetType(), false))
             {
                 Type t = f.FieldType;
-                if (f.GetValue(c) != null) continue;
-                string[] fact = Facts.For(c.GetType(), f.Name, '.') ?? new string[0];
+                string[] fact = Facts.For(c.GetType(), f.Name, '.');
+                if (f.GetValue(c) != null && fact == null) continue;
+                fact = fact ?? new string[0];
                 if (fact.Contains("empty")) continue;
                 if (fact.Length > 1 && fact[0] == "=") { f.SetValue(c, Facts.Value(t, string.Join(" ", fact.Skip(1)))); continue; }
                 if (fact.Contains("self")) { f.SetValue(c, t == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(t)); continue; }
@@ -229,6 +230,7 @@ namespace UnityEngine
             if (depth > 6 && t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) return null;
             GameObject holder = Child(c, name);
             if (fact.Contains("inactive")) holder.activeSelf = false;
+            holder.isAsset = fact.Contains("asset");
             if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t))
             {
                 for (int i = 0; i < children; i++) Facts.AddComponents(Child(holder.transform, name + i), fact);

@@ -34,6 +34,15 @@ public class SplashMain : MonoBehaviour
 			return;
 		}
 		leaving = true;
+		// a dungeon left by quitting mid-way (ExplorationMain.OnApplicationQuit) is resumed where it was
+		if (PlayerModel.Instance.dungeonInProgress.dungeon != null)
+		{
+			PlayerModel.Instance.dungeonInProgress.fillDungeonModelWithInstance(DungeonModel.Instance);
+			PlayerModel.Instance.dungeonLoaded = true;
+			DungeonService.currentQuestId = DungeonModel.Instance.currentQuest.number;
+			SceneTransition.LoadScene("ExplorationScene");
+			return;
+		}
 		SceneTransition.LoadScene("MenuScene");
 	}
 

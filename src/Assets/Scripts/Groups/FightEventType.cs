@@ -1,7 +1,7 @@
 public enum FightEventType {
 	NONE,
-	NORMAL,
-	FOG,
+	NORMAL = NONE,
+	FOG = 2,
 	CRUMBLING,
 	CAMOUFLAGE,
 	SAND_STORM
