@@ -1,5 +1,6 @@
 // The campaign map and dungeon exploration, played through the host from the start.
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -58,5 +59,29 @@ public class ExplorationTests
         Assert.Contains("dialogModal/dialogStep1/nameText: Thorgrim", output);
         Assert.Contains("scene ExplorationScene\nscene CampaignScene", output.Replace("\r", ""));
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
+    }
+
+    [Fact]
+    public void AMagicDoorOpensWithItsPasswordOnAVaseThenASignAndAnEventToInspect()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, Quest0ToTheFight);
+        string dip = Path.Combine(dir, "dip.json");
+        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
+        JsonNode room = save["dungeon"]["roomList"][1];
+        save["currentRoomIndex"] = 0;
+        room["group"] = null;
+        room["hasMagicDoor"] = true;
+        room["password"] = "rat";
+        room["vase"] = 1;
+        JsonNode last = save["dungeon"]["roomList"][2];
+        last["secondaryEvent"] = JsonNode.Parse("{\"secondaryEventType\":9,\"inspectableElement\":{\"name\":\"CHEST\"}}");
+        last["signPanel"] = JsonNode.Parse("{\"text\":\"Beware of rats\"}");
+        File.WriteAllText(dip, save.ToJsonString());
+        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 40\ntype PasswordModal.passwordField rat\nclick PasswordModal.open\nframes 90\n"
+            + "wait 0.4\nkey UpArrow\nframes 60\nclick SecondaryEventModal.inspectEvent\nframes 200\ntexts\nquit\n");
+        Assert.Contains("secondaryEventModal/resultText: You feel refreshed", output);
+        Assert.Contains("signModal/signText: Beware of rats", output);
+        Assert.Contains("\"vaseDiscoveredList\":[1]", File.ReadAllText(dip));
     }
 }
