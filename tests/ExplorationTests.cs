@@ -61,27 +61,69 @@ public class ExplorationTests
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
-    [Fact]
-    public void AMagicDoorOpensWithItsPasswordOnAVaseThenASignAndAnEventToInspect()
+    // Quest 0 played to its fight, then its saved dungeon rebuilt by the test and resumed from the entrance.
+    static string Quest0Rebuilt(System.Action<JsonNode> change)
     {
         string dir = HostRun.NewDataDir();
         HostRun.Run(dir, Quest0ToTheFight);
         string dip = Path.Combine(dir, "dip.json");
         JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
-        JsonNode room = save["dungeon"]["roomList"][1];
         save["currentRoomIndex"] = 0;
-        room["group"] = null;
-        room["hasMagicDoor"] = true;
-        room["password"] = "rat";
-        room["vase"] = 1;
-        JsonNode last = save["dungeon"]["roomList"][2];
-        last["secondaryEvent"] = JsonNode.Parse("{\"secondaryEventType\":9,\"inspectableElement\":{\"name\":\"CHEST\"}}");
-        last["signPanel"] = JsonNode.Parse("{\"text\":\"Beware of rats\"}");
+        save["dungeon"]["roomList"][1]["group"] = null;
+        change(save);
         File.WriteAllText(dip, save.ToJsonString());
+        return dir;
+    }
+
+    [Fact]
+    public void AMagicDoorOpensWithItsPasswordOnAVaseThenASignAndAnEventToInspect()
+    {
+        string dir = Quest0Rebuilt(save =>
+        {
+            JsonNode room = save["dungeon"]["roomList"][1], last = save["dungeon"]["roomList"][2];
+            room["hasMagicDoor"] = true;
+            room["password"] = "rat";
+            room["vase"] = 1;
+            last["secondaryEvent"] = JsonNode.Parse("{\"secondaryEventType\":9,\"inspectableElement\":{\"name\":\"CHEST\"}}");
+            last["signPanel"] = JsonNode.Parse("{\"text\":\"Beware of rats\"}");
+        });
         string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 40\ntype PasswordModal.passwordField rat\nclick PasswordModal.open\nframes 90\n"
             + "wait 0.4\nkey UpArrow\nframes 60\nclick SecondaryEventModal.inspectEvent\nframes 200\ntexts\nquit\n");
         Assert.Contains("secondaryEventModal/resultText: You feel refreshed", output);
         Assert.Contains("signModal/signText: Beware of rats", output);
-        Assert.Contains("\"vaseDiscoveredList\":[1]", File.ReadAllText(dip));
+        Assert.Contains("\"vaseDiscoveredList\":[1]", File.ReadAllText(Path.Combine(dir, "dip.json")));
+    }
+
+    const string ThroughTheTrap = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\ntexts\n";
+
+    [Fact]
+    public void ATrapHurtsAKeyOpensTheDoorBeyond()
+    {
+        string dir = Quest0Rebuilt(save =>
+        {
+            save["dungeon"]["roomList"][1]["trapId"] = 3;
+            save["dungeon"]["roomList"][1]["hasKey"] = true;
+            save["dungeon"]["roomList"][2]["hasDoor"] = true;
+        });
+        string output = HostRun.Run(dir, ThroughTheTrap + "click InfoContainer.hide\nwait 1.2\nkey UpArrow\nframes 120\ntexts\nquit\n");
+        Assert.Contains("infoContainer/infoText: You found a key", output);
+        Assert.Contains("confirmOpenTreasureDialog", output);
+        string dip = File.ReadAllText(Path.Combine(dir, "dip.json"));
+        Assert.Contains("\"life\":51", dip);
+        Assert.Contains("\"numberOfKey\":0", dip);
+    }
+
+    [Fact]
+    public void ATrapThatKillsTheLastHeroEndsTheDungeonOnGameOverAndGoesBackToTheMap()
+    {
+        string dir = Quest0Rebuilt(save =>
+        {
+            save["dungeon"]["roomList"][1]["trapId"] = 3;
+            save["team"]["warriorList"][0]["life"] = 5;
+        });
+        string output = HostRun.Run(dir, ThroughTheTrap + "click GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        Assert.Contains("GAME_OVER_EXPLO(Clone)/continueText", output);
+        Assert.Contains("scene CampaignScene", output);
+        Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 }

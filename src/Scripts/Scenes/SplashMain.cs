@@ -38,6 +38,7 @@ public class SplashMain : MonoBehaviour
 		if (PlayerModel.Instance.dungeonInProgress.dungeon != null)
 		{
 			PlayerModel.Instance.dungeonInProgress.fillDungeonModelWithInstance(DungeonModel.Instance);
+			PlayerModel.Instance.team = DungeonModel.Instance.team;
 			PlayerModel.Instance.dungeonLoaded = true;
 			DungeonService.currentQuestId = DungeonModel.Instance.currentQuest.number;
 			SceneTransition.LoadScene("ExplorationScene");
