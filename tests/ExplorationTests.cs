@@ -126,4 +126,27 @@ public class ExplorationTests
         Assert.Contains("scene CampaignScene", output);
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
+
+    [Fact]
+    public void ALeverRevealsTheKeyItHidAndAPortalCarriesTheHeroToItsOtherEnd()
+    {
+        string dir = Quest0Rebuilt(save =>
+        {
+            JsonArray rooms = save["dungeon"]["roomList"].AsArray();
+            JsonNode far = rooms[2].DeepClone();
+            rooms[1]["portal"] = JsonNode.Parse("{\"portalId\":1}");
+            rooms[1]["toggleSwitch"] = JsonNode.Parse("{\"toggleId\":1}");
+            rooms[2]["toggleSwitchActionLinked"] = JsonNode.Parse("{\"toggleSwitchId\":1,\"toggleSwitchType\":5}");
+            rooms[2]["hasKey"] = true;
+            far["posX"] = 8;
+            far["posY"] = 5;
+            far["hasTreasure"] = false;
+            far["linkedToPortalId"] = 1;
+            rooms.Add(far);
+        });
+        HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 150\nquit\n");
+        JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Equal(3, (int)save["currentRoomIndex"]);
+        Assert.True((bool)save["dungeon"]["roomList"][2]["isRevealedByToggle"]);
+    }
 }
