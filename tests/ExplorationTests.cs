@@ -149,4 +149,12 @@ public class ExplorationTests
         Assert.Equal(3, (int)save["currentRoomIndex"]);
         Assert.True((bool)save["dungeon"]["roomList"][2]["isRevealedByToggle"]);
     }
+
+    [Fact]
+    public void AnOutOfFightSkillFromTheSkillsBarSpendsTheHerosMana()
+    {
+        string dir = Quest0Rebuilt(save => { });
+        string output = HostRun.Run(dir, "frames 15\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
+        Assert.Contains("skillOutFightModal/charSkillToUse/manaLeave: 11 / 21", output);
+    }
 }
