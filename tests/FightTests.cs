@@ -74,7 +74,7 @@ public class FightTests
         Assert.Equal(PlayerModel.Instance.team.warriorList.Single().maxLife, PlayerModel.Instance.team.warriorList.Single().life);
     }
 
-    static FightMain LoseAFight(DungeonType type)
+    internal static FightMain LoseAFight(DungeonType type)
     {
         InProcess.FreshPlayer();
         PlayerModel.Instance.team.warriorList.Single().life = 1;

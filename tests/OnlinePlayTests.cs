@@ -110,3 +110,28 @@ public class OnlinePlayTests
         Assert.Contains("\"result\":2", server.Post("/history", Id(Pia, ",\"attacker\":true")).body);
     }
 }
+
+public class OnlineFightTests
+{
+    [Fact]
+    public void AFriendMatchLostInAFightSendsTheLossAndGoesBackToTheTavern()
+    {
+        using var server = new GameServerRun();
+        string pia = "{\"deviceId\":\"p\",\"secretKey\":null,\"platform\":0", bob = "{\"deviceId\":\"b\",\"secretKey\":null,\"platform\":0";
+        server.Post("/save", pia + ",\"playerName\":\"Pia\",\"dungeon\":{}}");
+        server.Post("/save", bob + ",\"playerName\":\"Bob\",\"dungeon\":{}}");
+        server.Post("/friends/match_invite", pia + ",\"friendId\":\"b\",\"friendPlatform\":0}");
+        server.Post("/friends/match_accept", bob + ",\"friendId\":\"p\",\"friendPlatform\":0}");
+        FightMain fight = FightTests.LoseAFight(DungeonType.FRIEND_MATCH);
+        UnityEngine.Object.Destroy(PlayerModel.Instance.exploMain = new UnityEngine.GameObject("explo").AddComponent<ExplorationMain>());
+        PlayerModel.Instance.player.onlineProfile.deviceId = "b";
+        DungeonModel.Instance.match.matchId = 1;
+        AbstractService.switchUrlTo(server.Url);
+        UnityEngine.Engine.Frame();
+        Assert.True(PlayerModel.Instance.exploMain == null);
+        fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
+        for (int i = 0; i < 5; i++) UnityEngine.Engine.Frame();
+        Assert.Equal("FriendsScene", UnityEngine.Engine.currentScene);
+        Assert.Contains("\"deviceIdToPlay\":\"p\"", server.Post("/friends/match_history", bob + "}").body);
+    }
+}

@@ -81,6 +81,10 @@ public class FightMain : MonoBehaviour {
         if (saveGameService != null && saveGameService.Update()) {
             saveGameService = null;
         }
+        // a friend match lost here hangs its loss call on the exploration, which the fight has unloaded
+        if (PlayerModel.Instance.exploMain?.matchResultService?.Update() == true) {
+            PlayerModel.Instance.exploMain.matchResultService = null;
+        }
         if (!FightModel.Instance.canInteract()) {
             return;
         }
