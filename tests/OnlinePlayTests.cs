@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text.Json.Nodes;
-using System.Threading;
 using Xunit;
 
 // Online play through the host, against the server stand-in started by each test.
@@ -93,45 +92,53 @@ public class OnlinePlayTests
         Assert.Equal(new[] { 0, 0, 1, 2, 3 }, leagues);
     }
 
+    const string ToTheTreasure = "frames 90\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\nclick TreasureWindow.continueAfterSave\nframes 5\ntexts\nquit\n";
+
     [Fact]
-    public void AWonMatchsResultTravelsInItsHashHeader()
+    public void WithNoOpponentTheArenaShowsItsErrorAndAMatchWonAtTheTreasureBringsItsPoints()
     {
         using var server = new GameServerRun();
-        InProcess.FreshPlayer();
-        server.Post("/save", Id("max", ",\"playerName\":\"Max\",\"dungeon\":" + Dungeon));
-        server.Post("/save", Id(Pia, ",\"playerName\":\"Pia\",\"dungeon\":" + Dungeon));
-        server.Post("/match", Id(Pia));
-        PlayerModel.Instance.player.onlineProfile.deviceId = Pia;
-        AbstractService.switchUrlTo(server.Url);
-        var service = new SaveGameResultService(null, null, new DungeonResult { matchId = 1, result = 2, team = new Team() });
-        service.Start();
-        while (!service.Update()) Thread.Sleep(20);
-        Assert.Null(service.serverError);
-        Assert.Contains("\"result\":2", server.Post("/history", Id(Pia, ",\"attacker\":true")).body);
+        string dir = Player(server, Pia, "Pia", Dungeon);
+        Assert.Contains("infoText: Technical error #A500", HostRun.Run(dir, "click Menus.OnButtonClick ArenaScene\nclick ArenaMain.matchmakingButtonPressed\nframes 3\ntexts\nquit\n", server: server.Url));
+        server.Post("/save", Id("max", ",\"playerName\":\"Max\",\"iconName\":\"icon1\",\"points\":0,\"created\":1,\"savedOnline\":true,\"dungeon\":" + Dungeon));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick ArenaScene\nclick ArenaMain.matchmakingButtonPressed\n" + ToTheTreasure, server: server.Url);
+        Assert.Contains("treasureWindow/dungeonName: Dungeon of Max", output);
+        Assert.Contains("hash : 2ASH_ORIGIN_PLACEHOLDER", HostRun.Errors);
+        Assert.Contains("ArenaScene/rankText: 16 points", output);
     }
-}
 
-public class OnlineFightTests
-{
+    [Fact]
+    public void AFriendMatchsSecondHalfIsPlayedWithContinueAndItsResultShownToBoth()
+    {
+        using var server = new GameServerRun();
+        string pia = Player(server, Pia, "Pia", Dungeon), bob = Player(server, Bob, "Bob", Dungeon);
+        server.Post("/friends/match_invite", Id(Pia, ",\"friendId\":\"" + Bob + "\",\"friendPlatform\":0"));
+        server.Post("/friends/match_accept", Id(Bob, ",\"friendId\":\"" + Pia + "\",\"friendPlatform\":0"));
+        server.Post("/friends/match_result", Id(Bob, ",\"matchId\":1,\"result\":1"));
+        string output = HostRun.Run(pia, "click Menus.OnButtonClick FriendsScene\nframes 3\nclick FriendMatchRequestPrefab#0.playButton\n" + ToTheTreasure, server: server.Url);
+        Assert.Contains("treasureWindow/dungeonName: Dungeon of Bob", output);
+        Assert.Contains("friendMatchDoneList/friendHistoryPrefab(Clone)/playerNameText: Bob", output);
+        Assert.Contains("friendHistoryPrefab(Clone)/playerNameText: Pia", HostRun.Run(bob, "click Menus.OnButtonClick FriendsScene\nframes 3\ntexts\nquit\n", server: server.Url, steamId: Bob));
+        Assert.Contains("\"result\":2", server.Post("/friends/match_history", Id(Pia)).body);
+    }
+
     [Fact]
     public void AFriendMatchLostInAFightSendsTheLossAndGoesBackToTheTavern()
     {
         using var server = new GameServerRun();
-        string pia = "{\"deviceId\":\"p\",\"secretKey\":null,\"platform\":0", bob = "{\"deviceId\":\"b\",\"secretKey\":null,\"platform\":0";
-        server.Post("/save", pia + ",\"playerName\":\"Pia\",\"dungeon\":{}}");
-        server.Post("/save", bob + ",\"playerName\":\"Bob\",\"dungeon\":{}}");
-        server.Post("/friends/match_invite", pia + ",\"friendId\":\"b\",\"friendPlatform\":0}");
-        server.Post("/friends/match_accept", bob + ",\"friendId\":\"p\",\"friendPlatform\":0}");
+        server.Post("/save", Id(Pia, ",\"playerName\":\"Pia\",\"dungeon\":{}"));
+        server.Post("/save", Id(Bob, ",\"playerName\":\"Bob\",\"dungeon\":{}"));
+        server.Post("/friends/match_invite", Id(Pia, ",\"friendId\":\"" + Bob + "\",\"friendPlatform\":0"));
+        server.Post("/friends/match_accept", Id(Bob, ",\"friendId\":\"" + Pia + "\",\"friendPlatform\":0"));
         FightMain fight = FightTests.LoseAFight(DungeonType.FRIEND_MATCH);
+        // the exploration that the fight replaced, where the loss call is hung
         UnityEngine.Object.Destroy(PlayerModel.Instance.exploMain = new UnityEngine.GameObject("explo").AddComponent<ExplorationMain>());
-        PlayerModel.Instance.player.onlineProfile.deviceId = "b";
+        PlayerModel.Instance.player.onlineProfile.deviceId = Bob;
         DungeonModel.Instance.match.matchId = 1;
         AbstractService.switchUrlTo(server.Url);
-        UnityEngine.Engine.Frame();
-        Assert.True(PlayerModel.Instance.exploMain == null);
         fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
         for (int i = 0; i < 5; i++) UnityEngine.Engine.Frame();
         Assert.Equal("FriendsScene", UnityEngine.Engine.currentScene);
-        Assert.Contains("\"deviceIdToPlay\":\"p\"", server.Post("/friends/match_history", bob + "}").body);
+        Assert.Contains("\"deviceIdToPlay\":\"" + Pia + "\"", server.Post("/friends/match_history", Id(Bob)).body);
     }
 }
