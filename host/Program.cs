@@ -41,7 +41,7 @@ public static class Program
         { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
         { "MenuScene", new Scene("MenuMain Menus") },
         { "CampaignScene", new Scene("CampaignMain Menus",
-            "FlagManager.flagPrefab asset", "FlagManager.questPrefabList 70 FlagObject", "FlagManager.pathPrefabList 69 PathBetweenFlag", "QuestDetailWindow.bonusChallengeList 3", "QuestDetailWindow.manorFloorLevelList 5") },
+            "FlagManager.flagPrefab asset", "FlagManager.questPrefabList 70 FlagObject", "FlagManager.pathPrefabList 69 PathBetweenFlag", "QuestDetailWindow.bonusChallengeList 3", "QuestDetailWindow.manorFloorLevelList 5", "DialogModal.dialogModalGameObject self") },
         { "ExplorationScene", new Scene("ExplorationMain",
             "BonusChallengeList.bonusChallengeListContainer 3 BonusChallengeDisplay", "BonusChallengeList.gemList 3", "SkillsBar.skillOutFightObjectList 6",
             "MonsterModal.monsterDetailPanel 6", "MonsterImmunityForGamepad.effectInformationList 1", "TrapResultModal.trapResultOnCharList 5", "TrapResultModal.projectileGameObjectList 5", "TrapResultOnChar.caractViewerList 2",

@@ -75,23 +75,49 @@ public class ExplorationTests
         return dir;
     }
 
-    [Fact]
-    public void AMagicDoorOpensWithItsPasswordOnAVaseThenASignAndAnEventToInspect()
+    // A new game's save moved on to a shipped quest, launched from the map.
+    static string AtQuest(int number, string finished = "")
     {
-        string dir = Quest0Rebuilt(save =>
-        {
-            JsonNode room = save["dungeon"]["roomList"][1], last = save["dungeon"]["roomList"][2];
-            room["hasMagicDoor"] = true;
-            room["password"] = "rat";
-            room["vase"] = 1;
-            last["secondaryEvent"] = JsonNode.Parse("{\"secondaryEventType\":9,\"inspectableElement\":{\"name\":\"CHEST\"}}");
-            last["signPanel"] = JsonNode.Parse("{\"text\":\"Beware of rats\"}");
-        });
-        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 40\ntype PasswordModal.passwordField rat\nclick PasswordModal.open\nframes 90\n"
-            + "wait 0.4\nkey UpArrow\nframes 60\nclick SecondaryEventModal.inspectEvent\nframes 200\ntexts\nquit\n");
-        Assert.Contains("secondaryEventModal/resultText: You feel refreshed", output);
-        Assert.Contains("signModal/signText: Beware of rats", output);
-        Assert.Contains("\"vaseDiscoveredList\":[1]", File.ReadAllText(Path.Combine(dir, "dip.json")));
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        return Edit(dir, "player.json", "\"currentQuestNumber\":0,(.*?)\\[\\]", "\"currentQuestNumber\":" + number + ",$1[" + finished + "]");
+    }
+
+    const string Launch = "click Menus.OnButtonClick CampaignScene\nframes 10\nclick QuestDetailWindow.launchQuest\nframes 15\n";
+    const string Trap = "wait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\nwait 1.2\n";
+
+    [Fact]
+    public void Quest3PodJoinsTheHelpClosesAndTheDeadEndBeyondTheTrapHoldsAnEventToInspect()
+    {
+        string dir = Edit(AtQuest(3), "player.json", "\"firstMobKilled\":false", "\"firstMobKilled\":true");
+        string output = HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\nclick InfoContainer.hide\nclick HelpWindow.close\n"
+            + Trap + "key LeftArrow\nframes 100\ntexts\nclick SecondaryEventModal.inspectEvent\nframes 200\ntexts\nquit\n");
+        Assert.Matches("continueText: Leave it(.|\n)*continueText: Continue", output);
+        Assert.Contains("\"helpReadList\":[\"helpWindowEquipment\"]", File.ReadAllText(Path.Combine(dir, "player.json")));
+        JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Equal("[1,2]", save["cleanedRoomIndex"].ToJsonString());
+        Assert.Equal(2, save["team"]["warriorList"].AsArray().Count);
+    }
+
+    [Fact]
+    public void Quest5MagicDoorOpensOnEchoAndItsPortalCarriesTheHeroToTheIsland()
+    {
+        string dir = AtQuest(5);
+        HostRun.Run(dir, Launch + Trap + "key UpArrow\nframes 40\ntype PasswordModal.passwordField ECHO\nclick PasswordModal.open\nframes 90\n"
+            + "wait 0.6\nkey DownArrow\nframes 60\nwait 0.6\nkey RightArrow\nframes 150\nquit\n");
+        JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Equal("[0,1,5,2,7]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal(7, (int)save["currentRoomIndex"]);
+    }
+
+    [Fact]
+    public void AQuestAt100PercentLaunchesItsHeroicDungeon()
+    {
+        string dir = AtQuest(5, "{\"questId\":4,\"pourcentAchieved\":100}");
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nframes 10\nkey Return\nkey Return\nkey Return\nkey Return\nframes 10\n"
+            + "click FlagManager.showPrevious\nclick QuestDetailWindow.launchQuestHeroic\nframes 30\ntexts\nquit\n");
+        Assert.Contains("ExplorationScene/gameModeText: Heroic mode", output);
+        Assert.Contains("\"dungeonUniqueId\":\"heroic-4\"", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
     const string ThroughTheTrap = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\ntexts\n";
