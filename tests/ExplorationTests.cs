@@ -154,7 +154,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void ALeverRevealsTheKeyItHidAndAPortalCarriesTheHeroToItsOtherEnd()
+    public void ALeverRevealsTheKeyItHidASignIsReadAVaseBrokenAndAPortalCarriesTheHero()
     {
         string dir = Quest0Rebuilt(save =>
         {
@@ -162,6 +162,8 @@ public class ExplorationTests
             JsonNode far = rooms[2].DeepClone();
             rooms[1]["portal"] = JsonNode.Parse("{\"portalId\":1}");
             rooms[1]["toggleSwitch"] = JsonNode.Parse("{\"toggleId\":1}");
+            rooms[1]["signPanel"] = JsonNode.Parse("{\"text\":\"SIGN_LEVER\",\"isATag\":true}");
+            rooms[1]["vase"] = 1;
             rooms[2]["toggleSwitchActionLinked"] = JsonNode.Parse("{\"toggleSwitchId\":1,\"toggleSwitchType\":5}");
             rooms[2]["hasKey"] = true;
             far["posX"] = 8;
@@ -170,10 +172,12 @@ public class ExplorationTests
             far["linkedToPortalId"] = 1;
             rooms.Add(far);
         });
-        HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 150\nquit\n");
+        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 150\ntexts\nquit\n");
+        Assert.Contains("signModal/signText: A lever opens a hidden passage.", output);
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
         Assert.Equal(3, (int)save["currentRoomIndex"]);
         Assert.True((bool)save["dungeon"]["roomList"][2]["isRevealedByToggle"]);
+        Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
     }
 
     [Fact]
