@@ -45,7 +45,7 @@ public static class Program
         { "ExplorationScene", new Scene("ExplorationMain",
             "BonusChallengeList.bonusChallengeListContainer 3 BonusChallengeDisplay", "BonusChallengeList.gemList 3", "SkillsBar.skillOutFightObjectList 6",
             "MonsterModal.monsterDetailPanel 6", "MonsterImmunityForGamepad.effectInformationList 1", "TrapResultModal.trapResultOnCharList 5", "TrapResultModal.projectileGameObjectList 5", "TrapResultOnChar.caractViewerList 2",
-            "SecondaryEventModal.charInFightList 5", "CharInFight.spellList 3", "TreasureWindow.successTargetList 3", "TreasureWindow.goldText Text.text=0", "root \"Main Camera\" RectTransform", "DialogModal.dialogModalGameObject self",
+            "SecondaryEventModal.charInFightList 5", "CharInFight.spellList 3", "TreasureWindow.successTargetList 3", "TreasureWindow.goldText Text.text=0", "PasswordModal.openButton Button.onClick=PasswordModal.open", "root \"Main Camera\" RectTransform", "DialogModal.dialogModalGameObject self",
             "ExplorationMain.skillOutFightModal inactive", "ExplorationMain.secondaryEventModal inactive", "ExplorationMain.confirmDialog inactive", "ExplorationMain.confirmOpenTreasureDialog inactive", "ExplorationMain.passwordModal inactive", "ExplorationMain.gameOverWindow empty",
             "ExplorationMain.infoContainer inactive", "ExplorationMain.signModal inactive", "ExplorationMain.introductionTextDisplayer inactive",
             "root Canvas", "ExplorationMain.menuPrefabs asset Menus", "ExplorationMain.characterToken CharToken", "ExplorationMain.monsterModal MonsterModal",
@@ -189,12 +189,13 @@ public static class Program
         string name;
         Component target = Find(parts[0], out name);
         string[] args = parts.Skip(1).ToArray();
-        // A button held in that field (a row's own buttons): its listeners.
+        // A button held in that field (a row's own buttons): its listeners, when it is shown and interactable.
         FieldInfo button = target.GetType().GetField(name);
         if (button != null && button.FieldType == typeof(Button))
         {
             Button pressed = (Button)button.GetValue(target);
             if (!pressed.gameObject.activeInHierarchy) throw new Exception(parts[0] + " is not shown");
+            if (!pressed.interactable) throw new Exception(parts[0] + " is not interactable");
             pressed.onClick.Invoke();
             return;
         }

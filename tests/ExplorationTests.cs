@@ -100,12 +100,14 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Quest5MagicDoorOpensOnEchoAndItsPortalCarriesTheHeroToTheIsland()
+    public void Quest5MagicDoorRefusesAWrongPasswordOpensOnEchoAndItsPortalCarriesTheHeroToTheIsland()
     {
         string dir = AtQuest(5);
-        HostRun.Run(dir, Launch + Trap + "key UpArrow\nframes 40\ntype PasswordModal.passwordField ECHO\nclick PasswordModal.open\nframes 90\n"
+        string output = HostRun.Run(dir, Launch + Trap + "key UpArrow\nframes 40\ntype PasswordModal.passwordField RAT\nclick PasswordModal.openButton\n"
+            + "type PasswordModal.passwordField ECHO\nclick PasswordModal.openButton\nframes 90\n"
             + "wait 0.6\nkey DownArrow\nframes 60\nwait 0.6\nkey RightArrow\nframes 150\nquit\n");
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Contains("error: PasswordModal.openButton is not interactable", output);
         Assert.Equal("[0,1,5,2,7]", save["visitedRoomIndex"].ToJsonString());
         Assert.Equal(7, (int)save["currentRoomIndex"]);
     }

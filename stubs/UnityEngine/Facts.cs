@@ -63,11 +63,18 @@ namespace UnityEngine
                 if (member[0] == "name") { go.name = pair[1]; continue; }
                 if (member[0] == "parent") continue;
                 Component c = go.GetComponent(TypeNamed(member[0]));
-                // A toggle's listener set in the scene: `Toggle.onValueChanged=Script.Method`, on the script above it.
-                if (c.GetType().GetProperty(member[1])?.GetValue(c) is Events.UnityEvent<bool> e)
+                // A listener set in the scene: `Toggle.onValueChanged=Script.Method`, `Button.onClick=Script.Method`, on the
+                // script above it.
+                object listened = c.GetType().GetProperty(member[1])?.GetValue(c);
+                string[] call = pair[1].Split('.');
+                if (listened is Events.UnityEvent<bool>)
                 {
-                    string[] call = pair[1].Split('.');
-                    e.AddListener(v => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
+                    ((Events.UnityEvent<bool>)listened).AddListener(v => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
+                    continue;
+                }
+                if (listened is Events.UnityEvent)
+                {
+                    ((Events.UnityEvent)listened).AddListener(() => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
                     continue;
                 }
                 FieldInfo f = c.GetType().GetField(member[1]);
