@@ -41,6 +41,8 @@ public class ExplorationTests
         Assert.Contains("questDetail/dungeonNameText: The spider den", output);
         string player = File.ReadAllText(Path.Combine(dir, "player.json"));
         Assert.Contains("\"currentQuestNumber\":1", player);
+        Assert.Contains("bonusChallengeContainer/resumeText: Bonus challenges (3 / 3)", output);
+        Assert.Contains("{\"questId\":0,\"pourcentAchieved\":100}", player);
         Assert.Contains("\"gold\":110", player);
         Assert.Contains("\"itemId\":10000", File.ReadAllText(Path.Combine(dir, "inventory.json")));
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
