@@ -229,6 +229,7 @@ namespace UnityEngine
             if (depth > 6 && t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) return null;
             GameObject holder = Child(c, name);
             if (fact.Contains("inactive")) holder.activeSelf = false;
+            if (fact.Contains("root")) holder.transform.SetParent(null, false);
             if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t))
             {
                 for (int i = 0; i < children; i++) Facts.AddComponents(Child(holder.transform, name + i), fact);

@@ -62,7 +62,7 @@ namespace UnityEngine
                 string[] pair = word.Split(new[] { '=' }, 2), member = pair[0].Split('.');
                 if (member[0] == "name") { go.name = pair[1]; continue; }
                 Component c = go.GetComponent(TypeNamed(member[0]));
-                FieldInfo f = c.GetType().GetField(member[1]);
+                FieldInfo f = c.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
                 else c.GetType().GetProperty(member[1]).SetValue(c, Value(c.GetType().GetProperty(member[1]).PropertyType, pair[1]));
             }
