@@ -223,6 +223,7 @@ namespace UnityEngine
         // script's; a fact's count gives a GameObject or Transform that many children, its names add components.
         static object Made(Component c, Type t, string name, string[] fact, int depth, int children)
         {
+            if (t.IsAbstract) t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(x => !x.IsAbstract && t.IsAssignableFrom(x) && fact.Contains(x.Name)) ?? t;
             if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Object)) return null;
             if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
                 return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null ? null : Activator.CreateInstance(t, true);
@@ -420,6 +421,13 @@ namespace UnityEngine
 
         /// <summary>The host's key command: the key is held down for the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.PressForOneFrame(key); }
+        /// <summary>The host's click on an object's mouse message: the mouse stands on the object, as the camera shows it.</summary>
+        public static void PointAt(Component target)
+        {
+            Camera cam = Camera.main;
+            Vector3 w = target.transform.position - cam.transform.position;
+            Input.mousePosition = new Vector3((w.x / (2f * cam.orthographicSize * cam.aspect) + 0.5f) * Screen.width, (w.y / (2f * cam.orthographicSize) + 0.5f) * Screen.height, 0);
+        }
     }
 }
 

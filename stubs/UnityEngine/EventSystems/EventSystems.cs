@@ -36,17 +36,25 @@ namespace UnityEngine.EventSystems
         }
 
         // True when the mouse is inside the screen rectangle of an active UI graphic (overlay canvas: world units are pixels).
+        // Found once a frame for a mouse position (a map's every cell asks each frame).
+        int overFrame = -1;
+        Vector3 overAt;
+        bool over;
         public bool IsPointerOverGameObject()
         {
             Vector3 p = Input.mousePosition;
+            if (overFrame == Time.frameCount && overAt == p) return over;
+            overFrame = Time.frameCount;
+            overAt = p;
+            over = false;
             foreach (Graphic g in FindObjectsOfType<Graphic>())
             {
                 RectTransform rt = g.rectTransform;
                 Rect r = rt.rect;
                 Vector3 o = rt.position;
-                if (p.x >= o.x + r.x && p.x < o.x + r.x + r.width && p.y >= o.y + r.y && p.y < o.y + r.y + r.height) return true;
+                if (p.x >= o.x + r.x && p.x < o.x + r.x + r.width && p.y >= o.y + r.y && p.y < o.y + r.y + r.height) over = true;
             }
-            return false;
+            return over;
         }
     }
 
