@@ -6,7 +6,6 @@ public class DataCorrector {
 		if (onlineProfile.created == 0 || onlineProfile.dungeon == null) {
 			return true;
 		}
-		Dungeon dungeon = onlineProfile.dungeon;
-		return dungeon.getEntranceRoom() != null && dungeon.getTreasureRoom() != null && dungeon.hasWayBetweenEntranceAndTreasure();
+		return DungeonValidator.hasWayBetweenEntranceAndTreasure(onlineProfile.dungeon);
 	}
 }

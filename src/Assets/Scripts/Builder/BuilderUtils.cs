@@ -28,12 +28,14 @@ public class BuilderUtils
 		return levels;
 	}
 
-	// a building gains a level each time the player's campaign reaches the quest it requires
+	// a building gains a level each time the player's campaign reaches the quest it requires; a dungeon read with the
+	// save (the online profile's) is made before the player is there
 	public static int getCurrentLevelOfBuilding(BuildingType buildingType)
 	{
 		int level = 0;
+		Player player = PlayerModel.Instance.player;
 		foreach (int questRequired in getLevels().questRequiredByBuilding[buildingType]) {
-			if (PlayerModel.Instance.player.currentQuestNumber >= questRequired) {
+			if (player != null && player.currentQuestNumber >= questRequired) {
 				level++;
 			}
 		}

@@ -340,6 +340,7 @@ public class MenuMain : SceneWithBack
   }
 
   public void goToEditDungeon(){
+    DungeonModel.Instance.isArenaDungeon = true;
     DungeonModel.Instance.dungeon = PlayerModel.Instance.player.onlineProfile.dungeon;
     SceneTransition.LoadScene("DungeonCreationScene");
   }
