@@ -41,14 +41,17 @@ public static class Program
         { "ProfileScene", new Scene("EquipmentMain Menus") },
         { "FriendsScene", new Scene("FriendsMain Menus") },
         { "DungeonCreationScene", new Scene("DungeonCreationMain",
-            "root Map ExplorationMap", "root \"Main Camera\" RectTransform", "ExplorationMap.prefabStock root", "ExplorationMap.cam root", "ExplorationMap.recordSettingsPanel root", "DungeonCreationMain.cellEdition inactive",
-            "DungeonCreationMain.validityDungeonWindow inactive", "DungeonCreationMain.shareWindow inactive",
+            "root \"Main Camera\" RectTransform", "ExplorationMap.prefabStock root", "ExplorationMap.cam root", "ExplorationMap.recordSettingsPanel root", "DungeonCreationMain.cellEdition inactive CellEdition",
+            "DungeonCreationMain.validityDungeonWindow inactive ValidityDungeonWindow", "ValidityDungeonWindow.successTargetList 4", "DungeonCreationMain.shareWindow inactive", "DungeonShareWindow.previewToggleGroup ToggleGroup",
             "# the scene's theme before Start chooses the dungeon's (invented: any but the first, so that choosing it loads the map)",
             "DungeonCreationMain.themeDropdown Dropdown.selected=4", "DungeonCreationMain.artworkListContainer 10",
             "DungeonCreationMain/toolBar/select ToolButton ToolButton.creationToolType=SELECT", "DungeonCreationMain/toolBar/draw ToolButton ToolButton.creationToolType=DRAW",
             "DungeonCreationMain/toolBar/move ToolButton ToolButton.creationToolType=MOVE", "DungeonCreationMain/toolBar/delete ToolButton ToolButton.creationToolType=DELETE",
-            "DungeonCreationMain/toolBar/highlight ToolButton ToolButton.creationToolType=HIGHLIGHT") },
-        { "BuilderScene", new Scene("BuilderMain Menus") },
+            "DungeonCreationMain/toolBar/highlight ToolButton ToolButton.creationToolType=HIGHLIGHT",
+            "CellEdition.filterButtonList 7 Image LockableButton", "CellEdition.selectedCell empty", "GenericEditionPanel.linkedCellEdition empty", "DungeonCreationMain.selectedCell empty", "CellEdition.panelList 7 inactive", "CellEdition.panelList#0 MonsterEditionPanel",
+            "CellEdition.panelList#1 TrapEditionPanel", "CellEdition.panelList#2 MechanismEditionPanel", "CellEdition.panelList#3 RoomEditionPanel", "CellEdition.panelList#4 dialogEditionPanel", "CellEdition.panelList#4 dialogEditionPanel",
+            "CellEdition.panelList#5 EventsEditionPanel", "CellEdition.panelList#6 TriggerHandlerEditionPanel") },
+        { "BuilderScene", new Scene("BuilderMain Menus", "BuilderMain.myDungeonList 3 MyDungeonPrefab", "root Canvas") },
         { "ManorScene", new Scene("ManorMain Menus") },
         { "InfiniteDungeonScene", new Scene("InfiniteDungeonMain Menus") },
         { "RouletteScene", new Scene("RouletteMain Menus") },
@@ -176,6 +179,8 @@ public static class Program
         object[] values = new object[ps.Length];
         for (int i = 0, a = 0; i < ps.Length; i++)
             values[i] = typeof(BaseEventData).IsAssignableFrom(ps[i].ParameterType) ? Activator.CreateInstance(ps[i].ParameterType) : Convert(args[a++], ps[i].ParameterType);
+        if (name.StartsWith("OnMouse")) Engine.PointAt(target);
+        if (name == "OnMouseDown") Engine.PressKey(KeyCode.Mouse0);
         method.Invoke(target, values);
     }
 

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using LitJson;
+using Xunit;
+
+// The dungeon builder: from the menu (quest 5 done, online profile saved) to the builder, the map, the share, the arena's check.
+public class BuilderTests
+{
+    const string ToBuilder = "click Menus.OnButtonClick BuilderScene\n";
+    const string NewDungeonWithTwoRooms = ToBuilder + "click BuilderMain.createNewDungeon\nclick ToolButton#1.SelectTool\nclick CellCreation#301.OnMouseDown\nclick CellCreation#302.OnMouseDown\n";
+
+    static string Architect(string dungeon = null)
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string playerFile = Path.Combine(dir, "player.json");
+        string player = File.ReadAllText(playerFile).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":6")
+            .Replace("\"questFinishedList\":[]", "\"questFinishedList\":[{\"questId\":5}]").Replace("\"playerName\":\"\"", "\"playerName\":\"Tester\"")
+            .Replace("\"savedOnline\":false", "\"savedOnline\":true");
+        File.WriteAllText(playerFile, dungeon == null ? player : player.Replace("\"created\":0", "\"created\":1").Replace("\"dungeon\":null", "\"dungeon\":" + dungeon));
+        return dir;
+    }
+
+    [Fact]
+    public void ADungeonBuiltAndSavedIsListedInTheBuilder()
+    {
+        string dir = Architect();
+        HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\nclick DungeonCreationMain.leave\nclick ConfirmDialog.confirm\nquit\n");
+        Assert.Contains("\"posX\":6,\"posY\":10", File.ReadAllText(Path.Combine(dir, "builder.json")));
+        Assert.Contains("myDungeonList0/roomText: 7", HostRun.Run(dir, ToBuilder + "texts\nquit\n"));
+    }
+
+    [Fact]
+    public void ADungeonSharedOnTheWorkshopIsWrittenWithItsPreview()
+    {
+        string dir = Architect();
+        HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\nquit\n");
+        Assert.Contains("--- update success", HostRun.Errors);
+        Assert.True(File.Exists(Path.Combine(dir, "workshop", "1", "dungeon.json")));
+        Assert.True(File.Exists(Path.Combine(dir, "workshop", "images", "THEME_1_INTRO.jpg")));
+    }
+
+    [Fact]
+    public void AnArenaDungeonWithoutAWayToTheTreasureIsEditedFromTheMenuAndRefused()
+    {
+        string dungeon = "{\"theme\":1,\"roomList\":[{\"posX\":6,\"posY\":5,\"roomType\":12,\"isEntrance\":true},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}]}";
+        string output = HostRun.Run(Architect(dungeon), "texts\nclick InfoContainer.hide\nclick DungeonCreationMain.save\nframes 10\ntexts\nquit\n");
+        Assert.Contains("infoText: YOU_NEED_TO_MODIFY_YOUR_DUNGEON", output);
+        Assert.Contains("DungeonCreationScene/dungeonCreationModeText: Arena dungeon", output);
+        Assert.Contains("validityDungeonWindow/confirmButtonText: Leave without saving?", output);
+        Assert.DoesNotContain("set dungeon as created", HostRun.Errors);
+    }
+
+    [Fact]
+    public void TheValidatorWalksFromTheEntranceSpendingAKeyAtEachDoor()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", HostRun.NewDataDir());
+        Func<string, Dungeon> dungeon = rooms => JsonMapper.ToObject<Dungeon>("{\"roomList\":[{\"posX\":6,\"posY\":5,\"roomType\":12,\"isEntrance\":true" + rooms + "]}");
+        string path = "},{\"posX\":6,\"posY\":6,\"roomType\":9,\"hasDoor\":{0}},{\"posX\":7,\"posY\":6,\"roomType\":5},{\"posX\":7,\"posY\":7,\"roomType\":11,\"hasTreasure\":true,\"hasDoor\":{1}}";
+        Assert.True(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "false"))));
+        Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "true"))));
+        Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon("},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}")));
+    }
+}
