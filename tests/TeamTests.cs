@@ -63,7 +63,7 @@ public class TeamTests
     {
         string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
         Assert.Contains("characterInformationWindow/charName: Elian", output);
-        Assert.Contains("characterInformationWindow/stat-str/bonusLabel: +2", output);
+        Assert.Contains("characterInformationWindow/stat-str/valueText: 11", output);
         Assert.Contains("skillList0/title: Scout", output);
     }
 
@@ -77,7 +77,8 @@ public class TeamTests
         Assert.Contains("itemDetail/itemName: Iron sword", output);
         Assert.Contains("itemDetail/itemName: Wooden sword", output);
         Assert.Contains("infoContainer/infoText: Level too low", output);
-        Assert.Contains("stat-armor/bonusLabel: +2", output);
+        Assert.Contains("stat-armor/valueText: 6%", output);
+        Assert.Contains("stat-armor/valueText: 16%", output);
         string team = File.ReadAllText(Path.Combine(dir, "team.json"));
         Assert.Contains("{\"itemId\":13,\"place\":2}", team);
         Assert.DoesNotContain("\"place\":1}", team);

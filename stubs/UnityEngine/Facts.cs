@@ -77,7 +77,7 @@ namespace UnityEngine
                     ((Events.UnityEvent)listened).AddListener(() => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
                     continue;
                 }
-                FieldInfo f = c.GetType().GetField(member[1]);
+                FieldInfo f = c.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
                 else c.GetType().GetProperty(member[1]).SetValue(c, Value(c.GetType().GetProperty(member[1]).PropertyType, pair[1]));
             }
