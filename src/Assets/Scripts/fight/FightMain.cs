@@ -72,6 +72,7 @@ public class FightMain : MonoBehaviour {
         }
 
         refreshTurnList();
+        fightModel.currentTurnIndex = 0;
         DialogManager.checkAndLaunchRequiredDialogInBeginOfFight(this);
         beginRound();
         beginTurn();
