@@ -6,7 +6,7 @@ using Xunit;
 
 public class ExplorationTests
 {
-    const string Quest0ToTheFight = "click Menus.OnButtonClick CampaignScene\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
+    internal const string Quest0ToTheFight = "click Menus.OnButtonClick CampaignScene\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
         + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.4\nkey UpArrow\nframes 60\ntexts\nclick MonsterModal.launchFight\nframes 90\nquit\n";
 
     static string Edit(string dir, string file, string pattern, string replacement)

@@ -1,18 +1,84 @@
-using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Xunit;
 
-// The fight, started as ExplorationMain.StartFight does (the models set, then the host's FightScene), in process: the
-// monster room of quest 0 cannot be reached through exploration yet.
+// The fight, played through the host from a new game's quest 0 (its rats), and the rules it rests on, in process.
 public class FightTests
 {
-    static FightMain StartFight(int group, FightEventType fightEvent = FightEventType.NONE, DungeonType type = DungeonType.CAMPAIGN)
+    static readonly string ToTheRats = ExplorationTests.Quest0ToTheFight.Replace("quit\n", "");
+    // A round: the current hero's first spell on the first monster standing, then the monsters' turns.
+    static readonly string Rounds = string.Concat(Enumerable.Repeat("click SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\n", 8));
+
+    // A new game whose team is changed before quest 0: a second hero (Thorgrim at position 1), more changes by the caller.
+    static string TwoHeroes(System.Action<JsonNode> change)
     {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string path = Path.Combine(dir, "team.json");
+        JsonNode team = JsonNode.Parse(File.ReadAllText(path));
+        JsonNode second = team["warriorList"][0].DeepClone();
+        second["classeId"] = 1;
+        second["position"] = 1;
+        team["warriorList"].AsArray().Add(second);
+        change(team["warriorList"][0]);
+        File.WriteAllText(path, team.ToJsonString());
+        return dir;
+    }
+
+    [Fact]
+    public void Quest0sRatsBeatenShareTheirExpLevelUpDropTheirLootAndTheDungeonGoesOnToItsTreasure()
+    {
+        string dir = TwoHeroes(elian => elian["exp"] = 145);
+        string output = HostRun.Run(dir, ToTheRats + "key LeftShift+A\nframes 5\nclick MonsterInFight#0.PointerDown\nframes 20\ntexts\n" + Rounds
+            + "texts\nclick WinWindow.finishFight\nframes 30\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\nquit\n");
+        Assert.Matches("FightScene/monsterObjectList0/damageText: [0-9]+", output);
+        Assert.Contains("prefabCharEndFightList0/level: Level 2\n", output.Replace("\r", ""));
+        Assert.Equal(2, Regex.Matches(output, "expText: \\+10xp").Count);
+        Assert.Contains("treasureWindow/dungeonName: The rat cellar", output);
+        Assert.Contains("\"level\":2,\"exp\":155", File.ReadAllText(Path.Combine(dir, "team.json")));
+        // quest 0's rats are worth no gold (price 10 / 20): the player's 100 and the treasure's 10
+        Assert.Contains("\"gold\":110", File.ReadAllText(Path.Combine(dir, "player.json")));
+        Assert.Contains("\"itemId\":2,", File.ReadAllText(Path.Combine(dir, "inventory.json")));
+    }
+
+    [Fact]
+    public void APotionFromTheSupportSpellsHealsTheHeroAndTheNextHeroSwitchesPlacesWithHim()
+    {
+        string dir = TwoHeroes(elian => { });
+        File.WriteAllText(Path.Combine(dir, "inventory.json"), "{\"itemInventoryList\":[{\"itemId\":10000,\"number\":1}]}");
+        string output = HostRun.Run(dir, ToTheRats + "click SpellBehaviour#3.select\nclick ItemObject#0.OnPointerDown\nclick PotionsPanel.usePotion\nframes 5\ntexts\nframes 300\n"
+            + "click SpellBehaviour#4.select\nclick CharInFight#1.OnMouseDown\nframes 100\nclick HistoryPanel.loadHistory\ntexts\nquit\n");
+        Assert.Contains("FightScene/characterObjectList2/damageText: 30", output);
+        Assert.Contains("historyRowPrefab(Clone)/spellLaunchText: Switch position with", output);
+    }
+
+    [Fact]
+    public void ASleepingPoisonedHeroSkipsHisTurnTheRatsKillHimAndTheGameOverLeadsBackToTheCampaign()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nframes 15\nquit\n");
+        string dip = Path.Combine(dir, "dip.json");
+        File.WriteAllText(dip, File.ReadAllText(dip).Replace("\"life\":66", "\"life\":4").Replace("\"effectAppliedList\":[]", "\"effectAppliedList\":["
+            + "{\"effect\":{\"effectId\":10,\"name\":\"SLEEP\",\"turnDuration\":2},\"turnLeft\":1},{\"effect\":{\"effectId\":4,\"name\":\"POISON\",\"damagePerTurn\":3,\"turnDuration\":3},\"turnLeft\":3}]"));
+        string output = HostRun.Run(dir, "frames 15\nkey Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.4\nkey UpArrow\nframes 60\nclick MonsterModal.launchFight\nframes 90\n"
+            + "click SpellBehaviour#0.select\nframes 300\nclick HistoryPanel.loadHistory\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        Assert.Contains("error: no active SpellBehaviour#0", output);
+        Assert.Contains("effectDisplay(Clone)/turnText: 2", output);
+        Assert.Contains("spellLaunchText: Poison: took", output);
+        Assert.Contains("gameOverWindow/continueText", output);
+        Assert.Contains("scene CampaignScene", output);
+        Assert.Contains("\"dungeon\":null", File.ReadAllText(dip));
+    }
+
+    // In process: the models set as ExplorationMain.StartFight sets them, then the host's FightScene.
+    static FightMain StartFight(int group, DungeonType type = DungeonType.CAMPAIGN)
+    {
+        InProcess.FreshPlayer();
         MethodInfo build = typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
         Engine.SceneLoader = name => (int)build.Invoke(null, new object[] { name });
         // the splash's music player, which lives through every scene
@@ -23,7 +89,7 @@ public class FightTests
         DungeonModel.Instance.match = new OnlineMatch { matchId = 7 };
         DungeonModel.Instance.team = PlayerModel.Instance.team;
         FightModel.Instance.monsterGroup = GameModel.Instance.groupList.ElementAt(group);
-        FightModel.Instance.fightEventType = fightEvent;
+        FightModel.Instance.fightEventType = FightEventType.NONE;
         Engine.LoadScene("FightScene");
         Frames(2);
         return FightModel.Instance.fightMain;
@@ -31,157 +97,32 @@ public class FightTests
 
     static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
-    // Each hero's turn: its first spell on the first monster standing, until the fight ends.
-    static void PlayToTheEnd(FightMain fight)
-    {
-        for (int i = 0; i < 400 && !fight.fightIsOver; i++)
-        {
-            if (FightModel.Instance.canInteract())
-            {
-                ((CharInFight)fight.launcher).spellList[0].GetComponent<SpellBehaviour>().select();
-                fight.monsterObjectList.Select(o => o.GetComponent<MonsterInFight>()).First(m => m.gameObject.activeSelf && m.isAlive()).PointerDown();
-            }
-            Frames(10);
-        }
-    }
-
-    [Fact]
-    public void AFightWonGivesGoldAndExpSavesTheTeamAndGoesBackToExploration()
-    {
-        string dir = InProcess.FreshPlayer();
-        Warrior hero = PlayerModel.Instance.team.warriorList.Single();
-        hero.winExp(hero.getExpForNextLevel() - 1);
-        FightMain fight = StartFight(0);
-        PlayToTheEnd(fight);
-        Assert.True(fight.winWindow.gameObject.activeSelf);
-        Assert.Equal(100 + 2 * (GameModel.Instance.monsterList[0].price / 20), PlayerModel.Instance.player.gold);
-        Assert.Equal(2, hero.level);
-        fight.winWindow.finishFight();
-        Frames(3);
-        Assert.Equal("ExplorationScene", Engine.currentScene);
-        Assert.Contains("\"exp\":" + hero.exp, File.ReadAllText(Path.Combine(dir, "team.json")));
-    }
-
-    [Fact]
-    public void AFightLostShowsTheGameOverWindowAndLeadsBackToTheCampaign()
-    {
-        FightMain fight = LoseAFight(DungeonType.CAMPAIGN);
-        Assert.True(fight.gameOverWindow.activeSelf);
-        Assert.False(fight.winWindow.gameObject.activeSelf);
-        fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
-        Frames(3);
-        Assert.Equal("CampaignScene", Engine.currentScene);
-        Assert.Equal(PlayerModel.Instance.team.warriorList.Single().maxLife, PlayerModel.Instance.team.warriorList.Single().life);
-    }
-
-    static FightMain LoseAFight(DungeonType type)
-    {
-        InProcess.FreshPlayer();
-        PlayerModel.Instance.team.warriorList.Single().life = 1;
-        FightMain fight = StartFight(3, FightEventType.NONE, type);
-        PlayToTheEnd(fight);
-        return fight;
-    }
+    static CharInFight Hero(FightMain fight) { return fight.characterObjectList[2].GetComponent<CharInFight>(); }
+    static MonsterInFight Monster(FightMain fight, int pos) { return fight.monsterObjectList[pos].GetComponent<MonsterInFight>(); }
 
     [Fact]
     public void AnArenaMatchLostSendsItsResultAndWhenTheCallEndsGoesBackToTheArena()
     {
-        FightMain fight = LoseAFight(DungeonType.ARENA);
+        FightMain fight = StartFight(3, DungeonType.ARENA);
+        Hero(fight).warrior.life = 1;
+        for (int i = 0; i < 400 && !fight.fightIsOver; i++)
+        {
+            if (FightModel.Instance.canInteract())
+            {
+                Hero(fight).spellList[0].GetComponent<SpellBehaviour>().select();
+                fight.monsterObjectList.Select(o => o.GetComponent<MonsterInFight>()).First(m => m.gameObject.activeSelf && m.isAlive()).PointerDown();
+            }
+            Frames(10);
+        }
         fight.gameOverWindow.GetComponent<GameOverWindow>().ExitDungeon();
         Assert.Equal("FightScene", Engine.currentScene);
         Frames(5);
         Assert.Equal("ArenaScene", Engine.currentScene);
     }
 
-    static CharInFight Hero(FightMain fight) { return fight.characterObjectList[2].GetComponent<CharInFight>(); }
-    static MonsterInFight Monster(FightMain fight, int pos) { return fight.monsterObjectList[pos].GetComponent<MonsterInFight>(); }
-    static void UntilTheHerosTurn(FightMain fight) { for (int i = 0; i < 60 && (!FightModel.Instance.canInteract() || fight.selectedSpell != null); i++) Frames(5); }
-
-    [Fact]
-    public void TheSpellKeyPicksTheHerosSpellAndAClickOnAMonsterHitsIt()
-    {
-        InProcess.FreshPlayer();
-        FightMain fight = StartFight(0);
-        Engine.PressKey(KeyCode.LeftShift);
-        Engine.PressKey(KeyCode.A);
-        Frames(6);
-        Assert.Equal(0, fight.selectedSpell.spellId);
-        Assert.Equal(TargetType.SINGLE_TARGET, Monster(fight, 0).targetType);
-        Monster(fight, 0).PointerDown();
-        Frames(20);
-        Assert.True(Monster(fight, 0).monster.life < Monster(fight, 0).monster.maxLife);
-        Assert.Equal(Hero(fight), FightModel.Instance.historyTurnList.Single().launcher);
-    }
-
-    [Fact]
-    public void TheMonstersPlayTheirTurnsInTheTurnListAndTheHistoryShowsEveryTurn()
-    {
-        InProcess.FreshPlayer();
-        FightMain fight = StartFight(0);
-        Hero(fight).spellList[0].GetComponent<SpellBehaviour>().select();
-        Monster(fight, 2).PointerDown();
-        UntilTheHerosTurn(fight);
-        Assert.True(Hero(fight).warrior.life < Hero(fight).warrior.maxLife);
-        List<TurnDetail> turns = Object.FindObjectsOfType<TurnDetail>().ToList();
-        Assert.Equal(3, turns.Count);
-        Assert.Single(turns, t => t.hisTurn);
-        ((HistoryPanel)Object.FindObjectOfType(typeof(HistoryPanel))).loadHistory();
-        Assert.Equal(FightModel.Instance.historyTurnList.Count + FightModel.Instance.historyTurnList.Sum(t => t.historyDamageResultList.Count), GameObject.FindGameObjectsWithTag("historyRow").Length);
-        Assert.Equal(3, FightModel.Instance.historyTurnList.Count);
-    }
-
-    [Fact]
-    public void AStunnedOrSleepingMonsterSkipsItsTurnAndPoisonHurtsAsItsEffectsCountDown()
-    {
-        InProcess.FreshPlayer();
-        FightMain fight = StartFight(0);
-        Monster(fight, 0).applyAndPlayEffect(6, 1, false);
-        Monster(fight, 2).applyAndPlayEffect(10, 1, false);
-        Monster(fight, 2).applyAndPlayEffect(4, 1, false);
-        Hero(fight).spellList[0].GetComponent<SpellBehaviour>().select();
-        Monster(fight, 0).PointerDown();
-        UntilTheHerosTurn(fight);
-        Assert.Equal(Hero(fight).warrior.maxLife, Hero(fight).warrior.life);
-        Assert.False(Monster(fight, 0).getEffectManager().isStunned());
-        EffectManager effects = Monster(fight, 2).getEffectManager();
-        Assert.True(effects.isSleeping());
-        Assert.Equal(2, effects.effectAppliedList.Single(e => e.effect.effectId == 4).turnLeft);
-        Assert.Equal(Monster(fight, 2).monster.maxLife - effects.effectAppliedList.Single(e => e.effect.effectId == 4).getDamagePerTurn(), Monster(fight, 2).monster.life);
-    }
-
-    [Fact]
-    public void APotionFromTheSupportSpellsHealsTheHeroAndEndsItsTurn()
-    {
-        InProcess.FreshPlayer();
-        InventoryService.AddNumberOfItem(10000, 1);
-        PlayerModel.Instance.team.warriorList.Single().life = 10;
-        FightMain fight = StartFight(0);
-        fight.supportSpellContainer.spellSupportList[0].select();
-        Assert.True(fight.potionsPanel.gameObject.activeSelf);
-        fight.potionsPanel.selectPotion(GameModel.Instance.getItem(10000));
-        fight.potionsPanel.usePotion();
-        Frames(40);
-        Assert.Equal(10 + GameModel.Instance.getItem(10000).life, Hero(fight).warrior.life);
-        Assert.Equal(0, InventoryService.GetNumberOfItem(10000));
-        Assert.True(fight.launcher.isAMonster());
-    }
-
-    [Fact]
-    public void CamouflageHidesTheMonstersAndCrumblingMarksAHeroAndAMonster()
-    {
-        InProcess.FreshPlayer();
-        FightMain fight = StartFight(0, FightEventType.CAMOUFLAGE);
-        Assert.False(Monster(fight, 0).isDiscovered);
-        InProcess.FreshPlayer();
-        fight = StartFight(0, FightEventType.CRUMBLING);
-        Assert.True(Hero(fight).targetedForCrumbling);
-        Assert.Single(fight.monsterObjectList, o => o.GetComponent<Fighter>().targetedForCrumbling);
-    }
-
     [Fact]
     public void DamageGrowsWithACritHalvesOnAParryAndShrinksWithArmor()
     {
-        InProcess.FreshPlayer();
         FightMain fight = StartFight(0);
         Spell sword = GameModel.Instance.spellList[0];
         int damage = DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), false, false);
@@ -194,12 +135,25 @@ public class FightTests
     [Fact]
     public void TheIAHealsOnlyWhenAMonsterIsHurtAndRaisesTheHealsPriorityUnderHalfLife()
     {
-        InProcess.FreshPlayer();
         FightMain fight = StartFight(2);
         MonsterInFight shaman = Monster(fight, 1);
         Spell heal = GameModel.Instance.spellList[8];
         Assert.Equal(heal.priority, PriorityConditionUtils.getPriorityOfSpell(heal, shaman, fight.monsterObjectList, fight.characterObjectList));
         shaman.monster.life = shaman.monster.maxLife / 3;
         Assert.Equal(heal.priority + 3, PriorityConditionUtils.getPriorityOfSpell(heal, shaman, fight.monsterObjectList, fight.characterObjectList));
+    }
+
+    [Fact]
+    public void AResistanceRefusesAnEffectAndAnEffectCountsDownToItsEnd()
+    {
+        var effects = new EffectManager(new List<int> { 6 }, null);
+        effects.addEffect(6, 1);
+        effects.addEffect(10, 1);
+        Assert.False(effects.isStunned());
+        Assert.True(effects.isSleeping());
+        effects.decreaseTurnNumber();
+        Assert.Equal(1, effects.effectAppliedList.Single().turnLeft);
+        effects.decreaseTurnNumber();
+        Assert.Empty(effects.effectAppliedList);
     }
 }

@@ -269,7 +269,6 @@ public class PotionsPanel : ItemListInterface
 		Debug.Log(" ### use potion : "+potionToUse.name+" ###");
 
 		PotionServices.usePotion(potionToUse, charInFight.warrior, charInFight, null);
-		FightModel.Instance.historyTurnList.Add(new HistoryTakePotion(charInFight, potionToUse));
 		
 		if (potionToUse.life > 0)
 		{
