@@ -54,7 +54,7 @@ public static class Program
             "FightMain.characterObjectList 5 CharInFight Animator.runtimeAnimatorController=animations/char_animator", "FightMain.monsterObjectList 6 MonsterInFight", "FightMain.projectileList 6 GenericProjectile",
             "CharInFight.spellList 3 inactive SpellBehaviour SpellDetailContainer", "SpellBehaviour.launcherFighter empty", "CaractViewer.hover empty",
             "SupportSpellContainer.spellSupportList 3 SpellBehaviour", "SupportSpellContainer.spellSupportList#0 SpellBehaviour.spellId=10", "SupportSpellContainer.spellSupportList#1 SpellBehaviour.spellId=41", "InfoFighter.barreList 3", "InfoFighter.textList 3",
-            "WinWindow.prefabCharEndFightList 5 EndFightCharBehaviour", "\"EndFightCharBehaviour/Char face\" Image", "TurnContainer.turnDetailList 11 TurnDetail", "TurnDetail.debugSpeed inactive") },
+            "WinWindow.prefabCharEndFightList 5 EndFightCharBehaviour", "\"EndFightCharBehaviour/Char face\" Image", "TurnContainer.turnDetailList 11 TurnDetail") },
         { "CraftScene", new Scene("CraftMain Menus", "CraftMain.imageOfCrafterList 7", "CraftItemsContainer.craftItemObjectList 2", "RecipesContainer.scrollbar self",
             "SelectedRecipeContainer.loadedRecipeObject inactive", "CraftMain.craftSuccessModal inactive") },
         { "ShopScene", new Scene("ShopMain Menus", "ShopMain.itemsInShop 8 parent=itemToSellContainer", "ShopMain.gamblingButtonList 3 parent=gamblingContainer",
