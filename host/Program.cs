@@ -88,7 +88,7 @@ public static class Program
             "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },
         { "CreditsScene", new Scene("CreditsScene") },
-        { "QuestEditor", new Scene("QuestEditorMain Strings") },
+        { "QuestEditor", new Scene("QuestEditorMain Strings MusicHelper") },
         { "trailerRecord", new Scene("TrailerRecorder Strings") },
         { "BehaviourEditor", new Scene("BehaviourEditorMain Strings", "BehaviourEditorMain.newBehaviourWindow inactive") },
         { "TestsScene", new Scene("TestsMain Strings TranslationDescriptionGenerator AchievementTests CloudTest LeaderboardTesting") },
