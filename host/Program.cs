@@ -91,7 +91,7 @@ public static class Program
         { "QuestEditor", new Scene("QuestEditorMain Strings MusicHelper") },
         { "trailerRecord", new Scene("TrailerRecorder Strings") },
         { "BehaviourEditor", new Scene("BehaviourEditorMain Strings", "BehaviourEditorMain.newBehaviourWindow inactive") },
-        { "TestsScene", new Scene("TestsMain Strings TranslationDescriptionGenerator AchievementTests CloudTest LeaderboardTesting") },
+        { "TestsScene", new Scene("TestsMain Strings TranslationDescriptionGenerator AchievementTests CloudTest LeaderboardTesting workshopTest") },
         { "TestGamePad", new Scene("TestGamePadMain") },
     };
 

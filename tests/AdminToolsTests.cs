@@ -32,11 +32,14 @@ public class AdminToolsTests
     public void TheTestSceneRunsItsChecksAndTheTestScripts()
     {
         string dir = HostRun.NewDataDir();
-        HostRun.Run(dir, "frames 70\nquit\n", "TestsScene");
+        HostRun.Run(dir, "frames 70\nkey R\nframes 5\nquit\n", "TestsScene");
         Assert.Contains("====== missing translation in French ======> OK", HostRun.Errors);
-        Assert.Contains("submit score : 5 for leaderboard : endless_dungeon\nleader board found", HostRun.Errors);
+        Assert.Contains("submit score : 5 for leaderboard : endless_dungeon", HostRun.Errors);
+        Assert.Contains("leader board found", HostRun.Errors);
         Assert.Contains("map scouted : 49", HostRun.Errors);
         Assert.Contains("QUEST_0_DIALOG_1=", File.ReadAllText(Path.Combine(dir, "Description.txt")));
+        Assert.Contains("\"Title\":\"Test donjon via admin scene 1\"", File.ReadAllText(Path.Combine(dir, "workshop", "published", "1", "item.json")));
+        Assert.True(File.Exists(Path.Combine(dir, "workshop", "published", "1", "content", "dungeon.json")));
     }
 
     [Fact]

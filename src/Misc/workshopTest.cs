@@ -24,6 +24,7 @@ public class workshopTest : MonoBehaviour
         tex.SetPixels(pix);
         tex.Apply();
         Debug.Log("persistent path : " + Application.persistentDataPath);
+        Directory.CreateDirectory(Application.persistentDataPath + @"/workshop/images/");
         File.WriteAllBytes(Application.persistentDataPath + @"/workshop/images/theme1.jpg", tex.EncodeToJPG());
     }
 
@@ -70,8 +71,8 @@ public class workshopTest : MonoBehaviour
         Debug.Log("let's update");
         PlatformIntegrationManager.Instance.platformService.UpdateItem(new UpdateItemCallback(UpdateSuccess, UpdateFailed), id,
             "New version uploaded from workshop test",
-            filePath,
-            Application.persistentDataPath + @"/workshop/images/intro_1_background.jpg",
+            Application.persistentDataPath + @"/workshop/" + id,
+            Application.persistentDataPath + @"/workshop/images/theme1.jpg",
             "Test donjon via admin scene " + id,
             "description venant de cette super vue de test",
             tags,
