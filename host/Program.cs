@@ -83,7 +83,7 @@ public static class Program
         { "SkinScene", new Scene("SkinMain Menus", "SkinMain.characterFaceList 10", "SkinMain.characterBackgroundList 10") },
         { "SettingsScene", new Scene("SettingsMain",
             "SettingsMain.panelList 5 inactive", "MenuWithSelectableElements.gameObjectWithList empty", "MenuWithSelectableElements.gameObjectToIgnoreInRaycastDetector empty", "SettingsMain.panelList#4 CloudSettingsPanel",
-            "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel",
+            "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel", "SettingsMain.shortcutListContainer parent=panelList3",
             "SettingsMain/panelList2/sound SoundPanel", "SettingsMain/panelList2/music MusicPanel",
             "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },

@@ -50,7 +50,7 @@ public class SettingsTests
     public void AnEditedShortcutIsSavedUnderItsOwnAction()
     {
         string dir = HostRun.NewDataDir();
-        HostRun.Run(dir, Open + "click Shortcut#16.editShortcut\nkey G\nframes 1\nquit\n");
+        HostRun.Run(dir, Open + "click SettingsMain.changePanelTo 3\nclick Shortcut#16.editShortcut\nkey G\nframes 1\nquit\n");
         Assert.Contains("{\"action\":16,\"key1\":" + (int)KeyCode.G + ",", Saved(dir));
         Assert.Contains("{\"action\":0,\"key1\":" + (int)KeyCode.DownArrow + ",", Saved(dir));
     }
