@@ -40,7 +40,10 @@ public class SplashMain : MonoBehaviour
 			PlayerModel.Instance.dungeonInProgress.fillDungeonModelWithInstance(DungeonModel.Instance);
 			PlayerModel.Instance.team = DungeonModel.Instance.team;
 			PlayerModel.Instance.dungeonLoaded = true;
-			DungeonService.currentQuestId = DungeonModel.Instance.currentQuest.number;
+			if (DungeonModel.Instance.currentQuest != null)
+			{
+				DungeonService.currentQuestId = DungeonModel.Instance.currentQuest.number;
+			}
 			SceneTransition.LoadScene("ExplorationScene");
 			return;
 		}

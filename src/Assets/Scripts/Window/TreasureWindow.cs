@@ -284,13 +284,13 @@ public class TreasureWindow : GenericExplorationModal
 			treasureInfinite.gold = 0;
 			goldText.text = "" + treasureInfinite.gold;
 			goldWin = treasureInfinite.gold;
-			int blueprintNumber = 4 + PlayerModel.Instance.infiniteDungeonMain.selectedLevel;
+			int blueprintNumber = 4 + DungeonModel.Instance.infiniteDungeonLevel;
 			infiniteBlueprintText.text = "" + blueprintNumber;
 			InventoryService.AddNumberOfItem (1058, blueprintNumber);
 			calculAndGiveDropsInInfiniteDungeon ();
-			if(PlayerModel.Instance.player.floorAchieved<PlayerModel.Instance.infiniteDungeonMain.selectedLevel){
-				PlayerModel.Instance.player.floorAchieved = PlayerModel.Instance.infiniteDungeonMain.selectedLevel;
-				PlatformIntegrationManager.Instance.platformService.SubmitScore("endless_dungeon", PlayerModel.Instance.infiniteDungeonMain.selectedLevel);
+			if(PlayerModel.Instance.player.floorAchieved<DungeonModel.Instance.infiniteDungeonLevel){
+				PlayerModel.Instance.player.floorAchieved = DungeonModel.Instance.infiniteDungeonLevel;
+				PlatformIntegrationManager.Instance.platformService.SubmitScore("endless_dungeon", DungeonModel.Instance.infiniteDungeonLevel);
 			}
 			break;
 		case DungeonType.PIRATE:
@@ -410,7 +410,7 @@ public class TreasureWindow : GenericExplorationModal
 			break;
 		case DungeonType.INFINITE:
 			textKey = "SHARE_INFINITE_MANOR_1";
-			replacementString = ""+PlayerModel.Instance.infiniteDungeonMain.selectedLevel;
+			replacementString = ""+DungeonModel.Instance.infiniteDungeonLevel;
 			textToShare = Strings.Get (textKey);
 			textToShare = textToShare.Replace("[FLOOR]", replacementString) + " http://replay.example/share";
 			break;
@@ -572,13 +572,13 @@ public class TreasureWindow : GenericExplorationModal
 			}else if(item.type == 1){
 				if(!item.isSuperPotion && item.lvl_req<=max_level_item_hero && item.canSell){
 					itemToAdd.itemId = item.item_id;
-					itemToAdd.number = 1 +UnityEngine.Random.Range(0,PlayerModel.Instance.infiniteDungeonMain.selectedLevel/5);
+					itemToAdd.number = 1 +UnityEngine.Random.Range(0,DungeonModel.Instance.infiniteDungeonLevel/5);
 					superPotionList.Add(itemToAdd);
 				}
 			}else if(item.type == 3){
 				if(item.global && !item.onlyAvailableInDrop && item.lvl_req<=max_level_item_hero && item.canSell){
 					itemToAdd.itemId = item.item_id;
-					itemToAdd.number = 1 +UnityEngine.Random.Range(0,PlayerModel.Instance.infiniteDungeonMain.selectedLevel/5);
+					itemToAdd.number = 1 +UnityEngine.Random.Range(0,DungeonModel.Instance.infiniteDungeonLevel/5);
 					plugList.Add(itemToAdd);
 				}
 			}
