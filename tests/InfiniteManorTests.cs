@@ -1,0 +1,81 @@
+// The infinite dungeon and the manor: a floor chosen, generated and played, through the host from the start; the generator's rules in process.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class InfiniteManorTests
+{
+    [Fact]
+    public void AnInfiniteFloorIsGeneratedAndItsTreasureRaisesTheFloorAchievedAndTheFloorsShown()
+    {
+        string dir = HostRun.NewDataDir();
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#0.launch\nframes 200\ntexts\nquit\n");
+        Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 20\n", output.Replace("\r", ""));
+        Assert.DoesNotContain("Floor 21", output);
+        Assert.Contains("ExplorationScene/gameModeText: Infinite mode Floor 1", output);
+        // the generated floor, left mid-way, is made short: its treasure beside the entrance, no monster, no trap
+        string dip = Path.Combine(dir, "dip.json");
+        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
+        JsonArray rooms = save["dungeon"]["roomList"].AsArray();
+        JsonNode next = rooms.First(r => System.Math.Abs((int)r["posX"] - 6) + System.Math.Abs((int)r["posY"] - 5) == 1);
+        int dx = (int)next["posX"] - 6, dy = (int)next["posY"] - 5;
+        foreach (JsonNode room in rooms)
+        {
+            room["group"] = null;
+            room["trapId"] = 0;
+            room["hasTreasure"] = (int)room["posX"] == 6 + dx && (int)room["posY"] == 5 + dy;
+        }
+        File.WriteAllText(dip, save.ToJsonString());
+        string key = dx == 1 ? "RightArrow" : dx == -1 ? "LeftArrow" : dy == 1 ? "UpArrow" : "DownArrow";
+        output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey " + key + "\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\n"
+            + "click TreasureWindow.continueAfterSave\nframes 10\ntexts\nclick InfiniteDungeonMain.ShowLeaderboard\nclick InfiniteDungeonMain.Back\nquit\n");
+        Assert.Contains("treasureWindow/dungeonName: Floor 1", output);
+        Assert.Contains("InfiniteDungeonScene/floorAchievedText: Floor 1", output);
+        Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 21", output);
+        Assert.Contains("Open URL: http://steamcommunity.com/stats/", output);
+        Assert.Contains("scene CampaignScene", output);
+        Assert.Contains("submit score : 1 for leaderboard : endless_dungeon", HostRun.Errors);
+        Assert.Contains("\"floorAchieved\":1", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void TheManorFromItsFlagShowsItsFiveFloorsAndLaunchesTheFirst()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string player = Path.Combine(dir, "player.json");
+        File.WriteAllText(player, File.ReadAllText(player).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":21"));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nclick FlagObject#20.OnMouseDown\nclick QuestDetailWindow.launchQuest\n"
+            + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\ntexts\nclick ManorFloorLevel#0.launch\nframes 200\nquit\n");
+        Assert.Contains("ManorScene/manorFloorLevelList4/floorText: Floor 5", output);
+        Assert.Contains("scene ExplorationScene", output);
+        string dip = File.ReadAllText(Path.Combine(dir, "dip.json"));
+        Assert.Contains("\"manorLevel\":1", dip);
+        Assert.Contains("\"theme\":2", dip);
+        Assert.Contains("MANOR_DIALOG", File.ReadAllText(player));
+    }
+
+    static bool HasBossBesideTreasure(Dungeon dungeon)
+    {
+        Room treasure = dungeon.getTreasureRoom();
+        return dungeon.getAdajacentsRoomsForPos(treasure.posX, treasure.posY).getAdjacentRoomList()
+            .Any(r => r.hasAGroup() && r.getMonsterGroup().monsterInPositionList.Any(m => GameModel.Instance.monsterList.ElementAt(m.monsterId).isABoss));
+    }
+
+    [Fact]
+    public void AnInfiniteFloorsDungeonHasItsRoomsTrapsAndABossEveryFifthFloorAndPassesTheValidatorWithinTheMainsTries()
+    {
+        InProcess.FreshPlayer();
+        // floor 5 as InfiniteDungeonMain.generateDungeon sizes it
+        DungeonGenerator generator = new DungeonGenerator(new InfiniteDungeonLevel { buildingLevel = -1, maxRooms = 36, maxThreat = 80, maxTrap = 5 }, -1, 5);
+        Dungeon dungeon = generator.generateDungeon(new System.Collections.Generic.List<int>());
+        Assert.True(dungeon.roomList.Select(r => r.posX * 100 + r.posY).Distinct().Count() >= 27);
+        Assert.Equal(5, dungeon.getNumberOfTraps());
+        Assert.True(dungeon.getEntranceRoom().posX == 6 && dungeon.getEntranceRoom().posY == 5);
+        Assert.Single(dungeon.roomList, r => r.hasTreasure);
+        Assert.True(HasBossBesideTreasure(dungeon));
+        Assert.False(HasBossBesideTreasure(new DungeonGenerator(new InfiniteDungeonLevel { buildingLevel = -1, maxRooms = 36, maxThreat = 80, maxTrap = 5 }, -1, 4).generateDungeon(new System.Collections.Generic.List<int>())));
+        Assert.Contains(Enumerable.Range(0, 4), i => DungeonValidator.isDungeonValid(i == 0 ? dungeon : generator.generateDungeon(new System.Collections.Generic.List<int>()), false));
+    }
+}
