@@ -18,13 +18,15 @@ public class InfiniteManorTests
         string dip = Path.Combine(dir, "dip.json");
         JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
         JsonArray rooms = save["dungeon"]["roomList"].AsArray();
-        JsonNode next = rooms.First(r => System.Math.Abs((int)r["posX"] - 6) + System.Math.Abs((int)r["posY"] - 5) == 1);
-        int dx = (int)next["posX"] - 6, dy = (int)next["posY"] - 5;
-        foreach (JsonNode room in rooms)
+        System.Func<JsonNode, Room> room = r => { Room made = new Room { posX = (int)r["posX"], posY = (int)r["posY"] }; made.setRoomType((int)r["roomType"]); return made; };
+        Room entrance = room(rooms.First(r => (bool)r["isEntrance"]));
+        Room next = rooms.Select(room).First(r => System.Math.Abs(r.posX - 6) + System.Math.Abs(r.posY - 5) == 1 && rooms.Select(room).Where(o => o.posX == r.posX && o.posY == r.posY).All(entrance.hasAnAccessToRoom));
+        int dx = next.posX - 6, dy = next.posY - 5;
+        foreach (JsonNode r in rooms)
         {
-            room["group"] = null;
-            room["trapId"] = 0;
-            room["hasTreasure"] = (int)room["posX"] == 6 + dx && (int)room["posY"] == 5 + dy;
+            r["group"] = null;
+            r["trapId"] = 0;
+            r["hasTreasure"] = (int)r["posX"] == next.posX && (int)r["posY"] == next.posY;
         }
         File.WriteAllText(dip, save.ToJsonString());
         string key = dx == 1 ? "RightArrow" : dx == -1 ? "LeftArrow" : dy == 1 ? "UpArrow" : "DownArrow";
