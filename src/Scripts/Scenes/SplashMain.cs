@@ -40,9 +40,11 @@ public class SplashMain : MonoBehaviour
 			PlayerModel.Instance.dungeonInProgress.fillDungeonModelWithInstance(DungeonModel.Instance);
 			PlayerModel.Instance.team = DungeonModel.Instance.team;
 			PlayerModel.Instance.dungeonLoaded = true;
-			if (DungeonModel.Instance.currentQuest != null)
+			// a manor floor plays its manor's quest (ManorMain.generateDungeon); an infinite floor plays none
+			Quest quest = DungeonModel.Instance.manorSelected ?? DungeonModel.Instance.currentQuest;
+			if (quest != null)
 			{
-				DungeonService.currentQuestId = DungeonModel.Instance.currentQuest.number;
+				DungeonService.currentQuestId = quest.number;
 			}
 			SceneTransition.LoadScene("ExplorationScene");
 			return;
