@@ -30,6 +30,18 @@ public class BuilderTests
         Assert.Contains("myDungeonList0/roomText: 7", HostRun.Run(dir, ToBuilder + "texts\nquit\n"));
     }
 
+    const string ToTheTreasure = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.4\nkey RightArrow\nframes 60\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\n";
+
+    [Fact]
+    public void ADungeonTestedIsPlayedToItsTreasureWithoutGoldAndLeadsBackToTheBuilder()
+    {
+        string dir = Architect();
+        string output = HostRun.Run(dir, ToBuilder + "click BuilderMain.createNewDungeon\nclick DungeonCreationMain.testIt\n" + ToTheTreasure + "texts\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Contains("ExplorationScene/treasureWindow/dungeonName: TEST_DUNGEON", output);
+        Assert.EndsWith("scene DungeonCreationScene\n", output);
+        Assert.Contains("\"gold\":100,", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
     [Fact]
     public void ADungeonSharedOnTheWorkshopIsWrittenWithItsPreview()
     {
