@@ -66,7 +66,7 @@ public static class Program
         { "FriendsScene", new Scene("FriendsMain Menus") },
         { "DungeonCreationScene", new Scene("DungeonCreationMain",
             "root Map ExplorationMap", "root \"Main Camera\" RectTransform", "ExplorationMap.prefabStock root", "ExplorationMap.cam root", "ExplorationMap.recordSettingsPanel root", "DungeonCreationMain.cellEdition inactive CellEdition",
-            "DungeonCreationMain.validityDungeonWindow inactive ValidityDungeonWindow", "ValidityDungeonWindow.successTargetList 4", "DungeonCreationMain.shareWindow inactive", "DungeonShareWindow.previewToggleGroup ToggleGroup",
+            "DungeonCreationMain.validityDungeonWindow inactive ValidityDungeonWindow", "ValidityDungeonWindow.successTargetList 4", "DungeonCreationMain.shareWindow inactive", "DungeonShareWindow.infoContainer root", "DungeonShareWindow.previewToggleGroup ToggleGroup",
             "# the scene's theme before Start chooses the dungeon's (invented: any but the first, so that choosing it loads the map)",
             "DungeonCreationMain.themeDropdown Dropdown.selected=4", "DungeonCreationMain.artworkListContainer 10",
             "DungeonCreationMain/toolBar/select ToolButton ToolButton.creationToolType=SELECT", "DungeonCreationMain/toolBar/draw ToolButton ToolButton.creationToolType=DRAW",

@@ -46,8 +46,8 @@ public class BuilderTests
     public void ADungeonSharedOnTheWorkshopIsWrittenWithItsPreview()
     {
         string dir = Architect();
-        HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\nquit\n");
-        Assert.Contains("--- update success", HostRun.Errors);
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\ntexts\nquit\n");
+        Assert.Contains("infoContainer/infoText: Your dungeon is shared", output);
         Assert.True(File.Exists(Path.Combine(dir, "workshop", "1", "dungeon.json")));
         Assert.True(File.Exists(Path.Combine(dir, "workshop", "images", "THEME_1_INTRO.jpg")));
     }
