@@ -63,7 +63,7 @@ public static class Program
         { "ArenaScene", new Scene("ArenaMain Menus") },
         { "LadderListScene", new Scene("LadderScene Menus") },
         { "ProfileScene", new Scene("ProfileMain", "\"ProfileMain/icon1\" IconPicker IconPicker.imageName=icon1", "\"ProfileMain/icon2\" IconPicker IconPicker.imageName=icon2") },
-        { "FriendsScene", new Scene("FriendsMain Menus") },
+        { "FriendsScene", new Scene("FriendsMain Menus", "FriendsMain.popularDungeonContainer inactive", "FriendsMain.popularDungeonList parent=popularDungeonContainer") },
         { "DungeonCreationScene", new Scene("DungeonCreationMain",
             "root Map ExplorationMap", "root \"Main Camera\" RectTransform", "ExplorationMap.prefabStock root", "ExplorationMap.cam root", "ExplorationMap.recordSettingsPanel root", "DungeonCreationMain.cellEdition inactive CellEdition",
             "DungeonCreationMain.validityDungeonWindow inactive ValidityDungeonWindow", "ValidityDungeonWindow.successTargetList 4", "DungeonCreationMain.shareWindow inactive", "DungeonShareWindow.infoContainer root", "DungeonShareWindow.previewToggleGroup ToggleGroup",

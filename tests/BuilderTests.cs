@@ -53,6 +53,20 @@ public class BuilderTests
     }
 
     [Fact]
+    public void SharedDungeonsAreListedByVotesAndOneIsPlayedVotedAndLeadsBackToTheTavern()
+    {
+        string dir = Architect(), published = Path.Combine(dir, "workshop", "published");
+        HostRun.Run(dir, ToBuilder + "click BuilderMain.createNewDungeon\nclick DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\nquit\n");
+        Directory.CreateDirectory(Path.Combine(published, "2", "content"));
+        File.WriteAllText(Path.Combine(published, "2", "item.json"), File.ReadAllText(Path.Combine(published, "1", "item.json")).Replace("My crypt", "Top crypt").Replace("\"Votes\":{}", "\"Votes\":{\"7\":true}"));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick FriendsScene\nclick FriendsMain.ShowPopularDungeons\nframes 3\ntexts\nclick PopularDungeonPrefab#1.play\n" + ToTheTreasure
+            + "texts\nclick VoteContainer.voteUp\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Matches("titleText: Top crypt\n.*titleText: My crypt\n(.|\n)*treasureWindow/dungeonName: My crypt\n", output);
+        Assert.EndsWith("scene FriendsScene\n", output);
+        Assert.Contains("\"Votes\":{\"76561197960265729\":true}", File.ReadAllText(Path.Combine(published, "1", "item.json")));
+    }
+
+    [Fact]
     public void AnArenaDungeonWithoutAWayToTheTreasureIsEditedFromTheMenuAndRefused()
     {
         string dungeon = "{\"theme\":1,\"roomList\":[{\"posX\":6,\"posY\":5,\"roomType\":12,\"isEntrance\":true},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}]}";

@@ -154,7 +154,14 @@ namespace Steamworks
     }
 
     public struct SubmitItemUpdateResult_t { public EResult m_eResult; }
-    public struct SteamUGCQueryCompleted_t { public uint m_unNumResultsReturned; }
+    public struct SteamUGCQueryCompleted_t { public UGCQueryHandle_t m_handle; public uint m_unNumResultsReturned; }
+
+    public struct SteamUGCDetails_t
+    {
+        public PublishedFileId_t m_nPublishedFileId;
+        public string m_rgchTitle;
+        public uint m_unVotesUp;
+    }
     public struct SteamUGCRequestUGCDetailsResult_t { }
 
     public struct DownloadItemResult_t

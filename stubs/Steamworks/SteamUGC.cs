@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamUGC (the Steam workshop), kept under <persistentDataPath>/workshop: published items in published/<id>/ (item.json, content/, preview), subscriptions one id a line in subscribed.txt, downloads in installed/<id>/.
+// Stand-in for Steamworks.NET's SteamUGC (the Steam workshop), kept under <persistentDataPath>/workshop: published items in published/<id>/ (item.json, content/, preview), a query's answer the public items ranked by votes up, subscriptions one id a line in subscribed.txt, downloads in installed/<id>/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,7 @@ namespace Steamworks
 
         static readonly Dictionary<ulong, Update> updates = new Dictionary<ulong, Update>();
         static readonly Dictionary<ulong, uint> queries = new Dictionary<ulong, uint>();
+        static readonly Dictionary<ulong, List<SteamUGCDetails_t>> results = new Dictionary<ulong, List<SteamUGCDetails_t>>();
         static ulong lastHandle;
 
         static string Root { get { return Path.Combine(Application.persistentDataPath, "workshop"); } }
@@ -138,15 +139,25 @@ namespace Steamworks
             uint page = queries[handle.m_UGCQueryHandle];
             queries.Remove(handle.m_UGCQueryHandle);
             string dir = Path.Combine(Root, "published");
-            int ready = !Directory.Exists(dir) ? 0 : Directory.GetDirectories(dir).Count(d =>
+            var ready = new List<SteamUGCDetails_t>();
+            foreach (string d in Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0])
             {
                 ulong id;
-                if (!ulong.TryParse(Path.GetFileName(d), out id)) return false;
+                if (!ulong.TryParse(Path.GetFileName(d), out id)) continue;
                 Item item = Load(id);
-                return item != null && item.Public && Directory.Exists(Path.Combine(d, "content"));
-            });
-            uint returned = (uint)Math.Max(0, Math.Min(50, ready - (int)(page - 1) * 50));
-            return SteamAPI.Call(new SteamUGCQueryCompleted_t { m_unNumResultsReturned = returned });
+                if (item == null || !item.Public || !Directory.Exists(Path.Combine(d, "content"))) continue;
+                ready.Add(new SteamUGCDetails_t { m_nPublishedFileId = new PublishedFileId_t(id), m_rgchTitle = item.Title, m_unVotesUp = (uint)item.Votes.Values.Count(v => v) });
+            }
+            results[handle.m_UGCQueryHandle] = ready.OrderByDescending(r => r.m_unVotesUp).Skip((int)(page - 1) * 50).Take(50).ToList();
+            return SteamAPI.Call(new SteamUGCQueryCompleted_t { m_handle = handle, m_unNumResultsReturned = (uint)results[handle.m_UGCQueryHandle].Count });
+        }
+
+        public static bool GetQueryUGCResult(UGCQueryHandle_t handle, uint index, out SteamUGCDetails_t details)
+        {
+            List<SteamUGCDetails_t> list;
+            bool found = results.TryGetValue(handle.m_UGCQueryHandle, out list) && index < list.Count;
+            details = found ? list[(int)index] : new SteamUGCDetails_t();
+            return found;
         }
 
         public static uint GetSubscribedItems(PublishedFileId_t[] items, uint max)

@@ -30,6 +30,8 @@ public class SteamPlatformServices : IPlatformServices
     private UpdateItemCallback updateItemCallback;
     private GetUserVoteCallback getUserVoteCallback;
 
+    public List<SteamUGCDetails_t> queryResultList = new List<SteamUGCDetails_t>();
+
     public SteamPlatformServices()
     {
         gameID = new CGameID(SteamUtils.GetAppID());
@@ -504,6 +506,22 @@ public class SteamPlatformServices : IPlatformServices
     private void OnQueryContent(SteamUGCQueryCompleted_t callback, bool bIOFailure)
     {
         Debug.Log("number of query found : " + callback.m_unNumResultsReturned);
+        if (bIOFailure)
+        {
+            Debug.LogError("bIOFailure !!!");
+            this.updateItemCallback.error();
+            return;
+        }
+
+        queryResultList.Clear();
+        for (uint i = 0; i < callback.m_unNumResultsReturned; i++)
+        {
+            SteamUGCDetails_t details;
+            SteamUGC.GetQueryUGCResult(callback.m_handle, i, out details);
+            queryResultList.Add(details);
+        }
+
+        this.updateItemCallback.success();
     }
 
     public List<ulong> GetItemsSubscribed()
