@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using LitJson;
 using Xunit;
 
@@ -86,5 +87,21 @@ public class BuilderTests
         Assert.True(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "false"))));
         Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "true"))));
         Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon("},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}")));
+    }
+
+    [Fact]
+    public void TheValidatorRefusesTwoBossesInTheDungeon()
+    {
+        InProcess.FreshPlayer();
+        Monster monster = GameModel.Instance.monsterList.ElementAt(1);
+        Func<string, Dungeon> dungeon = rooms => JsonMapper.ToObject<Dungeon>("{\"roomList\":[{\"posX\":6,\"posY\":5,\"group\":{\"monsterInPositionList\":[{\"monsterId\":1}]}}" + rooms + "]}");
+        string secondBoss = ",{\"posX\":6,\"posY\":6,\"group\":{\"monsterInPositionList\":[{\"monsterId\":1}]}}";
+        monster.isABoss = true;
+        try
+        {
+            Assert.True(DungeonValidator.hasOnlyOneBoss(dungeon("")));
+            Assert.False(DungeonValidator.hasOnlyOneBoss(dungeon(secondBoss)));
+        }
+        finally { monster.isABoss = false; }
     }
 }
