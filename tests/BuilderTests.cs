@@ -17,7 +17,7 @@ public class BuilderTests
         string playerFile = Path.Combine(dir, "player.json");
         string player = File.ReadAllText(playerFile).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":6")
             .Replace("\"questFinishedList\":[]", "\"questFinishedList\":[{\"questId\":5}]").Replace("\"playerName\":\"\"", "\"playerName\":\"Tester\"")
-            .Replace("\"savedOnline\":false", "\"savedOnline\":true");
+            .Replace("\"savedOnline\":false", "\"savedOnline\":true").Replace("\"deviceId\":null", "\"deviceId\":\"76561197960265729\"");
         File.WriteAllText(playerFile, dungeon == null ? player : player.Replace("\"created\":0", "\"created\":1").Replace("\"dungeon\":null", "\"dungeon\":" + dungeon));
         return dir;
     }
@@ -32,6 +32,18 @@ public class BuilderTests
     }
 
     const string ToTheTreasure = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.4\nkey RightArrow\nframes 60\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\n";
+
+    [Fact]
+    public void TheListTurnsItsPagesBothWaysAndADungeonOfPageTwoIsActivatedOnTheServer()
+    {
+        using var server = new GameServerRun();
+        string dir = Architect();
+        string dungeons = string.Join(",", Enumerable.Range(1, 4).Select(i => "{\"dungeonName\":\"D" + i + "\",\"dungeon\":{\"dungeonUniqueId\":\"u" + i + "\",\"roomList\":[]}}"));
+        File.WriteAllText(Path.Combine(dir, "builder.json"), "{\"listDungeonCreated\":[" + dungeons + "]}");
+        string output = HostRun.Run(dir, ToBuilder + "click BuilderMain.previousPage\nframes 1\ntexts\nclick MyDungeonPrefab#0.activate\nframes 3\nclick BuilderMain.nextPage\nframes 1\ntexts\nquit\n", server: server.Url);
+        Assert.Matches("myDungeonList0/nameText: D4\n(.|\n)*pageText: 2/2\n(.|\n)*myDungeonList2/nameText: D3\n(.|\n)*pageText: 1/2\n", output);
+        Assert.Contains("\"dungeonUniqueId\":\"u4\"", server.Post("/get", "{\"deviceId\":\"76561197960265729\",\"secretKey\":null,\"platform\":0}").body);
+    }
 
     [Fact]
     public void ADungeonTestedIsPlayedToItsTreasureWithoutGoldAndLeadsBackToTheBuilder()
