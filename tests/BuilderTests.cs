@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using LitJson;
 using Xunit;
 
@@ -16,7 +17,7 @@ public class BuilderTests
         string playerFile = Path.Combine(dir, "player.json");
         string player = File.ReadAllText(playerFile).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":6")
             .Replace("\"questFinishedList\":[]", "\"questFinishedList\":[{\"questId\":5}]").Replace("\"playerName\":\"\"", "\"playerName\":\"Tester\"")
-            .Replace("\"savedOnline\":false", "\"savedOnline\":true");
+            .Replace("\"savedOnline\":false", "\"savedOnline\":true").Replace("\"deviceId\":null", "\"deviceId\":\"76561197960265729\"");
         File.WriteAllText(playerFile, dungeon == null ? player : player.Replace("\"created\":0", "\"created\":1").Replace("\"dungeon\":null", "\"dungeon\":" + dungeon));
         return dir;
     }
@@ -30,14 +31,52 @@ public class BuilderTests
         Assert.Contains("myDungeonList0/roomText: 7", HostRun.Run(dir, ToBuilder + "texts\nquit\n"));
     }
 
+    const string ToTheTreasure = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.4\nkey RightArrow\nframes 60\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\n";
+
+    [Fact]
+    public void TheListTurnsItsPagesBothWaysAndADungeonOfPageTwoIsActivatedOnTheServer()
+    {
+        using var server = new GameServerRun();
+        string dir = Architect();
+        string dungeons = string.Join(",", Enumerable.Range(1, 4).Select(i => "{\"dungeonName\":\"D" + i + "\",\"dungeon\":{\"dungeonUniqueId\":\"u" + i + "\",\"roomList\":[]}}"));
+        File.WriteAllText(Path.Combine(dir, "builder.json"), "{\"listDungeonCreated\":[" + dungeons + "]}");
+        string output = HostRun.Run(dir, ToBuilder + "click BuilderMain.previousPage\nframes 1\ntexts\nclick MyDungeonPrefab#0.activate\nframes 3\nclick BuilderMain.nextPage\nframes 1\ntexts\nquit\n", server: server.Url);
+        Assert.Matches("myDungeonList0/nameText: D4\n(.|\n)*pageText: 2/2\n(.|\n)*myDungeonList2/nameText: D3\n(.|\n)*pageText: 1/2\n", output);
+        Assert.Contains("\"dungeonUniqueId\":\"u4\"", server.Post("/get", "{\"deviceId\":\"76561197960265729\",\"secretKey\":null,\"platform\":0}").body);
+    }
+
+    [Fact]
+    public void ADungeonTestedIsPlayedToItsTreasureWithoutGoldAndLeadsBackToTheBuilder()
+    {
+        string dir = Architect();
+        string output = HostRun.Run(dir, ToBuilder + "click BuilderMain.createNewDungeon\nclick DungeonCreationMain.testIt\n" + ToTheTreasure + "texts\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Contains("ExplorationScene/treasureWindow/dungeonName: TEST_DUNGEON", output);
+        Assert.EndsWith("scene DungeonCreationScene\n", output);
+        Assert.Contains("\"gold\":100,", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
     [Fact]
     public void ADungeonSharedOnTheWorkshopIsWrittenWithItsPreview()
     {
         string dir = Architect();
-        HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\nquit\n");
-        Assert.Contains("--- update success", HostRun.Errors);
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\ntexts\nquit\n");
+        Assert.Contains("infoContainer/infoText: Your dungeon is shared", output);
         Assert.True(File.Exists(Path.Combine(dir, "workshop", "1", "dungeon.json")));
         Assert.True(File.Exists(Path.Combine(dir, "workshop", "images", "THEME_1_INTRO.jpg")));
+    }
+
+    [Fact]
+    public void SharedDungeonsAreListedByVotesAndOneIsPlayedVotedAndLeadsBackToTheTavern()
+    {
+        string dir = Architect(), published = Path.Combine(dir, "workshop", "published");
+        HostRun.Run(dir, ToBuilder + "click BuilderMain.createNewDungeon\nclick DungeonCreationMain.save\ntype DungeonShareWindow.titleInput My crypt\nclick DungeonShareWindow.Share\nframes 3\nquit\n");
+        Directory.CreateDirectory(Path.Combine(published, "2", "content"));
+        File.WriteAllText(Path.Combine(published, "2", "item.json"), File.ReadAllText(Path.Combine(published, "1", "item.json")).Replace("My crypt", "Top crypt").Replace("\"Votes\":{}", "\"Votes\":{\"7\":true}"));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick FriendsScene\nclick FriendsMain.ShowPopularDungeons\nframes 3\ntexts\nclick PopularDungeonPrefab#1.play\n" + ToTheTreasure
+            + "texts\nclick VoteContainer.voteUp\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Matches("titleText: Top crypt\n.*titleText: My crypt\n(.|\n)*treasureWindow/dungeonName: My crypt\n", output);
+        Assert.EndsWith("scene FriendsScene\n", output);
+        Assert.Contains("\"Votes\":{\"76561197960265729\":true}", File.ReadAllText(Path.Combine(published, "1", "item.json")));
     }
 
     [Fact]
@@ -60,5 +99,21 @@ public class BuilderTests
         Assert.True(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "false"))));
         Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon(",\"hasKey\":true" + path.Replace("{0}", "true").Replace("{1}", "true"))));
         Assert.False(DungeonValidator.hasWayBetweenEntranceAndTreasure(dungeon("},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}")));
+    }
+
+    [Fact]
+    public void TheValidatorRefusesTwoBossesInTheDungeon()
+    {
+        InProcess.FreshPlayer();
+        Monster monster = GameModel.Instance.monsterList.ElementAt(1);
+        Func<string, Dungeon> dungeon = rooms => JsonMapper.ToObject<Dungeon>("{\"roomList\":[{\"posX\":6,\"posY\":5,\"group\":{\"monsterInPositionList\":[{\"monsterId\":1}]}}" + rooms + "]}");
+        string secondBoss = ",{\"posX\":6,\"posY\":6,\"group\":{\"monsterInPositionList\":[{\"monsterId\":1}]}}";
+        monster.isABoss = true;
+        try
+        {
+            Assert.True(DungeonValidator.hasOnlyOneBoss(dungeon("")));
+            Assert.False(DungeonValidator.hasOnlyOneBoss(dungeon(secondBoss)));
+        }
+        finally { monster.isABoss = false; }
     }
 }
