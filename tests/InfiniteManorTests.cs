@@ -10,7 +10,9 @@ public class InfiniteManorTests
     public void AnInfiniteFloorIsGeneratedAndItsTreasureRaisesTheFloorAchievedAndTheFloorsShown()
     {
         string dir = HostRun.NewDataDir();
-        string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#0.launch\nframes 200\ntexts\nquit\n");
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#1.launchButton\n"
+            + "click InfiniteDungeonFloorLevel#0.launchButton\nframes 200\ntexts\nquit\n");
+        Assert.Contains("error: InfiniteDungeonFloorLevel#1.launchButton is not interactable", output);
         Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 20\n", output.Replace("\r", ""));
         Assert.DoesNotContain("Floor 21", output);
         Assert.Contains("ExplorationScene/gameModeText: Infinite mode Floor 1", output);
@@ -49,7 +51,7 @@ public class InfiniteManorTests
         string player = Path.Combine(dir, "player.json");
         File.WriteAllText(player, File.ReadAllText(player).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":21"));
         string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nclick FlagObject#20.OnMouseDown\nclick QuestDetailWindow.launchQuest\n"
-            + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\ntexts\nclick ManorFloorLevel#0.launch\nframes 200\nquit\n");
+            + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\ntexts\nclick ManorFloorLevel#0.launchButton\nframes 200\nquit\n");
         Assert.Contains("ManorScene/manorFloorLevelList4/floorText: Floor 5", output);
         Assert.Contains("scene ExplorationScene", output);
         string dip = File.ReadAllText(Path.Combine(dir, "dip.json"));

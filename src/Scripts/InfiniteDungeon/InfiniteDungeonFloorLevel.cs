@@ -24,7 +24,7 @@ public class InfiniteDungeonFloorLevel : MonoBehaviour {
 	}
 
 	// the floor's button: its main launches this floor
-	public void launch() {
+	void launch() {
 		PlayerModel.Instance.infiniteDungeonMain.launchLevel(floor);
 	}
 }

@@ -28,7 +28,7 @@ public class ManorFloorLevel : MonoBehaviour
     }
 
     // the floor's button: its main launches this floor
-    public void launch()
+    void launch()
     {
         PlayerModel.Instance.manorMain.launchLevel(floor);
     }
