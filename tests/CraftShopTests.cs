@@ -91,4 +91,17 @@ public class CraftShopTests
         Assert.DoesNotContain("rouletteButtonList1", output);
         Assert.True(output.Contains("rouletteResultModal/title: You won") || output.Contains("scene ExplorationScene"), output);
     }
+
+    [Fact]
+    public void EveryGambleAndTheRoulettesTopPrizesFindAnItemAtEveryThemeUpToTheLastQuest()
+    {
+        InProcess.FreshPlayer();
+        PlayerModel.Instance.player.currentQuestNumber = GameModel.Instance.GetQuestList().Count - 1;
+        foreach (GamblingType type in System.Enum.GetValues(typeof(GamblingType)))
+            for (int theme = 1; theme <= 4; theme++)
+                Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.getItemForGamblingType(type, theme)));
+        int top = PlayerModel.Instance.player.getItemLevel(PlayerModel.Instance.player.currentQuestNumber);
+        Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.selectResource(GamblingUtils.getLevelMinForTheme(4), top)));
+        Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.selectNonHeroicItem(GamblingUtils.getLevelMinForTheme(4), top)));
+    }
 }

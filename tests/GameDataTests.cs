@@ -14,7 +14,7 @@ public class GameDataTests
         Assert.Equal("IRON_SKIN", game.getTalentWithId(101).name);
         Assert.Equal(70, game.GetQuestList().Count);
         var potions = game.getAllItemByType(Item.TYPE_POTION);
-        Assert.Equal(10, potions.Count);
+        Assert.Equal(11, potions.Count);
         Assert.All(potions, item => Assert.Equal(Item.TYPE_POTION, item.type));
     }
 
