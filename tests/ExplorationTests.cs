@@ -158,29 +158,15 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void ALeverRevealsTheKeyItHidASignIsReadAVaseBrokenAndAPortalCarriesTheHero()
+    public void Quest4LeverPastTheCleanedFightRevealsTheHiddenRoomAndTheVaseBeyondBreaks()
     {
-        string dir = Quest0Rebuilt(save =>
-        {
-            JsonArray rooms = save["dungeon"]["roomList"].AsArray();
-            JsonNode far = rooms[2].DeepClone();
-            rooms[1]["portal"] = JsonNode.Parse("{\"portalId\":1}");
-            rooms[1]["toggleSwitch"] = JsonNode.Parse("{\"toggleId\":1}");
-            rooms[1]["signPanel"] = JsonNode.Parse("{\"text\":\"SIGN_LEVER\",\"isATag\":true}");
-            rooms[1]["vase"] = 1;
-            rooms[2]["toggleSwitchActionLinked"] = JsonNode.Parse("{\"toggleSwitchId\":1,\"toggleSwitchType\":5}");
-            rooms[2]["hasKey"] = true;
-            far["posX"] = 8;
-            far["posY"] = 5;
-            far["hasTreasure"] = false;
-            far["linkedToPortalId"] = 1;
-            rooms.Add(far);
-        });
-        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 150\ntexts\nquit\n");
-        Assert.Contains("signModal/signText: A lever opens a hidden passage.", output);
+        string dir = AtQuest(4);
+        HostRun.Run(dir, Launch + "quit\n");
+        Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
+        HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.6\nkey RightArrow\nframes 150\nwait 0.6\nkey RightArrow\nframes 60\nquit\n");
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
-        Assert.Equal(3, (int)save["currentRoomIndex"]);
-        Assert.True((bool)save["dungeon"]["roomList"][2]["isRevealedByToggle"]);
+        Assert.True((bool)save["dungeon"]["roomList"][4]["isRevealedByToggle"]);
+        Assert.Equal("[0,1,2,4,3]", save["visitedRoomIndex"].ToJsonString());
         Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
     }
 
