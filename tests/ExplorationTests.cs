@@ -158,15 +158,17 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Quest4LeverPastTheCleanedFightRevealsTheHiddenRoomAndTheVaseBeyondBreaks()
+    public void Quest4SignIsReadTheLeverPastTheCleanedFightRevealsTheHiddenRoomAndTheVaseBeyondBreaks()
     {
         string dir = AtQuest(4);
         HostRun.Run(dir, Launch + "quit\n");
         Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
-        HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.6\nkey RightArrow\nframes 150\nwait 0.6\nkey RightArrow\nframes 60\nquit\n");
+        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.6\nkey UpArrow\nframes 60\ntexts\nclick SignModal.Hide\nframes 30\nwait 1.2\nkey DownArrow\nframes 60\n"
+            + "wait 0.6\nkey RightArrow\nframes 150\nwait 0.6\nkey RightArrow\nframes 60\nquit\n");
+        Assert.Contains("signModal/signText: A lever opens a hidden passage.", output);
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
         Assert.True((bool)save["dungeon"]["roomList"][4]["isRevealedByToggle"]);
-        Assert.Equal("[0,1,2,4,3]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal("[0,1,6,2,4,3]", save["visitedRoomIndex"].ToJsonString());
         Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
     }
 
