@@ -42,14 +42,15 @@ public static class Program
         { "MenuScene", new Scene("MenuMain Menus") },
         { "CampaignScene", new Scene("CampaignMain Menus",
             "FlagManager.flagPrefab asset", "FlagManager.questPrefabList 70 FlagObject", "FlagManager.pathPrefabList 69 PathBetweenFlag", "QuestDetailWindow.bonusChallengeList 3", "QuestDetailWindow.manorFloorLevelList 5", "DialogModal.dialogModalGameObject self") },
-        { "ExplorationScene", new Scene("ExplorationMain",
+        // its menus are a prefab's copy (menuPrefabs), with the facts that Menus relies on
+        { "ExplorationScene", new Scene("ExplorationMain", MenusFacts.Concat(new[] {
             "BonusChallengeList.bonusChallengeListContainer 3 BonusChallengeDisplay", "BonusChallengeList.gemList 3", "SkillsBar.skillOutFightObjectList 6",
             "MonsterModal.monsterDetailPanel 6", "MonsterImmunityForGamepad.effectInformationList 1", "TrapResultModal.trapResultOnCharList 5", "TrapResultModal.projectileGameObjectList 5", "TrapResultOnChar.caractViewerList 2",
             "SecondaryEventModal.charInFightList 5", "CharInFight.spellList 3", "TreasureWindow.successTargetList 3", "TreasureWindow.goldText Text.text=0", "PasswordModal.openButton Button.onClick=PasswordModal.open", "root \"Main Camera\" RectTransform", "DialogModal.dialogModalGameObject self",
             "ExplorationMain.skillOutFightModal inactive", "ExplorationMain.secondaryEventModal inactive", "ExplorationMain.confirmDialog inactive", "ExplorationMain.confirmOpenTreasureDialog inactive", "ExplorationMain.passwordModal inactive", "ExplorationMain.gameOverWindow empty",
             "ExplorationMain.infoContainer inactive", "ExplorationMain.signModal inactive", "ExplorationMain.introductionTextDisplayer inactive",
-            "root Canvas", "ExplorationMain.menuPrefabs asset Menus", "ExplorationMain.characterToken CharToken", "ExplorationMain.monsterModal MonsterModal",
-            "ExplorationMain.trapModal TrapModal", "ExplorationMain.trapResultModal TrapResultModal", "ExplorationMain.dialogModal DialogModal", "ExplorationMain.skillsBar SkillsBar", "TeamLoader.charMenuInfoList 5", "EquipmentMain.charSelectorList 5", "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive") },
+            "ExplorationMain.menuPrefabs asset Menus", "ExplorationMain.characterToken CharToken", "ExplorationMain.monsterModal MonsterModal",
+            "ExplorationMain.trapModal TrapModal", "ExplorationMain.trapResultModal TrapResultModal", "ExplorationMain.dialogModal DialogModal", "ExplorationMain.skillsBar SkillsBar" }).ToArray()) },
         { "FightScene", new Scene("FightMain FightSoundHelper TurnContainer HistoryPanel",
             "FightMain.characterObjectList 5 CharInFight Animator.runtimeAnimatorController=animations/char_animator", "FightMain.monsterObjectList 6 MonsterInFight", "FightMain.projectileList 6 GenericProjectile",
             "CharInFight.spellList 3 inactive SpellBehaviour SpellDetailContainer", "SpellBehaviour.launcherFighter empty", "CaractViewer.hover empty",

@@ -399,9 +399,7 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 eulers)
         {
-            Quaternion a = localRotation, b = Quaternion.Euler(eulers);
-            localRotation = new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+            localRotation = localRotation * Quaternion.Euler(eulers);
             localEulerAngles = localEulerAngles + eulers;
         }
 

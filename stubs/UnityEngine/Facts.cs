@@ -67,20 +67,19 @@ namespace UnityEngine
                 // script above it.
                 object listened = c.GetType().GetProperty(member[1])?.GetValue(c);
                 string[] call = pair[1].Split('.');
-                if (listened is Events.UnityEvent<bool>)
-                {
-                    ((Events.UnityEvent<bool>)listened).AddListener(v => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
-                    continue;
-                }
-                if (listened is Events.UnityEvent)
-                {
-                    ((Events.UnityEvent)listened).AddListener(() => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null));
-                    continue;
-                }
-                FieldInfo f = c.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) f.SetValue(c, Value(f.FieldType, pair[1]));
-                else c.GetType().GetProperty(member[1]).SetValue(c, Value(c.GetType().GetProperty(member[1]).PropertyType, pair[1]));
+                Events.UnityAction heard = () => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null);
+                if (listened is Events.UnityEvent<bool>) ((Events.UnityEvent<bool>)listened).AddListener(v => heard());
+                else if (listened is Events.UnityEvent) ((Events.UnityEvent)listened).AddListener(heard);
+                else Set(c, member[1], type => Value(type, pair[1]));
             }
+        }
+
+        // A component's serialized member (field, public or private, or property) set to what `make` gives for its type.
+        static void Set(Component c, string member, Func<Type, object> make)
+        {
+            FieldInfo f = c.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) f.SetValue(c, make(f.FieldType));
+            else c.GetType().GetProperty(member).SetValue(c, make(c.GetType().GetProperty(member).PropertyType));
         }
 
         // The scene's root objects named by `root NAME Component...` lines.
@@ -108,7 +107,8 @@ namespace UnityEngine
                 else if (!words[0].Contains(".") && !words[0].Contains("/"))
                 {
                     Component c = asset.Find(TypeNamed(words[0])) ?? asset.AddComponent(TypeNamed(words[0]));
-                    foreach (string member in words.Skip(1)) SetBlank(c, member);
+                    foreach (string member in words.Skip(1))
+                        Set(c, member, type => type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)) : Activator.CreateInstance(type, true));
                 }
             }
             prefab = outer;
@@ -127,14 +127,6 @@ namespace UnityEngine
                 t = next;
             }
             return t.gameObject;
-        }
-
-        static void SetBlank(Component c, string member)
-        {
-            PropertyInfo p = c.GetType().GetProperty(member);
-            Type type = p != null ? p.PropertyType : c.GetType().GetField(member).FieldType;
-            object blank = type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)) : Activator.CreateInstance(type, true);
-            if (p != null) p.SetValue(c, blank); else c.GetType().GetField(member).SetValue(c, blank);
         }
 
         // A serialized value: numbers, text, true/false, enum names, an asset by its Resources path; a list or array takes them comma-separated.

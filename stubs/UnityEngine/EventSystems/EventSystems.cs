@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.EventSystems (Unity is not available here): UIBehaviour, the pointer/drag handler interfaces (bare markers: nothing here sends pointer events), event data, EventSystem, EventTrigger.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -46,14 +47,12 @@ namespace UnityEngine.EventSystems
             if (overFrame == Time.frameCount && overAt == p) return over;
             overFrame = Time.frameCount;
             overAt = p;
-            over = false;
-            foreach (Graphic g in FindObjectsOfType<Graphic>())
+            over = FindObjectsOfType<Graphic>().Any(g =>
             {
-                RectTransform rt = g.rectTransform;
-                Rect r = rt.rect;
-                Vector3 o = rt.position;
-                if (p.x >= o.x + r.x && p.x < o.x + r.x + r.width && p.y >= o.y + r.y && p.y < o.y + r.y + r.height) over = true;
-            }
+                Rect r = g.rectTransform.rect;
+                Vector3 o = g.rectTransform.position;
+                return p.x >= o.x + r.x && p.x < o.x + r.x + r.width && p.y >= o.y + r.y && p.y < o.y + r.y + r.height;
+            });
             return over;
         }
     }
