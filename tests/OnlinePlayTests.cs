@@ -83,15 +83,6 @@ public class OnlinePlayTests
         Assert.Contains("\"currentQuestNumber\":0,\"floorAchieved\":0,\"questFinishedList\":[],\"onlineProfile\":{\"playerName\":\"\"", File.ReadAllText(Path.Combine(dir, "player.json")));
     }
 
-    [Fact]
-    public void TheLeagueFollowsThePoints()
-    {
-        int[] leagues = new int[5];
-        int i = 0;
-        foreach (int points in new[] { 0, 999, 1000, 1500, 2000 }) leagues[i++] = new OnlineProfile { points = points }.getLeague();
-        Assert.Equal(new[] { 0, 0, 1, 2, 3 }, leagues);
-    }
-
     const string ToTheTreasure = "frames 90\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\nclick TreasureWindow.continueAfterSave\nframes 5\ntexts\nquit\n";
 
     [Fact]

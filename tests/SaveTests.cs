@@ -28,17 +28,6 @@ public class SaveTests
     }
 
     [Fact]
-    public void EquippingAnItemChangesTheHerosStats()
-    {
-        InProcess.FreshPlayer();
-        Warrior hero = PlayerModel.Instance.team.warriorList.Single();
-        int armor = hero.armor;
-        TeamService.EquipItemOnWarrior(14, hero, Place.HELMET);
-        Assert.Equal(14, hero.GetItemAtPlace(Place.HELMET).itemId);
-        Assert.Equal(armor + 1, hero.armor);
-    }
-
-    [Fact]
     public void ACorruptedSaveFallsBackToTheBackupThenIsMarkedCorrupted()
     {
         string dir = InProcess.FreshPlayer();

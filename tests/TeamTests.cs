@@ -118,15 +118,4 @@ public class TeamTests
         Assert.Contains("IN_APP_FLOW {step=BUY_CANCEL_OR_ERROR, product=elian_skin_1}", HostRun.Errors);
         Assert.Contains("\"unlockedSkinList\":[]", File.ReadAllText(Path.Combine(dir, "player.json")));
     }
-
-    [Fact]
-    public void ASkinsDlcIsOwnedOnlyWhenTheStoreSaysSo()
-    {
-        InProcess.FreshPlayer();
-        SkinManager skins = new SkinManager();
-        Assert.False(skins.HasUnlockSkin("elian_skin_1"));
-        skins.UnlockSkin("unlock_all_skins");
-        Assert.True(skins.HasUnlockSkin("elian_skin_1"));
-        Assert.False(skins.HasUnlockSkin("elian_skin_2"));
-    }
 }

@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 
-public partial class OnlineModel
+public class OnlineModel
 {
     private static OnlineModel instance = null;
 
     public PlayerInfos playerInfos;
     public List<PlatformFriend> friendListOnPlatform;
+    private FriendListObjects friendListInCache;
+    private FriendMatchHistoryObjects friendMatchInCache;
 
     private OnlineModel()
     {
@@ -32,5 +34,30 @@ public partial class OnlineModel
             platformIdList.Add(platformFriend.platformId);
         }
         return platformIdList;
+    }
+
+    public FriendListObjects GetFriendListInCache()
+    {
+        return friendListInCache;
+    }
+
+    public void SaveFriendListInCache(FriendListObjects friendListObjects)
+    {
+        friendListInCache = friendListObjects;
+    }
+
+    public int GetNumberOfFriends()
+    {
+        return friendListInCache.friends.Count;
+    }
+
+    public FriendMatchHistoryObjects GetFriendMatchInCache()
+    {
+        return friendMatchInCache;
+    }
+
+    public void SaveFriendMatchInCache(FriendMatchHistoryObjects friendMatchHistoryObjects)
+    {
+        friendMatchInCache = friendMatchHistoryObjects;
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using LitJson;
 using UnityEngine;
 
-public partial class PlayerModel
+public class PlayerModel
 {
     private static PlayerModel instance = null;
 
@@ -19,6 +19,24 @@ public partial class PlayerModel
     public Workshop workshop;
     public BuilderInformations builderInformations;
     public DungeonInProgress dungeonInProgress;
+
+    public BuilderMain builderMain;
+    public CampaignMain campaignMain;
+    public CraftMain craftMain;
+    public DungeonCreationMain dungeonCreationMain;
+    public EquipmentMain equipmentMain;
+    public ExplorationMain exploMain;
+    public FriendsMain friendsMain;
+    public InfiniteDungeonMain infiniteDungeonMain;
+    public LadderScene ladderScene;
+    public ManorMain manorMain;
+    public MenuMain menuMain;
+    public Menus menusInstance;
+    public RouletteMain rouletteScene;
+    public SettingsMain settingsMain;
+    public ShopMain shopMain;
+    public SkinMain skinScene;
+    public SplashMain splashMain;
 
     public string currentScene;
     public string viewToReachAfterConfiguration;

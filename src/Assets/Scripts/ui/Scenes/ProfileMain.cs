@@ -1,4 +1,3 @@
-// ProfileScene: the player's online name and icon (IconPicker), registered on the game's server through /save.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -17,8 +17,7 @@ public class MatchResultService : AbstractService {
 	}
 
 	public override string JSONEncode () {
-		hash = victory ? "VICTORY" : "DEFEAT";
-		Debug.Log("save friend match result with json : " + JsonMapper.ToJson(request));
+		Debug.Log("save friend match result (" + (victory ? "victory" : "defeat") + ") with json : " + JsonMapper.ToJson(request));
 		return JsonMapper.ToJson(request);
 	}
 }

@@ -1,4 +1,0 @@
-public partial class PlayerModel
-{
-    public BuilderMain builderMain;
-}
