@@ -86,7 +86,7 @@ public static class Program
             "SettingsMain.panelList 5 inactive", "MenuWithSelectableElements.gameObjectWithList empty", "MenuWithSelectableElements.gameObjectToIgnoreInRaycastDetector empty", "SettingsMain.panelList#4 CloudSettingsPanel",
             "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel", "SettingsMain.shortcutListContainer parent=panelList3",
             "SettingsMain/panelList2/sound SoundPanel", "SettingsMain/panelList2/music MusicPanel",
-            "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive",
+            "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive", "SettingsMain.enterCodeButton Button.onClick=SettingsMain.showCodePopup",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },
         { "CreditsScene", new Scene("CreditsScene") },
         { "QuestEditor", new Scene("QuestEditorMain Strings MusicHelper") },

@@ -15,7 +15,7 @@ public class DevUtils
 	public const bool IS_NETWORK_RESTRICTED = false;
 	public const bool IS_SOCIAL_NETWORK_RESTRICTED = false;
 	public const bool CLOUD_ENABLED_ON_MOBILE = false;
-	public const bool SHOW_CLOUD_IN_SETTINGS = false;
+	public const bool SHOW_CLOUD_IN_SETTINGS = true;
 
 	public const bool isSkinEnabled = true;
 	public const bool isPirateEnabled = true;
