@@ -34,10 +34,12 @@ public class AdminToolsTests
         string dir = HostRun.NewDataDir();
         HostRun.Run(dir, "frames 70\nkey R\nframes 5\nquit\n", "TestsScene");
         Assert.Contains("====== missing translation in French ======> OK", HostRun.Errors);
+        // the English checks (keys, traps, items, spells, skills, effects) find no string missing
+        Assert.DoesNotContain("manquantes ======></color>", HostRun.Errors);
         Assert.Contains("submit score : 5 for leaderboard : endless_dungeon", HostRun.Errors);
         Assert.Contains("leader board found", HostRun.Errors);
         Assert.Contains("map scouted : 49", HostRun.Errors);
-        Assert.Contains("QUEST_0_DIALOG_1=", File.ReadAllText(Path.Combine(dir, "Description.txt")));
+        Assert.Contains("QUEST_0_DIALOG_1=Villager", File.ReadAllText(Path.Combine(dir, "Description.txt")));
         Assert.Contains("\"Title\":\"Test donjon via admin scene 1\"", File.ReadAllText(Path.Combine(dir, "workshop", "published", "1", "item.json")));
         Assert.True(File.Exists(Path.Combine(dir, "workshop", "published", "1", "content", "dungeon.json")));
     }

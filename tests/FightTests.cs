@@ -54,7 +54,7 @@ public class FightTests
         string output = HostRun.Run(dir, ToTheRats + "click SpellBehaviour#3.select\nclick ItemObject#0.OnPointerDown\nclick PotionsPanel.usePotion\nframes 5\ntexts\nframes 300\n"
             + "click SpellBehaviour#4.select\nclick CharInFight#1.OnMouseDown\nframes 100\nclick HistoryPanel.loadHistory\ntexts\nquit\n");
         Assert.Contains("FightScene/characterObjectList2/damageText: 30", output);
-        Assert.Contains("historyRowPrefab(Clone)/spellLaunchText: Switch position with", output);
+        Assert.Contains("historyRowPrefab(Clone)/spellLaunchText: Elian switches position with Thorgrim", output);
     }
 
     [Fact]
@@ -69,7 +69,7 @@ public class FightTests
             + "click SpellBehaviour#0.select\nframes 300\nclick HistoryPanel.loadHistory\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
         Assert.Contains("error: no active SpellBehaviour#0", output);
         Assert.Contains("effectDisplay(Clone)/turnText: 2", output);
-        Assert.Contains("spellLaunchText: Poison: took", output);
+        Assert.Contains("spellLaunchText: Poison: Elian took 3 damage", output);
         Assert.Contains("gameOverWindow/continueText", output);
         Assert.Contains("scene CampaignScene", output);
         Assert.Contains("\"dungeon\":null", File.ReadAllText(dip));

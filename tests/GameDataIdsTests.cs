@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,7 +53,20 @@ public class GameDataIdsTests
         var names = game.classeList.Select(c => c.name).Concat(game.spellList.Select(s => s.name)).Concat(game.skillList.Select(s => s.name))
             .Concat(game.getAllItems().Select(i => i.name)).Concat(game.monsterList.Select(m => m.name))
             .Concat(game.GetQuestList().Select(q => "QUEST_" + q.number + "_NAME"))
-            .Concat(new[] { "INTRODUCTION_Q0", "INTRODUCTION_Q11", "OPEN_TREASURE", "CONFIRM_EXIT", "HEROIC_MODE", "ARENA_REWARD", "SHARE_ARENA_WIN_5", "GIANT", "FUN", "THEME_5" });
+            .Concat(game.effectList.Select(e => e.name)).Concat(new[] { "FOG", "FOG_DESC", "CRUMBLING_DESC", "SAND_STORM_DESC", "LifeDesc", "StrDesc", "ArmorDesc", "Life", "Mana", "Stamina" })
+            .Concat(new[] { "WOODEN_SWORD_DESC", "villager_face", "witch_face", "INTRODUCTION_Q0", "INTRODUCTION_Q11", "OPEN_TREASURE", "CONFIRM_EXIT", "HEROIC_MODE", "ARENA_REWARD", "SHARE_ARENA_WIN_5", "GIANT", "FUN", "THEME_5" });
         Assert.All(names, key => Assert.True(english.ContainsKey(key), key));
+    }
+
+    [Fact]
+    public void EachItemHoldsItsOwnIdSoTheHeroicGoblinAxeShowsByItsIdAndEachGroupPutsOneMonsterAPosition()
+    {
+        InProcess.FreshPlayer();
+        Assert.Equal(GameModel.Instance.getAllItems().Count, GameModel.Instance.getAllItems().Select(i => i.item_id).Distinct().Count());
+        Assert.All(GameModel.Instance.groupList, g => Assert.Equal(g.monsterInPositionList.Count, g.monsterInPositionList.Select(m => m.pos).Distinct().Count()));
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        File.WriteAllText(Path.Combine(dir, "inventory.json"), "{\"STORAGE_FILE\":\"inventory.json\",\"itemInventoryList\":[{\"itemId\":140,\"number\":1}]}");
+        Assert.Contains("itemDetail/itemName: Goblin axe", HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnPointerEnter\ntexts\nquit\n"));
     }
 }

@@ -61,4 +61,17 @@ public class SettingsTests
         string output = HostRun.Run(HostRun.NewDataDir(), Open + "key LeftControl+LeftShift+S+C\ntype SettingsMain.codeField ABC-123\nclick InfoContainer.hide\nframes 2\ntexts\nquit\n");
         Assert.Contains("SettingsScene/infoContainer/infoText: ERROR", output);
     }
+
+    [Fact]
+    public void OnMobileTheCloudButtonShowsWithItsPanelAndTheCodeButtonOpensTheCodePopup()
+    {
+        const string Cloud = "click SettingsMain#0.cloudButton\nclick SettingsMain.changePanelTo 4\nclick CloudSettingsPanel.LoadSaveFromCloud\ntexts\nquit\n";
+        Assert.Contains("error: SettingsMain#0.cloudButton is not shown", HostRun.Run(HostRun.NewDataDir(), Open + Cloud));
+        string output = HostRun.Run(HostRun.NewDataDir(), Open + Cloud, platform: "Android");
+        Assert.DoesNotContain("cloudButton is not shown", output);
+        Assert.Contains("infoContainer/infoText: Save load from cloud", output);
+        output = HostRun.Run(HostRun.NewDataDir(), Open + "click InfoContainer.hide\nclick SettingsMain#0.enterCodeButton\nclick InfoContainer.hide\nframes 2\ntexts\nquit\n");
+        Assert.Contains("error: no active InfoContainer in the scene", output);
+        Assert.Contains("SettingsScene/infoContainer/infoText: ERROR", output);
+    }
 }
