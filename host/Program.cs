@@ -39,7 +39,7 @@ public static class Program
     public static readonly Dictionary<string, Scene> Scenes = new Dictionary<string, Scene>
     {
         { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
-        { "MenuScene", new Scene("MenuMain Menus") },
+        { "MenuScene", new Scene("MenuMain Menus", "MenuMain.buyTheGameWindow inactive") },
         { "CampaignScene", new Scene("CampaignMain Menus",
             "FlagManager.flagPrefab asset", "FlagManager.questPrefabList 70 FlagObject", "FlagManager.pathPrefabList 69 PathBetweenFlag", "QuestDetailWindow.bonusChallengeList 3", "QuestDetailWindow.manorFloorLevelList 5", "DialogModal.dialogModalGameObject self") },
         // its menus are a prefab's copy (menuPrefabs), with the facts that Menus relies on

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class StartTests
@@ -50,5 +51,22 @@ public class StartTests
         string output = HostRun.Run(dir, "click Menus.OnButtonClick CraftScene\ntexts\nquit\n", language: "fr_FR.UTF-8");
         Assert.Contains("infoText: Cette fonctionnalité n'est pas disponible", output);
         Assert.Contains("\"preferedLanguage\":\"French\"", File.ReadAllText(Path.Combine(dir, "settings.json")));
+    }
+
+    [Fact]
+    public void OnSteamAPlayerNamedLikeATorrentNicknameWithTwoHeroesSeesTheBuyWindowWhichLeadsToTheStore()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string team = Path.Combine(dir, "team.json"), player = Path.Combine(dir, "player.json");
+        JsonNode save = JsonNode.Parse(File.ReadAllText(team)), hero = save["warriorList"][0].DeepClone();
+        hero["classeId"] = 1;
+        hero["position"] = 1;
+        save["warriorList"].AsArray().Add(hero);
+        File.WriteAllText(team, save.ToJsonString());
+        const string Buy = "frames 5\nclick BuyTheGameWindow.BuyTheGame\nclick BuyTheGameWindow.Close\nclick BuyTheGameWindow.BuyTheGame\nquit\n";
+        Assert.DoesNotContain("Open URL", HostRun.Run(dir, Buy));
+        File.WriteAllText(player, File.ReadAllText(player).Replace("\"playerName\":\"\"", "\"playerName\":\"ali213\""));
+        Assert.Contains("Open URL: http://game-store.example/#buynow\nerror: no active BuyTheGameWindow in the scene", HostRun.Run(dir, Buy));
     }
 }

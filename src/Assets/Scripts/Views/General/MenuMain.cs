@@ -24,6 +24,7 @@ public class MenuMain : SceneWithBack
   public SteamAnalyticService steamAnalyticsService;
   public Button forumButton;
   public CommunityTranslationPropositionPanel translationPropositionPanel;  
+  public BuyTheGameWindow buyTheGameWindow;
 
   private SaveDungeonService saveDungeonRequest;
   private FeedbackService feedbackService;
@@ -77,7 +78,11 @@ public class MenuMain : SceneWithBack
 
     if (!DataCorrector.checkDungeonValidity()){
       infoContainer.actionAfterHide = goToEditDungeon;
-      infoContainer.showInfo("YOU_NEED_TO_MODIFY_YOUR_DUNGEON");
+      infoContainer.showInfo(Strings.Get("YOU_NEED_TO_MODIFY_YOUR_DUNGEON"));
+    }
+
+    if (DevUtils.shouldUseSteam()){
+      VelvaLix.LicenseChecking.CheckSteamLicense(this, infoContainer, () => buyTheGameWindow.gameObject.SetActive(true));
     }
 
     PlatformIntegrationManager.Instance.platformService.RefreshAndCheckStatut();
