@@ -84,7 +84,7 @@ public class BuilderTests
     {
         string dungeon = "{\"theme\":1,\"roomList\":[{\"posX\":6,\"posY\":5,\"roomType\":12,\"isEntrance\":true},{\"posX\":12,\"posY\":12,\"roomType\":11,\"hasTreasure\":true}]}";
         string output = HostRun.Run(Architect(dungeon), "texts\nclick InfoContainer.hide\nclick DungeonCreationMain.save\nframes 10\ntexts\nquit\n");
-        Assert.Contains("infoText: YOU_NEED_TO_MODIFY_YOUR_DUNGEON", output);
+        Assert.Contains("infoText: You need to modify your dungeon", output);
         Assert.Contains("DungeonCreationScene/dungeonCreationModeText: Arena dungeon", output);
         Assert.Contains("validityDungeonWindow/confirmButtonText: Leave without saving?", output);
         Assert.DoesNotContain("set dungeon as created", HostRun.Errors);
