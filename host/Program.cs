@@ -39,7 +39,7 @@ public static class Program
     public static readonly Dictionary<string, Scene> Scenes = new Dictionary<string, Scene>
     {
         { "SplashScene", new Scene("SplashMain Strings SoundHelper MusicHelper") },
-        { "MenuScene", new Scene("MenuMain Menus") },
+        { "MenuScene", new Scene("MenuMain Menus", "MenuMain.buyTheGameWindow inactive") },
         { "CampaignScene", new Scene("CampaignMain Menus",
             "FlagManager.flagPrefab asset", "FlagManager.questPrefabList 70 FlagObject", "FlagManager.pathPrefabList 69 PathBetweenFlag", "QuestDetailWindow.bonusChallengeList 3", "QuestDetailWindow.manorFloorLevelList 5", "DialogModal.dialogModalGameObject self") },
         // its menus are a prefab's copy (menuPrefabs), with the facts that Menus relies on
@@ -86,7 +86,7 @@ public static class Program
             "SettingsMain.panelList 5 inactive", "MenuWithSelectableElements.gameObjectWithList empty", "MenuWithSelectableElements.gameObjectToIgnoreInRaycastDetector empty", "SettingsMain.panelList#4 CloudSettingsPanel",
             "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel", "SettingsMain.shortcutListContainer parent=panelList3",
             "SettingsMain/panelList2/sound SoundPanel", "SettingsMain/panelList2/music MusicPanel",
-            "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive",
+            "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive", "SettingsMain.enterCodeButton Button.onClick=SettingsMain.showCodePopup",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },
         { "CreditsScene", new Scene("CreditsScene") },
         { "QuestEditor", new Scene("QuestEditorMain Strings MusicHelper") },
