@@ -87,6 +87,7 @@ public static class Program
             "SettingsMain/panelList0/language LanguageSubPanel", "SettingsMain/panelList1/fullScreen FullScreenPanel", "FullScreenPanel.fullscreenToggle Toggle.onValueChanged=FullScreenPanel.ChangeFullScreenMode", "SettingsMain/resolutionContainer/resolution ResolutionPanel", "SettingsMain.shortcutListContainer parent=panelList3",
             "SettingsMain/panelList2/sound SoundPanel", "SettingsMain/panelList2/music MusicPanel",
             "SettingsMain.infoContainer inactive", "SettingsMain.PGWContainer inactive", "SettingsMain.codeContainer inactive", "SettingsMain.loader inactive", "SettingsMain.enterCodeButton Button.onClick=SettingsMain.showCodePopup",
+            "SettingsMain.cloudButton Button.onClick=SettingsMain.changePanelTo(4)",
             "# invented: the title's key", "SettingsMain.title I18NText.key=SETTINGS") },
         { "CreditsScene", new Scene("CreditsScene") },
         { "QuestEditor", new Scene("QuestEditorMain Strings MusicHelper") },

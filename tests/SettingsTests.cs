@@ -65,7 +65,7 @@ public class SettingsTests
     [Fact]
     public void OnMobileTheCloudButtonShowsWithItsPanelAndTheCodeButtonOpensTheCodePopup()
     {
-        const string Cloud = "click SettingsMain#0.cloudButton\nclick SettingsMain.changePanelTo 4\nclick CloudSettingsPanel.LoadSaveFromCloud\ntexts\nquit\n";
+        const string Cloud = "click SettingsMain#0.cloudButton\nclick CloudSettingsPanel.LoadSaveFromCloud\ntexts\nquit\n";
         Assert.Contains("error: SettingsMain#0.cloudButton is not shown", HostRun.Run(HostRun.NewDataDir(), Open + Cloud));
         string output = HostRun.Run(HostRun.NewDataDir(), Open + Cloud, platform: "Android");
         Assert.DoesNotContain("cloudButton is not shown", output);

@@ -63,11 +63,11 @@ namespace UnityEngine
                 if (member[0] == "name") { go.name = pair[1]; continue; }
                 if (member[0] == "parent") continue;
                 Component c = go.GetComponent(TypeNamed(member[0]));
-                // A listener set in the scene: `Toggle.onValueChanged=Script.Method`, `Button.onClick=Script.Method`, on the
-                // script above it.
+                // A listener set in the scene: `Toggle.onValueChanged=Script.Method`, `Button.onClick=Script.Method(4)`, on the
+                // script above it, with the number that the scene gives it.
                 object listened = c.GetType().GetProperty(member[1])?.GetValue(c);
-                string[] call = pair[1].Split('.');
-                Events.UnityAction heard = () => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], null);
+                string[] call = pair[1].TrimEnd(')').Split('.', '(');
+                Events.UnityAction heard = () => Engine.CallMessage(go.GetComponentInParent(TypeNamed(call[0])), call[1], call.Length > 2 ? (object)int.Parse(call[2]) : null);
                 if (listened is Events.UnityEvent<bool>) ((Events.UnityEvent<bool>)listened).AddListener(v => heard());
                 else if (listened is Events.UnityEvent) ((Events.UnityEvent)listened).AddListener(heard);
                 else Set(c, member[1], type => Value(type, pair[1]));
