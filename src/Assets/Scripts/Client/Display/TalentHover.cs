@@ -115,7 +115,7 @@ public class TalentHover : MonoBehaviour {
 		}
 		if(talent.effectOnKill != 0) {
 			Effect effect = GameModel.Instance.effectList.ElementAt (talent.effectOnKill);
-			talentDesc.text = Strings.Get ("EFFECT_ON_KILL").Replace ("%effec", Strings.Get (effect.name));
+			talentDesc.text = Strings.Get ("EFFECT_ON_KILL").Replace ("%effect", Strings.Get (effect.name));
 		}
 		
 		
