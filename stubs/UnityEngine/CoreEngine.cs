@@ -196,6 +196,8 @@ namespace UnityEngine
                 if (fact.Contains("empty")) continue;
                 if (fact.Length > 1 && fact[0] == "=") { f.SetValue(c, Facts.Value(t, string.Join(" ", fact.Skip(1)))); continue; }
                 if (fact.Contains("self")) { f.SetValue(c, t == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(t)); continue; }
+                string at = fact.FirstOrDefault(w => w.StartsWith("at="));
+                if (at != null) { GameObject held = c.transform.Find(at.Substring(3)).gameObject; f.SetValue(c, t == typeof(GameObject) ? (object)held : held.GetComponent(t)); continue; }
                 int count = fact.Select(w => { int n; return int.TryParse(w, out n) ? n : 0; }).FirstOrDefault(n => n > 0);
                 if (t == typeof(string)) { f.SetValue(c, ""); continue; }
                 Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;

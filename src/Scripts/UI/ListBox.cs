@@ -28,10 +28,10 @@ public class ListBox : MonoBehaviour {
 	}
 
 	public void SetSelectedIndex(int index) {
-		if (optionInts == null || optionInts.Length == 0) {
+		if (optionInts == null || index < 0 || index >= optionInts.Length) {
 			return;
 		}
-		selectedIndex = (index % optionInts.Length + optionInts.Length) % optionInts.Length;
+		selectedIndex = index;
 		SetValue(optionInts[selectedIndex]);
 		if (optionStrings != null && selectedIndex < optionStrings.Length) {
 			SetTitle(optionStrings[selectedIndex]);
