@@ -40,6 +40,7 @@ public class InfiniteManorTests
         Assert.Contains("Open URL: http://steamcommunity.com/stats/", output);
         Assert.Contains("scene CampaignScene", output);
         Assert.Contains("submit score : 1 for leaderboard : endless_dungeon", HostRun.Errors);
+        Assert.Contains("leader board found", HostRun.Errors);
         Assert.Contains("\"floorAchieved\":1", File.ReadAllText(Path.Combine(dir, "player.json")));
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET's SteamManager script (the project does not hold it): made on first use, starts the Steam stand-in and runs its callbacks each frame.
+// Stand-in for Steamworks.NET's SteamManager script (the project does not hold it): made as the game starts (as the real
+// client is up from the start) or on first use, starts the Steam stand-in and runs its callbacks each frame.
 using Steamworks;
 using UnityEngine;
 
@@ -14,6 +15,12 @@ public class SteamManager : MonoBehaviour
             if (instance == null) new GameObject("SteamManager").AddComponent<SteamManager>();
             return instance.initialized;
         }
+    }
+
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void StartWithTheGame()
+    {
+        if (instance == null) new GameObject("SteamManager").AddComponent<SteamManager>();
     }
 
     void Awake()

@@ -11,4 +11,14 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
+
+    public enum RuntimeInitializeLoadType { BeforeSceneLoad = 1 }
+
+    // A static method that the player calls as it starts (BeforeSceneLoad: before the first scene loads).
+    [AttributeUsage(AttributeTargets.Method)]
+    public class RuntimeInitializeOnLoadMethod : Attribute
+    {
+        public readonly RuntimeInitializeLoadType loadType;
+        public RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
+    }
 }

@@ -80,11 +80,22 @@ namespace UnityEngine
         /// <summary>Loads a scene now: the objects of the current scene are destroyed, then the host builds the new one.</summary>
         public static void LoadScene(string name)
         {
+            if (currentScene == null) BeforeFirstScene();
             foreach (GameObject go in objects.ToList())
                 if (!go.destroyed && go.transform.parent == null && go.scene != DontDestroyScene) DestroyNow(go);
             currentScene = name;
             int level = SceneLoader == null ? -1 : SceneLoader(name);
             foreach (MonoBehaviour b in Behaviours()) CallMessage(b, "OnLevelWasLoaded", level);
+        }
+
+        // Before the first scene: the static methods marked [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] in the scripts' assemblies.
+        static void BeforeFirstScene()
+        {
+            Assembly engine = typeof(Engine).Assembly;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a == engine || a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)))
+                foreach (Type t in a.GetTypes())
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethod>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad) m.Invoke(null, null);
         }
 
         /// <summary>The player quits: every live script hears OnApplicationQuit.</summary>

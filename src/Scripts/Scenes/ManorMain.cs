@@ -95,6 +95,7 @@ public class ManorMain : SceneWithBack
 		}
 
 		DungeonModel.Instance.createDungeonInstance(dungeon);
+		DungeonModel.Instance.currentQuest = manorSelected;
 		DungeonService.currentQuestId = manorSelected.number;
 
 		DungeonModel.Instance.manorLevel = selectedLevel;

@@ -27,9 +27,17 @@ public class ManorFloorLevel : MonoBehaviour
         doneImage.SetActive(pourcentAchieved >= floor * POURCENT_PER_FLOOR);
     }
 
-    // the floor's button: its main launches this floor
+    // the floor's button: in the manor, its main launches this floor; in the campaign's quest detail, it enters the manor
+    // as the detail's launch button does
     void launch()
     {
-        PlayerModel.Instance.manorMain.launchLevel(floor);
+        if (PlayerModel.Instance.manorMain != null)
+        {
+            PlayerModel.Instance.manorMain.launchLevel(floor);
+        }
+        else
+        {
+            PlayerModel.Instance.campaignMain.questDetail.launchQuest();
+        }
     }
 }
