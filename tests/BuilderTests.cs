@@ -116,4 +116,48 @@ public class BuilderTests
         }
         finally { monster.isABoss = false; }
     }
+
+    const string EditRoom301 = "click ToolButton#0.SelectTool\nclick CellCreation#301.OnMouseUp\n";
+    static System.Text.Json.Nodes.JsonNode Saved(string dir) => System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "builder.json")))["listDungeonCreated"][0]["dungeon"];
+    static System.Text.Json.Nodes.JsonNode Room(string dir, int y) => Saved(dir)["roomList"].AsArray().First(r => (int)r["posX"] == 6 && (int)r["posY"] == y);
+
+    [Fact]
+    public void AMonsterGroupATrapAndADoorNeedingTwoKeysArePlacedAndSaved()
+    {
+        string dir = Architect();
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "click CellCreation#303.OnMouseDown\n" + EditRoom301 + "click MonsterToPlace#0.OnBeginDrag\nclick MonsterInFightCreation#2.OnDrop\nclick MonsterToPlace#0.OnEndDrag\n"
+            + "click CellEdition.closeEdition\nclick CellCreation#302.OnMouseUp\nclick CellEdition.selectTab 1\nclick TrapToPlace#0.OnBeginDrag\nclick TrapContainer.OnDrop\nclick TrapToPlace#0.OnEndDrag\n"
+            + "click CellEdition.closeEdition\nclick CellCreation#303.OnMouseUp\nclick CellEdition.selectTab 2\ntexts\nclick MechanismRow#4.changeValue true\nclick CellEdition.closeEdition\nclick DungeonCreationMain.save\nquit\n");
+        Assert.DoesNotContain("error:", output);
+        Assert.Contains("doorRow2keys/label: Needs 2 keys", output);
+        Assert.Equal(2, (int)Room(dir, 10)["group"]["monsterInPositionList"][0]["pos"]);
+        Assert.Equal(1, (int)Room(dir, 11)["trapId"]);
+        Assert.True((bool)Room(dir, 12)["hasDoor"] && (int)Room(dir, 12)["numberOfKeyRequired"] == 2);
+    }
+
+    [Fact]
+    public void ADialogSentenceIsListedAndTheTreasureMovedOnConfirm()
+    {
+        string dir = Architect();
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + EditRoom301 + "click CellEdition.selectTab 4\ntype dialogEditionPanel.textKey Beware of the rats\nclick dialogEditionPanel.addStep\ntexts\n"
+            + "click CellEdition.selectTab 2\nclick MechanismRow#1.changeValue true\ntexts\nclick ConfirmDialog.confirm\nclick CellEdition.closeEdition\nclick DungeonCreationMain.save\nquit\n");
+        Assert.Contains("DialogViewer(Clone)/dialogStep2/dialogText: Beware of the rats", output);
+        Assert.Contains("confirmDialog/contentText: The dungeon already has one. Move it here?\nDungeonCreationScene/confirmDialog/cancelButton/text: Cancel\nDungeonCreationScene/confirmDialog/confirmButton/text: Confirm", output);
+        Assert.True((bool)Room(dir, 10)["hasTreasure"]);
+        Assert.Equal("Beware of the rats", (string)Room(dir, 10)["dialog"]["dialogSentenceList"][0]["text"]);
+    }
+
+    [Fact]
+    public void ARoomDeletedThenTheThemeChangedAndTheRoomTabOpenedKeepTheNewTheme()
+    {
+        string dir = Architect(), player = Path.Combine(dir, "player.json");
+        // the architect office's second level, which the second theme needs
+        File.WriteAllText(player, File.ReadAllText(player).Replace("\"currentQuestNumber\":6", "\"currentQuestNumber\":10"));
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "click ToolButton#3.SelectTool\nclick CellCreation#302.OnMouseDown\nclick DungeonCreationMain.OnThemeChanged 1\nclick ToolButton#2.SelectTool\n"
+            + EditRoom301 + "click CellEdition.selectTab 3\ntexts\nclick CellEdition.closeEdition\nclick DungeonCreationMain.save\nquit\n");
+        Assert.DoesNotContain("error:", output);
+        Assert.Contains("themeListBox/title: Burning sands", output);
+        Assert.Equal(2, (int)Saved(dir)["theme"]);
+        Assert.DoesNotContain(Saved(dir)["roomList"].AsArray(), r => (int)r["posX"] == 6 && (int)r["posY"] == 11);
+    }
 }

@@ -83,4 +83,34 @@ public class InfiniteManorTests
         Assert.False(HasBossBesideTreasure(new DungeonGenerator(new InfiniteDungeonLevel { buildingLevel = -1, maxRooms = 36, maxThreat = 80, maxTrap = 5 }, -1, 4).generateDungeon(new System.Collections.Generic.List<int>())));
         Assert.Contains(Enumerable.Range(0, 4), i => DungeonValidator.isDungeonValid(i == 0 ? dungeon : generator.generateDungeon(new System.Collections.Generic.List<int>()), false));
     }
+
+    [Fact]
+    public void AFloorButtonOfTheQuestDetailEntersTheManorAndAFloorsLostFightLeadsBackToTheCampaign()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string player = Path.Combine(dir, "player.json"), dip = Path.Combine(dir, "dip.json");
+        File.WriteAllText(player, File.ReadAllText(player).Replace("\"currentQuestNumber\":0", "\"currentQuestNumber\":21"));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nclick FlagObject#20.OnMouseDown\nclick ManorFloorLevel#2.launchButton\nclick ManorFloorLevel#0.launchButton\n"
+            + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\nclick ManorFloorLevel#0.launchButton\nframes 200\nquit\n");
+        Assert.Contains("error: ManorFloorLevel#2.launchButton is not interactable", output);
+        Assert.Contains("scene ManorScene\nscene ExplorationScene", output);
+        // the floor's first group waits in the room that the entrance opens onto (a short walk), against heroes at 1 life
+        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
+        JsonArray rooms = save["dungeon"]["roomList"].AsArray();
+        System.Func<JsonNode, Room> room = r => { Room made = new Room { posX = (int)r["posX"], posY = (int)r["posY"] }; made.setRoomType((int)r["roomType"]); return made; };
+        Room entrance = room(rooms.First(r => (bool)r["isEntrance"]));
+        JsonNode next = rooms.First(r => System.Math.Abs((int)r["posX"] - 6) + System.Math.Abs((int)r["posY"] - 5) == 1 && !(bool)r["hasTreasure"] && entrance.hasAnAccessToRoom(room(r)));
+        next["group"] = rooms.First(r => r["group"]?["monsterInPositionList"]?.AsArray().Count > 0)["group"].DeepClone();
+        next["trapId"] = 0;
+        foreach (JsonNode hero in save["team"]["warriorList"].AsArray()) hero["life"] = 1;
+        File.WriteAllText(dip, save.ToJsonString());
+        int dx = (int)next["posX"] - 6, dy = (int)next["posY"] - 5;
+        output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey " + (dx == 1 ? "RightArrow" : dx == -1 ? "LeftArrow" : dy == 1 ? "UpArrow" : "DownArrow") + "\nframes 60\nclick MonsterModal.launchFight\nframes 90\n"
+            + "click SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        Assert.Contains("FightScene/gameOverWindow/continueText: Click to continue", output);
+        Assert.Contains("Analytics event GAME_OVER {quest=quest_20}", HostRun.Errors);
+        Assert.EndsWith("scene CampaignScene\n", output);
+        Assert.Contains("\"dungeon\":null", File.ReadAllText(dip));
+    }
 }
