@@ -80,11 +80,22 @@ namespace UnityEngine
         /// <summary>Loads a scene now: the objects of the current scene are destroyed, then the host builds the new one.</summary>
         public static void LoadScene(string name)
         {
+            if (currentScene == null) BeforeFirstScene();
             foreach (GameObject go in objects.ToList())
                 if (!go.destroyed && go.transform.parent == null && go.scene != DontDestroyScene) DestroyNow(go);
             currentScene = name;
             int level = SceneLoader == null ? -1 : SceneLoader(name);
             foreach (MonoBehaviour b in Behaviours()) CallMessage(b, "OnLevelWasLoaded", level);
+        }
+
+        // Before the first scene: the static methods marked [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] in the scripts' assemblies.
+        static void BeforeFirstScene()
+        {
+            Assembly engine = typeof(Engine).Assembly;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a == engine || a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)))
+                foreach (Type t in a.GetTypes())
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethod>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad) m.Invoke(null, null);
         }
 
         /// <summary>The player quits: every live script hears OnApplicationQuit.</summary>
@@ -196,6 +207,8 @@ namespace UnityEngine
                 if (fact.Contains("empty")) continue;
                 if (fact.Length > 1 && fact[0] == "=") { f.SetValue(c, Facts.Value(t, string.Join(" ", fact.Skip(1)))); continue; }
                 if (fact.Contains("self")) { f.SetValue(c, t == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(t)); continue; }
+                string at = fact.FirstOrDefault(w => w.StartsWith("at="));
+                if (at != null) { GameObject held = c.transform.Find(at.Substring(3)).gameObject; f.SetValue(c, t == typeof(GameObject) ? (object)held : held.GetComponent(t)); continue; }
                 int count = fact.Select(w => { int n; return int.TryParse(w, out n) ? n : 0; }).FirstOrDefault(n => n > 0);
                 if (t == typeof(string)) { f.SetValue(c, ""); continue; }
                 Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
