@@ -163,4 +163,18 @@ public class FightTests
         effects.decreaseTurnNumber();
         Assert.Empty(effects.effectAppliedList);
     }
+
+    [Fact]
+    public void AHeroicQuestsFightGivesEachMonsterTheHeroicEffect()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, "quit\n");
+        string player = Path.Combine(dir, "player.json");
+        File.WriteAllText(player, Regex.Replace(File.ReadAllText(player), "\"currentQuestNumber\":0,(.*?)\\[\\]", "\"currentQuestNumber\":1,$1[{\"questId\":0,\"pourcentAchieved\":100}]"));
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nclick FlagManager.showPrevious\nclick QuestDetailWindow.launchQuestHeroic\nframes 30\n"
+            + "key Return\nkey Return\nkey Return\nkey Return\nframes 20\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\n"
+            + "wait 1.2\nkey RightArrow\nframes 60\nclick MonsterModal.launchFight\nframes 90\ntexts\nquit\n");
+        Assert.DoesNotContain("Exception", HostRun.Errors);
+        Assert.Equal(3, Regex.Matches(output, "monsterObjectList\\d/effectInfoContainer/effectDisplay\\(Clone\\)/effectName: Heroic").Count);
+    }
 }
