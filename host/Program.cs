@@ -31,7 +31,10 @@ public static class Program
         "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
         "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET",
             "SpellBehaviour.launcherFighter empty", "EquipmentMain.talentLevelDetail inactive",
-            "\"EquipmentMain/stat-str\" StatContainer StatContainer.caract=str", "\"EquipmentMain/stat-armor\" StatContainer StatContainer.caract=armor" };
+            "EquipmentMain.inventoryContainer same=tabList0",
+            "\"EquipmentMain/stat-str\" StatContainer StatContainer.caract=str", "\"EquipmentMain/stat-armor\" StatContainer StatContainer.caract=armor", "\"EquipmentMain/stat-mag\" StatContainer StatContainer.caract=mag",
+            "\"EquipmentMain/stat-mr\" StatContainer StatContainer.caract=mr", "\"EquipmentMain/stat-speed\" StatContainer StatContainer.caract=speed", "\"EquipmentMain/stat-crit\" StatContainer StatContainer.caract=crit",
+            "\"EquipmentMain/stat-parade\" StatContainer StatContainer.caract=parade" };
 
     // Each scene that the code loads: the scripts its root objects hold (the first on an object named after the scene,
     // each other on an object of its own; singletons that survive scene loads keep their own object), then the scene's
@@ -60,7 +63,8 @@ public static class Program
             "SelectedRecipeContainer.loadedRecipeObject inactive", "CraftMain.craftSuccessModal inactive") },
         { "ShopScene", new Scene("ShopMain Menus", "ShopMain.itemsInShop 8 parent=itemToSellContainer", "ShopMain.gamblingButtonList 3 parent=gamblingContainer",
             "ShopMain.gamblingButtonBlueprintList 3 parent=gamblingContainer", "ShopMain.selectableGridList 3",
-            "ShopMain.sellMultipleItemModal inactive SellMultipleItemModal", "ShopMain.sellConfirmation inactive", "ShopMain.gamblingResultModal inactive") },
+            "ShopMain.sellMultipleItemModal inactive SellMultipleItemModal", "ShopMain.sellConfirmation inactive", "ShopMain.gamblingResultModal inactive",
+            "ItemObject.itemDetailContainer inactive", "ItemObject.itemDetail parent=itemDetailContainer") },
         { "ArenaScene", new Scene("ArenaMain Menus") },
         { "LadderListScene", new Scene("LadderScene Menus") },
         { "ProfileScene", new Scene("ProfileMain", "\"ProfileMain/icon1\" IconPicker IconPicker.imageName=icon1", "\"ProfileMain/icon2\" IconPicker IconPicker.imageName=icon2") },
@@ -79,7 +83,7 @@ public static class Program
         { "BuilderScene", new Scene("BuilderMain Menus", "BuilderMain.myDungeonList 3 MyDungeonPrefab") },
         { "ManorScene", new Scene("ManorMain Menus", "ManorMain.manorFloorLevelList 5", "ManorMain.loaderWindow inactive") },
         { "InfiniteDungeonScene", new Scene("InfiniteDungeonMain Menus", "InfiniteDungeonMain.infiniteDungeonFloorLevelList 1", "InfiniteDungeonMain.loaderWindow inactive") },
-        { "RouletteScene", new Scene("RouletteMain Menus", "# betPriceList: invented prices (the scene's values are in no source)", "RouletteMain.betPriceList = 50,300,1500", "RouletteMain.rouletteButtonList 3",
+        { "RouletteScene", new Scene("RouletteMain Menus", "# betPriceList: invented prices (the scene's values are in no source)", "RouletteMain.betPriceList = 50,300,1500", "RouletteMain.rouletteButtonList 3 RouletteButton.isLocked=true",
             "RouletteMain.rouletteResultModal inactive", "RouletteMain.nothingResultModal inactive", "RouletteResultModal.goldText parent=goldContainer") },
         { "SkinScene", new Scene("SkinMain Menus", "SkinMain.characterFaceList 10", "SkinMain.characterBackgroundList 10") },
         { "SettingsScene", new Scene("SettingsMain",
@@ -200,15 +204,16 @@ public static class Program
         string name;
         Component target = Find(parts[0], out name);
         string[] args = parts.Skip(1).ToArray();
-        // A button held in that field (a row's own buttons): its listeners, when it is shown and interactable.
+        // A button held in that field (a row's own buttons): its listeners, when it is shown and interactable. A method of
+        // an object that holds a Button is a press on that Button: refused the same way.
         FieldInfo button = target.GetType().GetField(name);
-        if (button != null && button.FieldType == typeof(Button))
+        bool field = button != null && button.FieldType == typeof(Button);
+        Button pressed = field ? (Button)button.GetValue(target) : target.GetComponentInParent<Button>();
+        if (pressed != null && (field || pressed.gameObject == target.gameObject))
         {
-            Button pressed = (Button)button.GetValue(target);
             if (!pressed.gameObject.activeInHierarchy) throw new Exception(parts[0] + " is not shown");
             if (!pressed.interactable) throw new Exception(parts[0] + " is not interactable");
-            pressed.onClick.Invoke();
-            return;
+            if (field) { pressed.onClick.Invoke(); return; }
         }
         // A button's public method, or a mouse message (OnMouseDown, OnMouseUp...) of a clicked object; a pointer
         // event's data is a plain one.

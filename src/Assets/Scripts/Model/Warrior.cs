@@ -52,7 +52,7 @@ public class Warrior : ObjectWithCaract
 		if (this.skin == 0) {
 			return string.Empty;
 		}
-		return "skin" + this.skin + "_";
+		return "skin_" + this.skin + "/";
 	}
 
 	public bool isDead(){
@@ -331,6 +331,8 @@ public class Warrior : ObjectWithCaract
 	public void reinitializeTalentLevels(){
 		this.talentLevelList.Clear();
 		this.talentPoints = this.level - 1;
+		refreshResistanceList();
+		refreshStatsWithFilter(PlayerModel.Instance.exploMain != null);
 	}
 
 	public void checkIfWeNeedToMigrate(){

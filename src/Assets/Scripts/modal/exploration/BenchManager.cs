@@ -4,6 +4,11 @@ public class BenchManager : MonoBehaviour
 {
     public GameObject benchListContainer;
 
+    void OnEnable()
+    {
+        loadBench();
+    }
+
     public void loadBench()
     {
         foreach (Transform child in benchListContainer.transform)

@@ -31,6 +31,7 @@ public class TalentPanel : MonoBehaviour {
         if (talentTreeCache.ContainsKey(talentTreeName)) {
             loadedSkillTree = talentTreeCache[talentTreeName];
             loadedSkillTree.SetActive(true);
+            refreshTalentTree();
             return;
         }
 
@@ -83,5 +84,6 @@ public class TalentPanel : MonoBehaviour {
     public void resetAllPoints() {
         EquipmentMain.selectedWarrior.reinitializeTalentLevels();
         loadTalentTree();
+        refreshPointsNumber();
     }
 }
