@@ -58,6 +58,13 @@ public class CraftShopTests
     }
 
     [Fact]
+    public void AnItemForSaleShowsItsDetailWhenHovered()
+    {
+        string output = HostRun.Run(Save(), "click Menus.OnButtonClick ShopScene\nclick ItemObject#0.OnPointerEnter\ntexts\nquit\n");
+        Assert.Contains("itemDetailContainer/itemDetail/itemName: Leather armor", output);
+    }
+
+    [Fact]
     public void WithoutEnoughGoldNeitherABuyNorAGambleIsMade()
     {
         string dir = Save(gold: 10);
@@ -87,7 +94,9 @@ public class CraftShopTests
         string output = HostRun.Run(Save(quest: 50), "click Menus.OnButtonClick RouletteScene\nclick RouletteButton#2.LaunchBet\ntexts\nquit\n");
         Assert.Contains("rouletteButtonList1/priceText: 300", output);
         Assert.Contains("goldText: 3500", output);
-        output = HostRun.Run(Save(), "click Menus.OnButtonClick RouletteScene\nclick RouletteButton#0.LaunchBet\nframes 110\ntexts\nclick RouletteResultModal.dismissModal\nquit\n");
+        // at quest 5 only the first level is open: the second's button is locked and refuses the bet
+        output = HostRun.Run(Save(), "click Menus.OnButtonClick RouletteScene\nclick RouletteButton#1.LaunchBet\nclick RouletteButton#0.LaunchBet\nframes 110\ntexts\nclick RouletteResultModal.dismissModal\nquit\n");
+        Assert.Contains("error: RouletteButton#1.LaunchBet is not interactable", output);
         Assert.DoesNotContain("rouletteButtonList1", output);
         Assert.True(output.Contains("rouletteResultModal/title: You won") || output.Contains("scene ExplorationScene"), output);
     }

@@ -15,11 +15,12 @@ public class TeamTests
         return dir;
     }
 
-    static void AddThorgrim(string dir, string file)
+    static void AddHero(string dir, string file, int classeId = 1, int skin = 0)
     {
         JsonNode hero = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "team.json")))["warriorList"][0].DeepClone(), list = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, file)));
-        hero["classeId"] = 1;
+        hero["classeId"] = classeId;
         hero["position"] = 0;
+        hero["skin"] = skin;
         list["warriorList"].AsArray().Add(hero);
         File.WriteAllText(Path.Combine(dir, file), list.ToJsonString());
     }
@@ -28,7 +29,7 @@ public class TeamTests
     public void TwoHeroesDraggedOntoEachOtherSwitchPlacesAndTheOrderIsSaved()
     {
         string dir = Save("");
-        AddThorgrim(dir, "team.json");
+        AddHero(dir, "team.json");
         string output = HostRun.Run(dir, "click RightMenu.manageTeam\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\ntexts\nquit\n");
         Assert.True(output.IndexOf("TrapResultOnChar(Clone)/charName: Elian") < output.IndexOf("TrapResultOnChar(Clone)/charName: Thorgrim"));
         Assert.Contains("\"classeId\":0,\"level\":1,\"exp\":0,\"position\":0", File.ReadAllText(Path.Combine(dir, "team.json")));
@@ -38,24 +39,44 @@ public class TeamTests
     public void AHeroFromTheBenchTakesTheTeamHerosPlace()
     {
         string dir = Save("");
-        AddThorgrim(dir, "bench.json");
-        string output = HostRun.Run(dir, "click RightMenu.manageTeam\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\n"
+        AddHero(dir, "bench.json");
+        string output = HostRun.Run(dir, "click RightMenu.manageTeam\ntexts\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\n"
             + "click TrapResultOnChar#5.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\ntexts\nquit\n");
+        Assert.Contains("benchListContainer/TrapResultOnChar(Clone)/charName: Thorgrim", output);
         Assert.Contains("benchListContainer/TrapResultOnChar(Clone)/charName: Elian", output);
         Assert.Contains("\"classeId\":1", File.ReadAllText(Path.Combine(dir, "team.json")));
         Assert.Contains("\"classeId\":0", File.ReadAllText(Path.Combine(dir, "bench.json")));
     }
 
     [Fact]
+    public void PodInASkinHasHisWindowSkinsAndTalentTreeAndFights()
+    {
+        string dir = Save("");
+        AddHero(dir, "team.json", 2, 1);
+        string output = HostRun.Run(dir, "click CharMenuInfo#1.OnMouseUp\nclick EquipmentMain.OpenSkinPanel\nframes 2\nclick EquipmentMain.selectTab 2\nframes 2\ntexts\n"
+            + ExplorationTests.Quest0ToTheFight.Replace("quit\n", "texts\nquit\n"));
+        Assert.Contains("characterInformationWindow/charName: Pod", output);
+        Assert.Contains("skinSelector(Clone)/nameText: Pod, skin 1", output);
+        Assert.Contains("Talents_Pod(Clone)/talents/talent201/talentPrefab(Clone)/talentPointsText: 0/3", output);
+        Assert.Contains("FightScene/infoFighter/nameText: ", output);
+        Assert.DoesNotContain("missing sprite", HostRun.Errors);
+        Assert.DoesNotContain("Exception: System", HostRun.Errors);
+    }
+
+    [Fact]
     public void TheForgetfulnessPotionResetsTheTalentsOnceConfirmed()
     {
-        string dir = Save("{\"itemId\":10006,\"number\":1}");
+        string dir = Save("{\"itemId\":10006,\"number\":3}");
         string team = Path.Combine(dir, "team.json");
-        File.WriteAllText(team, File.ReadAllText(team).Replace("\"talentLevelList\":[]", "\"talentLevelList\":[{\"talentId\":1,\"level\":1}]"));
-        string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnMouseUp true\nclick ItemObject#0.OnMouseUp true\ntexts\nclick ConfirmDialog.confirm\nquit\n");
+        File.WriteAllText(team, File.ReadAllText(team).Replace("\"talentLevelList\":[]", "\"talentLevelList\":[{\"talentId\":1,\"level\":1}]").Replace("\"crit\":10", "\"crit\":12"));
+        string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnMouseUp true\nclick ItemObject#0.OnMouseUp true\ntexts\nclick ConfirmDialog.confirm\ntexts\nquit\n");
         Assert.Contains("ConfirmDialog(Clone)/contentText: Are you sure you want to reset the talents?", output);
+        // the talent's crit leaves the stats, and the items tab (the window's one inventory) counts the potion drunk
+        Assert.Contains("stat-crit/valueText: 10", output);
+        Assert.Contains("tabList0/itemsContainer/ItemObject(Clone)/numberContainer/numberLabel: 2", output);
         Assert.Contains("\"talentLevelList\":[]", File.ReadAllText(team));
-        Assert.Contains("{\"itemId\":10006,\"number\":0}", File.ReadAllText(Path.Combine(dir, "inventory.json")));
+        Assert.Contains("\"crit\":10", File.ReadAllText(team));
+        Assert.Contains("{\"itemId\":10006,\"number\":2}", File.ReadAllText(Path.Combine(dir, "inventory.json")));
     }
 
     [Fact]
@@ -64,6 +85,11 @@ public class TeamTests
         string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
         Assert.Contains("characterInformationWindow/charName: Elian", output);
         Assert.Contains("characterInformationWindow/stat-str/valueText: 11", output);
+        Assert.Contains("characterInformationWindow/stat-mag/valueText: 2", output);
+        Assert.Contains("characterInformationWindow/stat-mr/valueText: 6%", output);
+        Assert.Contains("characterInformationWindow/stat-speed/valueText: 12", output);
+        Assert.Contains("characterInformationWindow/stat-crit/valueText: 10", output);
+        Assert.Contains("characterInformationWindow/stat-parade/valueText: 5", output);
         Assert.Contains("skillList0/title: Scout", output);
     }
 
@@ -89,10 +115,14 @@ public class TeamTests
     {
         string dir = Save("", "2");
         string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 2\nframes 2\nclick TalentDisplayer#0.openTalentLevelDetail\n"
-            + "click TalentLevelDetail.Upgrade\nframes 1\ntexts\nquit\n");
-        Assert.Contains("talentPanel/pointNumberText: 1", output);
-        Assert.Contains("talent1/talentPrefab(Clone)/talentPointsText: 1/3", output);
-        HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 2\nclick TalentPanel.resetAllPoints\nquit\n");
+            + "click TalentLevelDetail.Upgrade\nframes 1\ntexts\nclick TalentPanel.resetAllPoints\nframes 1\ntexts\nquit\n");
+        // after the upgrade, then after the reset: the points, the tree and the talent's crit
+        string upgraded = output.Substring(0, output.IndexOf("talentPanel/pointNumberText: 0")), reset = output.Substring(upgraded.Length);
+        Assert.Contains("talentPanel/pointNumberText: 1", upgraded);
+        Assert.Contains("talent1/talentPrefab(Clone)/talentPointsText: 1/3", upgraded);
+        Assert.Contains("stat-crit/valueText: 12", upgraded);
+        Assert.Contains("talent1/talentPrefab(Clone)/talentPointsText: 0/3", reset);
+        Assert.Contains("stat-crit/valueText: 10", reset);
         Assert.Contains("\"talentPoints\":0", File.ReadAllText(Path.Combine(dir, "team.json")));
         Assert.Contains("\"talentLevelList\":[]", File.ReadAllText(Path.Combine(dir, "team.json")));
     }
