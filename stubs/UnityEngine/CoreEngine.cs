@@ -206,8 +206,6 @@ namespace UnityEngine
                 fact = fact ?? new string[0];
                 if (fact.Contains("empty")) continue;
                 if (fact.Length > 1 && fact[0] == "=") { f.SetValue(c, Facts.Value(t, string.Join(" ", fact.Skip(1)))); continue; }
-                string same = fact.FirstOrDefault(w => w.StartsWith("same="));
-                if (same != null) { GameObject held = c.transform.Find(same.Substring(5)).gameObject; f.SetValue(c, t == typeof(GameObject) ? (object)held : held.GetComponent(t)); continue; }
                 if (fact.Contains("self")) { f.SetValue(c, t == typeof(GameObject) ? (object)c.gameObject : c.gameObject.GetComponent(t)); continue; }
                 string at = fact.FirstOrDefault(w => w.StartsWith("at="));
                 if (at != null) { GameObject held = c.transform.Find(at.Substring(3)).gameObject; f.SetValue(c, t == typeof(GameObject) ? (object)held : held.GetComponent(t)); continue; }
