@@ -37,15 +37,17 @@ public class GameDataIdsTests
         Assert.Equal(Enumerable.Range(0, 10), game.classeList.Select(c => c.classeId));
         Assert.All(game.classeList.Skip(2), c => Assert.NotNull(game.getTalentWithId(c.classeId * 100 + 1)));
         Assert.Equal("POTIONS", game.spellList.ElementAt(10).name);
-        Assert.Equal(41, game.spellList.ElementAt(41).spellId);
+        Assert.Equal(Enumerable.Range(0, 68), game.spellList.Select(s => s.spellId));
         Assert.Equal(35, game.groupList.ElementAt(35).id);
-        int[] items = { 26, 49, 98, 99, 100, 101, 102, 103, 104, 105, 106, 107, 108, 109, 110, 111, 112, 113, 120, 1058, 10006, 10007, 10008, 10009 };
+        int[] items = { 26, 49, 98, 99, 100, 101, 102, 103, 104, 105, 106, 107, 108, 109, 110, 111, 112, 113, 120, 72, 1058, 10006, 10007, 10008, 10009 };
         Assert.All(items, id => Assert.NotNull(game.getItem(id)));
         Assert.Contains(game.getAllItems(), i => i.isPirate && i.type == Item.TYPE_EQUIPEMENT && !i.isHeroic);
         Assert.Contains(game.getAllItems(), i => i.resetSkills);
         Assert.All(Enumerable.Range(1, 4), theme => Assert.Equal(4, game.getAllItems().Count(i => i.isHeroic && i.lvl_req == theme * 2)));
         Assert.All(new[] { 0, 2, 4, 6, 16, 19, 21, 27, 28 }, id => Assert.Equal(SkillType.OUT_OF_FIGHT, game.skillList.ElementAt(id).type));
-        Assert.Equal("THUNDER_GOLEM", game.monsterList.ElementAt(3).name);
+        Assert.Equal(new[] { "THUNDER_GOLEM", "ANT_QUEEN", "ANT_QUEEN" }, new[] { 3, 27, 35 }.Select(id => game.monsterList.ElementAt(id).name));
+        Assert.Equal(Enumerable.Range(0, 36), game.monsterList.Select(m => m.monsterId));
+        Assert.True(game.skillList.ElementAt(8).avoidFight && game.skillList.ElementAt(10).specialSkill == "WAR_CRY");
 
         new GameObject("strings").AddComponent<Strings>();
         var english = Strings.GetDictionaryForTesting("English");
