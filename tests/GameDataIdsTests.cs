@@ -39,8 +39,9 @@ public class GameDataIdsTests
         Assert.Equal("POTIONS", game.spellList.ElementAt(10).name);
         Assert.Equal(Enumerable.Range(0, 68), game.spellList.Select(s => s.spellId));
         Assert.Equal(35, game.groupList.ElementAt(35).id);
-        int[] items = { 26, 49, 98, 99, 100, 101, 102, 103, 104, 105, 106, 107, 108, 109, 110, 111, 112, 113, 120, 72, 1058, 10006, 10007, 10008, 10009 };
-        Assert.All(items, id => Assert.NotNull(game.getItem(id)));
+        int[] items = { 98, 99, 100, 101, 102, 103, 104, 105, 106, 107, 108, 109, 110, 111, 112, 113, 120, 75, 76, 115, 1058 };
+        Assert.All(items.Concat(Enumerable.Range(23, 50)).Concat(Enumerable.Range(1001, 15)).Concat(Enumerable.Range(10000, 20)), id => Assert.NotNull(game.getItem(id)));
+        Assert.Equal(new[] { Place.WEAPON, Place.LEFT_HAND, Place.RING }, new[] { 35, 72, 48 }.Select(id => game.getItem(id).place));
         Assert.Contains(game.getAllItems(), i => i.isPirate && i.type == Item.TYPE_EQUIPEMENT && !i.isHeroic);
         Assert.Contains(game.getAllItems(), i => i.resetSkills);
         Assert.All(Enumerable.Range(1, 4), theme => Assert.Equal(4, game.getAllItems().Count(i => i.isHeroic && i.lvl_req == theme * 2)));
