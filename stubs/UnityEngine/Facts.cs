@@ -94,7 +94,8 @@ namespace UnityEngine
             }
         }
 
-        // A prefab's own lines: its tag, components (`SpriteRenderer sprite`: the named members hold a blank asset),
+        // A prefab's own lines: its tag, components (`SpriteRenderer sprite`: the named members hold a blank asset; a sprite
+        // has the size of a tile's art, 100 pixels: one unit at Unity's 100 pixels per unit),
         // children (`/path Component...`); its `Type.field` lines apply while its components are wired.
         internal void BuildPrefab(GameObject asset)
         {
@@ -108,7 +109,7 @@ namespace UnityEngine
                 {
                     Component c = asset.Find(TypeNamed(words[0])) ?? asset.AddComponent(TypeNamed(words[0]));
                     foreach (string member in words.Skip(1))
-                        Set(c, member, type => type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)) : Activator.CreateInstance(type, true));
+                        Set(c, member, type => type == typeof(Sprite) ? Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) : Activator.CreateInstance(type, true));
                 }
             }
             prefab = outer;
