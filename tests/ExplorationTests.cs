@@ -127,23 +127,6 @@ public class ExplorationTests
     const string ThroughTheTrap = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\ntexts\n";
 
     [Fact]
-    public void ATrapHurtsAKeyOpensTheDoorBeyond()
-    {
-        string dir = Quest0Rebuilt(save =>
-        {
-            save["dungeon"]["roomList"][1]["trapId"] = 3;
-            save["dungeon"]["roomList"][1]["hasKey"] = true;
-            save["dungeon"]["roomList"][2]["hasDoor"] = true;
-        });
-        string output = HostRun.Run(dir, ThroughTheTrap + "click InfoContainer.hide\nwait 1.2\nkey UpArrow\nframes 120\ntexts\nquit\n");
-        Assert.Contains("infoContainer/infoText: You found a key", output);
-        Assert.Contains("confirmOpenTreasureDialog", output);
-        string dip = File.ReadAllText(Path.Combine(dir, "dip.json"));
-        Assert.Contains("\"life\":51", dip);
-        Assert.Contains("\"numberOfKey\":0", dip);
-    }
-
-    [Fact]
     public void ATrapThatKillsTheLastHeroEndsTheDungeonOnGameOverAndGoesBackToTheMap()
     {
         string dir = Quest0Rebuilt(save =>
@@ -157,18 +140,40 @@ public class ExplorationTests
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
+    // A fight won with the first spell on the first monster standing (a fighter's dialog closed), a move and its frames.
+    static string Fight(int rounds) { return "click MonsterModal.launchFight\nframes 90\n" + string.Concat(System.Linq.Enumerable.Repeat("click FightDialogBoxRaycast.Click\nframes 20\nclick SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\n", rounds)) + "click WinWindow.finishFight\nframes 30\n"; }
+    static string Go(string key, int frames = 60) { return "wait 1.2\nkey " + key + "Arrow\nframes " + frames + "\n"; }
+
     [Fact]
-    public void Quest4SignIsReadTheLeverPastTheCleanedFightRevealsTheHiddenRoomAndTheVaseBeyondBreaks()
+    public void Quest1FromTheMapIsPlayedThroughItsTrapSpidersKeyDoorAndGolemToItsTreasure()
+    {
+        string dir = AtQuest(1);
+        string output = HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
+            + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nframes 20\nclick InfoContainer.hide\n" + Go("Up") + "click TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\n"
+            + Go("Right") + "texts\n" + Fight(10) + "click HelpWindow.close\n" + Go("Right") + "texts\nclick InfoContainer.hide\n" + Go("Left") + Go("Left") + Go("Up", 150) + Go("Up") + "texts\n"
+            + Fight(10) + Go("Up") + "click ConfirmDialog.confirm\nframes 200\ntexts\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Contains("monsterDetailPanel3/monsterName: Cave spider", output);
+        Assert.Contains("infoContainer/infoText: You found a key", output);
+        Assert.Contains("monsterDetailPanel0/monsterName: Thunder golem", output);
+        Assert.Contains("treasureWindow/dungeonType: Normal mode", output);
+        Assert.Contains("scene CampaignScene", output);
+        JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Equal("[0,1,2,5,3,4,6]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal(0, (int)save["numberOfKey"]);
+        Assert.Contains("{\"questId\":1,\"pourcentAchieved\":100}", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void Quest4HiddenRoomOpensOnlyOnceTheLeverIsPulledPastTheSignAndTheVaseBeyondBreaks()
     {
         string dir = AtQuest(4);
-        HostRun.Run(dir, Launch + "quit\n");
-        Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
-        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.6\nkey UpArrow\nframes 60\ntexts\nclick SignModal.Hide\nframes 30\nwait 1.2\nkey DownArrow\nframes 60\n"
-            + "wait 0.6\nkey RightArrow\nframes 150\nwait 0.6\nkey RightArrow\nframes 60\nquit\n");
+        string output = HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\n" + Go("Up") + Fight(8) + "click HelpWindow.close\n" + Go("Left")
+            + Go("Up") + "texts\nclick SignModal.Hide\nframes 30\n" + Go("Down") + Go("Right", 150) + Go("Right") + Go("Left") + Go("Left") + Go("Left") + "quit\n");
         Assert.Contains("signModal/signText: A lever opens a hidden passage.", output);
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
         Assert.True((bool)save["dungeon"]["roomList"][4]["isRevealedByToggle"]);
         Assert.Equal("[0,1,6,2,4,3]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal(4, (int)save["currentRoomIndex"]);
         Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
     }
 
