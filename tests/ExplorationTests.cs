@@ -32,7 +32,6 @@ public class ExplorationTests
     {
         string dir = HostRun.NewDataDir();
         HostRun.Run(dir, Quest0ToTheFight);
-        Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
         string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\n"
             + "click TreasureWindow.continueAfterSave\nframes 10\ntexts\nquit\n");
         Assert.DoesNotContain("scene MenuScene", output);
@@ -61,20 +60,6 @@ public class ExplorationTests
         Assert.Contains("dialogModal/dialogStep1/nameText: Thorgrim", output);
         Assert.Contains("scene ExplorationScene\nscene CampaignScene", output.Replace("\r", ""));
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
-    }
-
-    // Quest 0 played to its fight, then its saved dungeon rebuilt by the test and resumed from the entrance.
-    static string Quest0Rebuilt(System.Action<JsonNode> change)
-    {
-        string dir = HostRun.NewDataDir();
-        HostRun.Run(dir, Quest0ToTheFight);
-        string dip = Path.Combine(dir, "dip.json");
-        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
-        save["currentRoomIndex"] = 0;
-        save["dungeon"]["roomList"][1]["group"] = null;
-        change(save);
-        File.WriteAllText(dip, save.ToJsonString());
-        return dir;
     }
 
     // A new game's save moved on to a shipped quest, launched from the map.
@@ -124,17 +109,14 @@ public class ExplorationTests
         Assert.Contains("\"dungeonUniqueId\":\"heroic-4\"", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
-    const string ThroughTheTrap = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\ntexts\n";
-
     [Fact]
     public void ATrapThatKillsTheLastHeroEndsTheDungeonOnGameOverAndGoesBackToTheMap()
     {
-        string dir = Quest0Rebuilt(save =>
-        {
-            save["dungeon"]["roomList"][1]["trapId"] = 3;
-            save["team"]["warriorList"][0]["life"] = 5;
-        });
-        string output = HostRun.Run(dir, ThroughTheTrap + "click GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        string dir = AtQuest(2);
+        HostRun.Run(dir, Launch + "quit\n");
+        Edit(dir, "dip.json", "\"life\":66", "\"life\":5");
+        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 1.2\nkey RightArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\n"
+            + "click ExplorationMain.hideTrapResult\nframes 200\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
         Assert.Contains("GAME_OVER_EXPLO(Clone)/continueText", output);
         Assert.Contains("scene CampaignScene", output);
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
@@ -180,8 +162,8 @@ public class ExplorationTests
     [Fact]
     public void AnOutOfFightSkillFromTheSkillsBarSpendsItsCost()
     {
-        string dir = Quest0Rebuilt(save => { });
-        string output = HostRun.Run(dir, "frames 15\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
+        string output = HostRun.Run(HostRun.NewDataDir(), "click Menus.OnButtonClick CampaignScene\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
+            + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
         Assert.Contains("skillOutFightModal/charSkillToUse/staminaLeave: 38 / 43", output);
     }
 }
