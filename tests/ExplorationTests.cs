@@ -32,7 +32,6 @@ public class ExplorationTests
     {
         string dir = HostRun.NewDataDir();
         HostRun.Run(dir, Quest0ToTheFight);
-        Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
         string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\n"
             + "click TreasureWindow.continueAfterSave\nframes 10\ntexts\nquit\n");
         Assert.DoesNotContain("scene MenuScene", output);
@@ -61,20 +60,6 @@ public class ExplorationTests
         Assert.Contains("dialogModal/dialogStep1/nameText: Thorgrim", output);
         Assert.Contains("scene ExplorationScene\nscene CampaignScene", output.Replace("\r", ""));
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
-    }
-
-    // Quest 0 played to its fight, then its saved dungeon rebuilt by the test and resumed from the entrance.
-    static string Quest0Rebuilt(System.Action<JsonNode> change)
-    {
-        string dir = HostRun.NewDataDir();
-        HostRun.Run(dir, Quest0ToTheFight);
-        string dip = Path.Combine(dir, "dip.json");
-        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
-        save["currentRoomIndex"] = 0;
-        save["dungeon"]["roomList"][1]["group"] = null;
-        change(save);
-        File.WriteAllText(dip, save.ToJsonString());
-        return dir;
     }
 
     // A new game's save moved on to a shipped quest, launched from the map.
@@ -124,59 +109,61 @@ public class ExplorationTests
         Assert.Contains("\"dungeonUniqueId\":\"heroic-4\"", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
-    const string ThroughTheTrap = "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\ntexts\n";
-
-    [Fact]
-    public void ATrapHurtsAKeyOpensTheDoorBeyond()
-    {
-        string dir = Quest0Rebuilt(save =>
-        {
-            save["dungeon"]["roomList"][1]["trapId"] = 3;
-            save["dungeon"]["roomList"][1]["hasKey"] = true;
-            save["dungeon"]["roomList"][2]["hasDoor"] = true;
-        });
-        string output = HostRun.Run(dir, ThroughTheTrap + "click InfoContainer.hide\nwait 1.2\nkey UpArrow\nframes 120\ntexts\nquit\n");
-        Assert.Contains("infoContainer/infoText: You found a key", output);
-        Assert.Contains("confirmOpenTreasureDialog", output);
-        string dip = File.ReadAllText(Path.Combine(dir, "dip.json"));
-        Assert.Contains("\"life\":51", dip);
-        Assert.Contains("\"numberOfKey\":0", dip);
-    }
-
     [Fact]
     public void ATrapThatKillsTheLastHeroEndsTheDungeonOnGameOverAndGoesBackToTheMap()
     {
-        string dir = Quest0Rebuilt(save =>
-        {
-            save["dungeon"]["roomList"][1]["trapId"] = 3;
-            save["team"]["warriorList"][0]["life"] = 5;
-        });
-        string output = HostRun.Run(dir, ThroughTheTrap + "click GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        string dir = AtQuest(2);
+        HostRun.Run(dir, Launch + "quit\n");
+        Edit(dir, "dip.json", "\"life\":66", "\"life\":5");
+        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 1.2\nkey RightArrow\nframes 60\nclick TrapModal.triggerTrap\nframes 150\n"
+            + "click ExplorationMain.hideTrapResult\nframes 200\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
         Assert.Contains("GAME_OVER_EXPLO(Clone)/continueText", output);
         Assert.Contains("scene CampaignScene", output);
         Assert.Contains("\"dungeon\":null", File.ReadAllText(Path.Combine(dir, "dip.json")));
     }
 
+    // A fight won with the first spell on the first monster standing (a fighter's dialog closed), a move and its frames.
+    static string Fight(int rounds) { return "click MonsterModal.launchFight\nframes 90\n" + string.Concat(System.Linq.Enumerable.Repeat("click FightDialogBoxRaycast.Click\nframes 20\nclick SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\n", rounds)) + "click WinWindow.finishFight\nframes 30\n"; }
+    static string Go(string key, int frames = 60) { return "wait 1.2\nkey " + key + "Arrow\nframes " + frames + "\n"; }
+
     [Fact]
-    public void Quest4SignIsReadTheLeverPastTheCleanedFightRevealsTheHiddenRoomAndTheVaseBeyondBreaks()
+    public void Quest1FromTheMapIsPlayedThroughItsTrapSpidersKeyDoorAndGolemToItsTreasure()
+    {
+        string dir = AtQuest(1);
+        string output = HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
+            + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nframes 20\nclick InfoContainer.hide\n" + Go("Up") + "click TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\n"
+            + Go("Right") + "texts\n" + Fight(10) + "click HelpWindow.close\n" + Go("Right") + "texts\nclick InfoContainer.hide\n" + Go("Left") + Go("Left") + Go("Up", 150) + Go("Up") + "texts\n"
+            + Fight(10) + Go("Up") + "click ConfirmDialog.confirm\nframes 200\ntexts\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
+        Assert.Contains("monsterDetailPanel3/monsterName: Cave spider", output);
+        Assert.Contains("infoContainer/infoText: You found a key", output);
+        Assert.Contains("monsterDetailPanel0/monsterName: Thunder golem", output);
+        Assert.Contains("treasureWindow/dungeonType: Normal mode", output);
+        Assert.Contains("scene CampaignScene", output);
+        JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
+        Assert.Equal("[0,1,2,5,3,4,6]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal(0, (int)save["numberOfKey"]);
+        Assert.Contains("{\"questId\":1,\"pourcentAchieved\":100}", File.ReadAllText(Path.Combine(dir, "player.json")));
+    }
+
+    [Fact]
+    public void Quest4HiddenRoomOpensOnlyOnceTheLeverIsPulledPastTheSignAndTheVaseBeyondBreaks()
     {
         string dir = AtQuest(4);
-        HostRun.Run(dir, Launch + "quit\n");
-        Edit(dir, "dip.json", "\"cleanedRoomIndex\":\\[\\]", "\"cleanedRoomIndex\":[1]");
-        string output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey UpArrow\nframes 60\nwait 0.6\nkey UpArrow\nframes 60\ntexts\nclick SignModal.Hide\nframes 30\nwait 1.2\nkey DownArrow\nframes 60\n"
-            + "wait 0.6\nkey RightArrow\nframes 150\nwait 0.6\nkey RightArrow\nframes 60\nquit\n");
+        string output = HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\n" + Go("Up") + Fight(8) + "click HelpWindow.close\n" + Go("Left")
+            + Go("Up") + "texts\nclick SignModal.Hide\nframes 30\n" + Go("Down") + Go("Right", 150) + Go("Right") + Go("Left") + Go("Left") + Go("Left") + "quit\n");
         Assert.Contains("signModal/signText: A lever opens a hidden passage.", output);
         JsonNode save = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")));
         Assert.True((bool)save["dungeon"]["roomList"][4]["isRevealedByToggle"]);
         Assert.Equal("[0,1,6,2,4,3]", save["visitedRoomIndex"].ToJsonString());
+        Assert.Equal(4, (int)save["currentRoomIndex"]);
         Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
     }
 
     [Fact]
     public void AnOutOfFightSkillFromTheSkillsBarSpendsItsCost()
     {
-        string dir = Quest0Rebuilt(save => { });
-        string output = HostRun.Run(dir, "frames 15\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
+        string output = HostRun.Run(HostRun.NewDataDir(), "click Menus.OnButtonClick CampaignScene\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
+            + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
         Assert.Contains("skillOutFightModal/charSkillToUse/staminaLeave: 38 / 43", output);
     }
 }

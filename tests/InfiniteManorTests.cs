@@ -1,4 +1,5 @@
 // The infinite dungeon and the manor: a floor chosen, generated and played, through the host from the start; the generator's rules in process.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -6,34 +7,67 @@ using Xunit;
 
 public class InfiniteManorTests
 {
+    // The moves to a room (the treasure, a group) on the floor that the game generated and saved, through as few groups, then
+    // traps, as can be, each group fought and each trap set off; a position held twice is its first room (Room.Equals).
+    static string MovesTo(JsonArray rooms, System.Func<JsonNode, bool> target)
+    {
+        System.Func<JsonNode, bool> hasGroup = r => r["group"]?["monsterInPositionList"]?.AsArray().Count > 0;
+        System.Func<JsonNode, int> pos = r => (int)r["posX"] * 100 + (int)r["posY"];
+        var byPos = rooms.GroupBy(pos).ToDictionary(g => g.Key, g => g.First());
+        System.Func<JsonNode, Room> room = r => { Room made = new Room { posX = (int)r["posX"], posY = (int)r["posY"] }; made.setRoomType((int)r["roomType"]); return made; };
+        JsonNode start = byPos[pos(rooms.First(r => (bool)r["isEntrance"]))];
+        var from = new Dictionary<JsonNode, JsonNode> { [start] = null };
+        var groups = new Dictionary<JsonNode, int> { [start] = 0 };
+        for (bool changed = true; changed; )
+        {
+            changed = false;
+            foreach (JsonNode at in groups.Keys.ToList())
+                foreach (int step in new[] { 1, -1, 100, -100 })
+                {
+                    JsonNode next;
+                    if (byPos.TryGetValue(pos(at) + step, out next) && room(at).hasAnAccessToRoom(room(next))
+                        && groups[at] + (hasGroup(next) ? 100 : 0) + ((int)next["trapId"] != 0 ? 1 : 0) is int count && count < groups.GetValueOrDefault(next, int.MaxValue))
+                    {
+                        groups[next] = count;
+                        from[next] = at;
+                        changed = true;
+                    }
+                }
+        }
+        string moves = "";
+        for (JsonNode at = groups.Keys.Where(target).OrderBy(r => groups[r]).First(); from[at] != null; at = from[at])
+        {
+            int dx = (int)at["posX"] - (int)from[at]["posX"], dy = (int)at["posY"] - (int)from[at]["posY"];
+            moves = "wait 1.2\nkey " + (dx == 1 ? "Right" : dx == -1 ? "Left" : dy == 1 ? "Up" : "Down") + "Arrow\nframes 60\n"
+                + (hasGroup(at) ? "click MonsterModal.launchFight\nframes 90\n" + string.Concat(Enumerable.Repeat("click FightDialogBoxRaycast.Click\nframes 20\nclick SpellBehaviour#0.select\n"
+                    + string.Concat(Enumerable.Range(0, 6).Select(i => "click MonsterInFight#" + i + ".PointerDown\nframes 5\n")) + "frames 300\n", 12)) + "click WinWindow.finishFight\nframes 30\nclick HelpWindow.close\n" : "")
+                + ((int)at["trapId"] != 0 ? "click TrapModal.triggerTrap\nframes 150\nclick ExplorationMain.hideTrapResult\nframes 200\n" : "") + moves;
+        }
+        return moves;
+    }
+
     [Fact]
-    public void AnInfiniteFloorIsGeneratedAndItsTreasureRaisesTheFloorAchievedAndTheFloorsShown()
+    public void AnInfiniteFloorIsGeneratedResumedPlayedToItsTreasureInOneGoAndRaisesTheFloorAchievedAndTheFloorsShown()
     {
         string dir = HostRun.NewDataDir();
-        string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#1.launchButton\n"
-            + "click InfiniteDungeonFloorLevel#0.launchButton\nframes 200\ntexts\nquit\n");
-        Assert.Contains("error: InfiniteDungeonFloorLevel#1.launchButton is not interactable", output);
-        Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 20\n", output.Replace("\r", ""));
-        Assert.DoesNotContain("Floor 21", output);
-        Assert.Contains("ExplorationScene/gameModeText: Infinite mode Floor 1", output);
-        // the generated floor, left mid-way, is made short: its treasure beside the entrance, no monster, no trap
-        string dip = Path.Combine(dir, "dip.json");
-        JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
-        JsonArray rooms = save["dungeon"]["roomList"].AsArray();
-        System.Func<JsonNode, Room> room = r => { Room made = new Room { posX = (int)r["posX"], posY = (int)r["posY"] }; made.setRoomType((int)r["roomType"]); return made; };
-        Room entrance = room(rooms.First(r => (bool)r["isEntrance"]));
-        Room next = rooms.Select(room).First(r => System.Math.Abs(r.posX - 6) + System.Math.Abs(r.posY - 5) == 1 && rooms.Select(room).Where(o => o.posX == r.posX && o.posY == r.posY).All(entrance.hasAnAccessToRoom));
-        int dx = next.posX - 6, dy = next.posY - 5;
-        foreach (JsonNode r in rooms)
-        {
-            r["group"] = null;
-            r["trapId"] = 0;
-            r["hasTreasure"] = (int)r["posX"] == next.posX && (int)r["posY"] == next.posY;
-        }
-        File.WriteAllText(dip, save.ToJsonString());
-        string key = dx == 1 ? "RightArrow" : dx == -1 ? "LeftArrow" : dy == 1 ? "UpArrow" : "DownArrow";
-        output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey " + key + "\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\n"
+        HostRun.Run(dir, "quit\n");
+        // a stronger team (two heroes at level 99), so that the floor's fights are won in a few rounds
+        string team = Path.Combine(dir, "team.json");
+        JsonNode heroes = JsonNode.Parse(File.ReadAllText(team).Replace("\"level\":1,", "\"level\":99,"));
+        JsonNode thorgrim = heroes["warriorList"][0].DeepClone();
+        thorgrim["classeId"] = 1;
+        thorgrim["position"] = 1;
+        heroes["warriorList"].AsArray().Add(thorgrim);
+        File.WriteAllText(team, heroes.ToJsonString());
+        string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#1.launchButton\nclick InfiniteDungeonFloorLevel#0.launchButton\nframes 200\ntexts\nquit\n");
+        // the floor is left at its entrance, resumed at the next start (Steam is up then too), and played through in one session
+        JsonArray rooms = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["dungeon"]["roomList"].AsArray();
+        output += HostRun.Run(dir, "frames 15\n" + MovesTo(rooms, r => (bool)r["hasTreasure"]) + "click ConfirmDialog.confirm\nframes 200\ntexts\n"
             + "click TreasureWindow.continueAfterSave\nframes 10\ntexts\nclick InfiniteDungeonMain.ShowLeaderboard\nclick InfiniteDungeonMain.Back\nquit\n");
+        Assert.Contains("error: InfiniteDungeonFloorLevel#1.launchButton is not interactable", output);
+        Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 20\n", output);
+        Assert.DoesNotContain("Floor 21", output.Substring(0, output.IndexOf("treasureWindow")));
+        Assert.Contains("ExplorationScene/gameModeText: Infinite mode Floor 1", output);
         Assert.Contains("treasureWindow/dungeonName: Floor 1", output);
         Assert.Contains("InfiniteDungeonScene/floorAchievedText: Floor 1", output);
         Assert.Contains("DungeonFloorLevel(Clone)/floorText: Floor 21", output);
@@ -95,19 +129,12 @@ public class InfiniteManorTests
             + "key Return\nkey Return\nkey Return\nkey Return\nframes 30\nclick ManorFloorLevel#0.launchButton\nframes 200\nquit\n");
         Assert.Contains("error: ManorFloorLevel#2.launchButton is not interactable", output);
         Assert.Contains("scene ManorScene\nscene ExplorationScene", output);
-        // the floor's first group waits in the room that the entrance opens onto (a short walk), against heroes at 1 life
+        // the heroes, at 1 life, walk to the floor's nearest group (the only one on the way) and fight it
         JsonNode save = JsonNode.Parse(File.ReadAllText(dip));
-        JsonArray rooms = save["dungeon"]["roomList"].AsArray();
-        System.Func<JsonNode, Room> room = r => { Room made = new Room { posX = (int)r["posX"], posY = (int)r["posY"] }; made.setRoomType((int)r["roomType"]); return made; };
-        Room entrance = room(rooms.First(r => (bool)r["isEntrance"]));
-        JsonNode next = rooms.First(r => System.Math.Abs((int)r["posX"] - 6) + System.Math.Abs((int)r["posY"] - 5) == 1 && !(bool)r["hasTreasure"] && entrance.hasAnAccessToRoom(room(r)));
-        next["group"] = rooms.First(r => r["group"]?["monsterInPositionList"]?.AsArray().Count > 0)["group"].DeepClone();
-        next["trapId"] = 0;
         foreach (JsonNode hero in save["team"]["warriorList"].AsArray()) hero["life"] = 1;
         File.WriteAllText(dip, save.ToJsonString());
-        int dx = (int)next["posX"] - 6, dy = (int)next["posY"] - 5;
-        output = HostRun.Run(dir, "frames 15\nwait 0.4\nkey " + (dx == 1 ? "RightArrow" : dx == -1 ? "LeftArrow" : dy == 1 ? "UpArrow" : "DownArrow") + "\nframes 60\nclick MonsterModal.launchFight\nframes 90\n"
-            + "click SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
+        string moves = MovesTo(save["dungeon"]["roomList"].AsArray(), r => r["group"]?["monsterInPositionList"]?.AsArray().Count > 0);
+        output = HostRun.Run(dir, "frames 15\n" + moves.Substring(0, moves.IndexOf("click FightDialogBoxRaycast")) + "click SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\ntexts\nclick GameOverWindow.ExitDungeon\nframes 20\nquit\n");
         Assert.Contains("FightScene/gameOverWindow/continueText: Click to continue", output);
         Assert.Contains("Analytics event GAME_OVER {quest=quest_20}", HostRun.Errors);
         Assert.EndsWith("scene CampaignScene\n", output);
