@@ -177,4 +177,16 @@ public class FightTests
         Assert.DoesNotContain("Exception", HostRun.Errors);
         Assert.Equal(3, Regex.Matches(output, "monsterObjectList\\d/effectInfoContainer/effectDisplay\\(Clone\\)/effectName: Heroic").Count);
     }
+
+    [Fact]
+    public void AGolemsWarCryStrengthensItsGroupAndLeavesTheEmptyPlacesEmpty()
+    {
+        // group 7: two thunder golems and a rat; the places 2, 4 and 5 stay empty (an alive monster there never ends the fight)
+        FightMain fight = StartFight(7);
+        fight.launcher = Monster(fight, 0);
+        IAManager.selectTargetAndLaunchSpell(Monster(fight, 0), GameModel.Instance.spellList[9], fight.monsterObjectList);
+        Frames(30);
+        Assert.True(Monster(fight, 3).getEffectManager().hasEffect(2));
+        Assert.DoesNotContain(fight.monsterObjectList, o => !o.activeSelf && o.GetComponent<MonsterInFight>().isAlive());
+    }
 }

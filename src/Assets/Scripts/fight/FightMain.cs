@@ -389,7 +389,7 @@ public class FightMain : MonoBehaviour {
         }
 
         List<Fighter> targetFighterList = targetList.Select(o => o.GetComponent<Fighter>()).ToList();
-        List<int> targetPositionList = targetFighterList.Select(f => f.position).ToList();
+        List<int> targetPositionList = targetFighterList.Where(f => f.getFighter() != null).Select(f => f.position).ToList();
         List<int> damageResultList = new List<int>();
         List<bool> critResultList = new List<bool>();
         List<bool> paradeResultList = new List<bool>();
