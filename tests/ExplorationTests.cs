@@ -166,4 +166,15 @@ public class ExplorationTests
             + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
         Assert.Contains("skillOutFightModal/charSkillToUse/staminaLeave: 38 / 43", output);
     }
+
+    [Fact]
+    public void Quest4PassageOpenedByTheLeverStaysOpenWhenTheDungeonIsResumed()
+    {
+        string dir = AtQuest(4);
+        HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\n" + Go("Up") + Fight(8) + "click HelpWindow.close\n" + Go("Right", 150) + Go("Left") + Go("Left") + "quit\n");
+        Assert.Equal(4, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["currentRoomIndex"]);
+        // resumed in the hidden room, the hero walks back through the passage
+        HostRun.Run(dir, "frames 15\n" + Go("Right") + "quit\n");
+        Assert.Equal(1, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["currentRoomIndex"]);
+    }
 }

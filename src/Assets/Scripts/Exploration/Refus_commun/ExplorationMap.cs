@@ -560,6 +560,10 @@ public class ExplorationMap : MonoBehaviour
                 pos++;
             }
         }
+        foreach (Room room in DungeonModel.Instance.dungeon.roomList.Where(r => r.isSecretRoom && r.isRevealedByToggle).ToList())
+        {
+            this.refreshCellAndAround(room.posX, room.posY);
+        }
         this.refreshMap();
 
         if (this.firstInitialization || isCreation == false)
