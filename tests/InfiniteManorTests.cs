@@ -25,8 +25,9 @@ public class InfiniteManorTests
                 foreach (int step in new[] { 1, -1, 100, -100 })
                 {
                     JsonNode next;
-                    if (byPos.TryGetValue(pos(at) + step, out next) && room(at).hasAnAccessToRoom(room(next))
-                        && groups[at] + (hasGroup(next) ? 100 : 0) + ((int)next["trapId"] != 0 ? 1 : 0) is int count && count < groups.GetValueOrDefault(next, int.MaxValue))
+                    if (!byPos.TryGetValue(pos(at) + step, out next) || !room(at).hasAnAccessToRoom(room(next))) continue;
+                    int count = groups[at] + (hasGroup(next) ? 100 : 0) + ((int)next["trapId"] != 0 ? 1 : 0);
+                    if (count < groups.GetValueOrDefault(next, int.MaxValue))
                     {
                         groups[next] = count;
                         from[next] = at;

@@ -88,14 +88,13 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours()) CallMessage(b, "OnLevelWasLoaded", level);
         }
 
-        // Before the first scene: the static methods marked [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] in the scripts' assemblies.
+        // Before the first scene: the static methods marked [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] (the stand-ins' own
+        // scripts: the game's hold none).
         static void BeforeFirstScene()
         {
-            Assembly engine = typeof(Engine).Assembly;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a == engine || a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)))
-                foreach (Type t in a.GetTypes())
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethod>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad) m.Invoke(null, null);
+            foreach (Type t in typeof(Engine).Assembly.GetTypes())
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethod>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad) m.Invoke(null, null);
         }
 
         /// <summary>The player quits: every live script hears OnApplicationQuit.</summary>
