@@ -88,7 +88,7 @@ public static class Program
             "CellEdition.panelList#5 EventsEditionPanel", "CellEdition.panelList#6 TriggerHandlerEditionPanel",
             "root Canvas", "DungeonCreationMain.monsterEditionPanel at=cellEdition/panelList0", "DungeonCreationMain.trapEditionPanel at=cellEdition/panelList1", "\"TrapEditionPanel/trapContainer\" TrapContainer",
             "MechanismEditionPanel.doorRow MechanismRow.numberOfKeyRequired=1", "MechanismEditionPanel.doorRow2keys MechanismRow.numberOfKeyRequired=2", "MechanismEditionPanel.doorRow3keys MechanismRow.numberOfKeyRequired=3",
-            "\"ConfirmDialog/cancelButton/text\" Text I18NText", "\"ConfirmDialog/confirmButton/text\" Text I18NText") },
+            "DungeonCreationMain.confirmDialog inactive", "\"ConfirmDialog/cancelButton/text\" Text I18NText I18NText.key=CANCEL", "\"ConfirmDialog/confirmButton/text\" Text I18NText I18NText.key=CONFIRM") },
         { "BuilderScene", new Scene("BuilderMain Menus", "BuilderMain.myDungeonList 3 MyDungeonPrefab") },
         { "ManorScene", new Scene("ManorMain Menus", "ManorMain.manorFloorLevelList 5", "ManorMain.loaderWindow inactive") },
         { "InfiniteDungeonScene", new Scene("InfiniteDungeonMain Menus", "InfiniteDungeonMain.infiniteDungeonFloorLevelList 1", "InfiniteDungeonMain.loaderWindow inactive") },

@@ -26,7 +26,10 @@ public class BuilderTests
     public void ADungeonBuiltAndSavedIsListedInTheBuilder()
     {
         string dir = Architect();
-        HostRun.Run(dir, NewDungeonWithTwoRooms + "click DungeonCreationMain.save\nclick DungeonCreationMain.leave\nclick ConfirmDialog.confirm\nquit\n");
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "texts\nclick DungeonCreationMain.save\nclick DungeonCreationMain.leave\ntexts\nclick ConfirmDialog.confirm\nquit\n");
+        Assert.Contains("confirmDialog/contentText: Leave the dungeon editor?\nDungeonCreationScene/confirmDialog/cancelButton/text: Cancel\nDungeonCreationScene/confirmDialog/confirmButton/text: Confirm\n", output);
+        // the dialog's three lines, once: hidden at the first texts, before leave
+        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(output, "confirmDialog/").Count);
         Assert.Contains("\"posX\":6,\"posY\":10", File.ReadAllText(Path.Combine(dir, "builder.json")));
         Assert.Contains("myDungeonList0/roomText: 7", HostRun.Run(dir, ToBuilder + "texts\nquit\n"));
     }
@@ -139,12 +142,13 @@ public class BuilderTests
     public void ADialogSentenceIsListedAndTheTreasureMovedOnConfirm()
     {
         string dir = Architect();
-        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + EditRoom301 + "click CellEdition.selectTab 4\ntype dialogEditionPanel.textKey Beware of the rats\nclick dialogEditionPanel.addStep\ntexts\n"
-            + "click CellEdition.selectTab 2\nclick MechanismRow#1.changeValue true\ntexts\nclick ConfirmDialog.confirm\nclick CellEdition.closeEdition\nclick DungeonCreationMain.save\nquit\n");
+        // the dialog in the new dungeon's centre cell, 7/7 (its treasure room), then the treasure moved from it
+        string output = HostRun.Run(dir, NewDungeonWithTwoRooms + "click ToolButton#0.SelectTool\nclick CellCreation#324.OnMouseDown\nclick CellCreation#324.OnMouseUp\nclick CellEdition.selectTab 4\ntype dialogEditionPanel.textKey Beware of the rats\nclick dialogEditionPanel.addStep\ntexts\n"
+            + "click CellEdition.closeEdition\nclick CellCreation#301.OnMouseUp\nclick CellEdition.selectTab 2\nclick MechanismRow#1.changeValue true\ntexts\nclick ConfirmDialog.confirm\nclick CellEdition.closeEdition\nclick DungeonCreationMain.save\nquit\n");
         Assert.Contains("DialogViewer(Clone)/dialogStep2/dialogText: Beware of the rats", output);
         Assert.Contains("confirmDialog/contentText: The dungeon already has one. Move it here?\nDungeonCreationScene/confirmDialog/cancelButton/text: Cancel\nDungeonCreationScene/confirmDialog/confirmButton/text: Confirm", output);
         Assert.True((bool)Room(dir, 10)["hasTreasure"]);
-        Assert.Equal("Beware of the rats", (string)Room(dir, 10)["dialog"]["dialogSentenceList"][0]["text"]);
+        Assert.Equal("Beware of the rats", (string)Saved(dir)["roomList"].AsArray().First(r => (int)r["posX"] == 7 && (int)r["posY"] == 7)["dialog"]["dialogSentenceList"][0]["text"]);
     }
 
     [Fact]
