@@ -35,8 +35,10 @@ public class FightTests
     {
         string dir = TwoHeroes(elian => elian["exp"] = 145);
         string output = HostRun.Run(dir, ToTheRats + "key LeftShift+A\nframes 5\nclick MonsterInFight#0.PointerDown\nframes 20\ntexts\n" + Rounds
-            + "texts\nclick WinWindow.finishFight\nframes 30\nclick HelpWindow.close\nclick HelpWindow.close\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\nquit\n");
+            + "click HistoryPanel.loadHistory\ntexts\nclick WinWindow.finishFight\nframes 30\nclick HelpWindow.close\nclick HelpWindow.close\nwait 0.4\nkey UpArrow\nframes 60\nclick ConfirmDialog.confirm\nframes 200\ntexts\nquit\n");
         Assert.Matches("FightScene/monsterObjectList0/damageText: [0-9]+", output);
+        Assert.Contains("spellLaunchText: Elian uses Sword strike:", output);
+        Assert.Matches("damageTookText: Giant rat took [0-9]+ damage", output);
         Assert.Contains("prefabCharEndFightList0/level: Level 2\n", output.Replace("\r", ""));
         Assert.Equal(2, Regex.Matches(output, "expText: \\+10xp").Count);
         Assert.Contains("treasureWindow/dungeonName: The rat cellar", output);
@@ -47,13 +49,14 @@ public class FightTests
     }
 
     [Fact]
-    public void APotionFromTheSupportSpellsHealsTheHeroAndTheNextHeroSwitchesPlacesWithHim()
+    public void APotionFromTheSupportSpellsHealsTheHeroAndShowsInTheHistoryAndTheNextHeroSwitchesPlacesWithHim()
     {
         string dir = TwoHeroes(elian => { });
         File.WriteAllText(Path.Combine(dir, "inventory.json"), "{\"itemInventoryList\":[{\"itemId\":10000,\"number\":1}]}");
-        string output = HostRun.Run(dir, ToTheRats + "click SpellBehaviour#3.select\nclick ItemObject#0.OnPointerDown\nclick PotionsPanel.usePotion\nframes 5\ntexts\nframes 300\n"
+        string output = HostRun.Run(dir, ToTheRats + "click SpellBehaviour#3.select\nclick ItemObject#0.OnPointerDown\nclick PotionsPanel.usePotion\nframes 5\nclick HistoryPanel.loadHistory\ntexts\nframes 300\n"
             + "click SpellBehaviour#4.select\nclick CharInFight#1.OnMouseDown\nframes 100\nclick HistoryPanel.loadHistory\ntexts\nquit\n");
         Assert.Contains("FightScene/characterObjectList2/damageText: 30", output);
+        Assert.Contains("historyRowPrefab(Clone)/spellLaunchText: Elian drinks Small health potion:", output);
         Assert.Contains("historyRowPrefab(Clone)/spellLaunchText: Elian switches position with Thorgrim", output);
     }
 

@@ -17,12 +17,8 @@ public class GameDataTests
     }
 
     [Fact]
-    public void TheFightHistoryNamesTheFighterTheSpellAndTheValueAndTheLadderShareHoldsTheRank()
+    public void TheLadderShareHoldsTheRank()
     {
-        string output = HostRun.Run(HostRun.NewDataDir(), ExplorationTests.Quest0ToTheFight.Replace("quit\n", "")
-            + "click SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\nclick HistoryPanel.loadHistory\ntexts\nquit\n");
-        Assert.Contains("spellLaunchText: Elian uses Sword strike:", output);
-        Assert.Matches("damageTookText: Giant rat took [0-9]+ damage", output);
         using var server = new GameServerRun();
         server.Post("/save", "{\"deviceId\":\"max\",\"secretKey\":null,\"platform\":0,\"playerName\":\"Max\",\"iconName\":\"icon1\",\"points\":50,\"created\":1,\"savedOnline\":true}");
         string profile = "{\"deviceId\":\"76561197960265729\",\"secretKey\":null,\"platform\":0,\"playerName\":\"Pia\",\"iconName\":\"icon1\",\"points\":10,\"created\":1,\"savedOnline\":true}";

@@ -269,6 +269,10 @@ public class PotionsPanel : ItemListInterface
 		Debug.Log(" ### use potion : "+potionToUse.name+" ###");
 
 		PotionServices.usePotion(potionToUse, charInFight.warrior, charInFight, null);
+
+		HistoryTakePotion potionHist = new HistoryTakePotion(charInFight, potionToUse);
+		potionHist.spell = GameModel.Instance.spellList.ElementAt((int)Consts.SpellId.POTIONS);
+		FightModel.Instance.historyTurnList.Add(potionHist);
 		
 		if (potionToUse.life > 0)
 		{
