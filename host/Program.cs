@@ -27,7 +27,7 @@ public static class Program
         "TeamLoader.charMenuInfoList 5", "BottomBar.charMenuInfoList 5", "BottomBar.buttonSelectorList 4",
         "TeamLoader.characterInformationWindow inactive", "Menus.myTeamModal inactive", "MyTeamModal.draggedItem empty", "root Canvas", "root DisplayGeneral",
         "EquipmentMain.charSelectorList 5", "EquipmentMain.filterButtonList 3 Text", "EquipmentMain.tabList 3",
-        "EquipmentMain.spellList 3", "EquipmentMain.skillList 3", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
+        "EquipmentMain.spellList 3 parent=tabList1", "EquipmentMain.skillList 3 parent=tabList1", "EquipmentMain.talentPanel parent=tabList2", "EquipmentMain.itemOnPlaceList 8 ItemObjectOnChar",
         "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
         "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET",
             "SpellBehaviour.launcherFighter empty", "EquipmentMain.talentLevelDetail inactive",

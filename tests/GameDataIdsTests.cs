@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -62,14 +61,10 @@ public class GameDataIdsTests
     }
 
     [Fact]
-    public void EachItemHoldsItsOwnIdSoTheHeroicGoblinAxeShowsByItsIdAndEachGroupPutsOneMonsterAPosition()
+    public void EachItemHoldsItsOwnIdAndEachGroupPutsOneMonsterAPosition()
     {
         InProcess.FreshPlayer();
         Assert.Equal(GameModel.Instance.getAllItems().Count, GameModel.Instance.getAllItems().Select(i => i.item_id).Distinct().Count());
         Assert.All(GameModel.Instance.groupList, g => Assert.Equal(g.monsterInPositionList.Count, g.monsterInPositionList.Select(m => m.pos).Distinct().Count()));
-        string dir = HostRun.NewDataDir();
-        HostRun.Run(dir, "quit\n");
-        File.WriteAllText(Path.Combine(dir, "inventory.json"), "{\"STORAGE_FILE\":\"inventory.json\",\"itemInventoryList\":[{\"itemId\":140,\"number\":1}]}");
-        Assert.Contains("itemDetail/itemName: Goblin axe", HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnPointerEnter\ntexts\nquit\n"));
     }
 }

@@ -61,7 +61,7 @@ public class InfiniteManorTests
         heroes["warriorList"].AsArray().Add(thorgrim);
         File.WriteAllText(team, heroes.ToJsonString());
         string output = HostRun.Run(dir, "click Menus.OnButtonClick InfiniteDungeonScene\ntexts\nclick InfiniteDungeonFloorLevel#1.launchButton\nclick InfiniteDungeonFloorLevel#0.launchButton\nframes 200\ntexts\nquit\n");
-        // the floor is left at its entrance, resumed at the next start (Steam is up then too), and played through in one session
+        // the floor is left at its entrance, resumed at the next start (Steam is up then too), and played through in one run
         JsonArray rooms = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["dungeon"]["roomList"].AsArray();
         output += HostRun.Run(dir, "frames 15\n" + MovesTo(rooms, r => (bool)r["hasTreasure"]) + "click ConfirmDialog.confirm\nframes 200\ntexts\n"
             + "click TreasureWindow.continueAfterSave\nframes 10\ntexts\nclick InfiniteDungeonMain.ShowLeaderboard\nclick InfiniteDungeonMain.Back\nquit\n");

@@ -56,22 +56,22 @@ public class SettingsTests
     }
 
     [Fact]
-    public void TheSpecialKeyPopupSendsTheCodeAndShowsTheErrorWhenNoServerAnswers()
+    public void TheSpecialKeyAndTheCodeButtonOpenTheCodePopupThatShowsTheErrorWhenNoServerAnswers()
     {
-        string output = HostRun.Run(HostRun.NewDataDir(), Open + "key LeftControl+LeftShift+S+C\ntype SettingsMain.codeField ABC-123\nclick InfoContainer.hide\nframes 2\ntexts\nquit\n");
-        Assert.Contains("SettingsScene/infoContainer/infoText: ERROR", output);
+        string output = HostRun.Run(HostRun.NewDataDir(), Open + "click InfoContainer.hide\nkey LeftControl+LeftShift+S+C\ntype SettingsMain.codeField ABC-123\nclick InfoContainer.hide\nframes 2\ntexts\n"
+            + "click InfoContainer.hide\nclick SettingsMain#0.enterCodeButton\nclick InfoContainer.hide\nframes 2\ntexts\nquit\n");
+        // the code popup is closed at first; the special key, then the code button, open it and each sent code shows the error
+        Assert.Contains("error: no active InfoContainer in the scene", output);
+        Assert.Equal(2, Regex.Matches(output, "SettingsScene/infoContainer/infoText: ERROR").Count);
     }
 
     [Fact]
-    public void OnMobileTheCloudButtonShowsWithItsPanelAndTheCodeButtonOpensTheCodePopup()
+    public void OnMobileTheCloudButtonShowsWithItsPanel()
     {
         const string Cloud = "click SettingsMain#0.cloudButton\nclick CloudSettingsPanel.LoadSaveFromCloud\ntexts\nquit\n";
         Assert.Contains("error: SettingsMain#0.cloudButton is not shown", HostRun.Run(HostRun.NewDataDir(), Open + Cloud));
         string output = HostRun.Run(HostRun.NewDataDir(), Open + Cloud, platform: "Android");
         Assert.DoesNotContain("cloudButton is not shown", output);
         Assert.Contains("infoContainer/infoText: Save load from cloud", output);
-        output = HostRun.Run(HostRun.NewDataDir(), Open + "click InfoContainer.hide\nclick SettingsMain#0.enterCodeButton\nclick InfoContainer.hide\nframes 2\ntexts\nquit\n");
-        Assert.Contains("error: no active InfoContainer in the scene", output);
-        Assert.Contains("SettingsScene/infoContainer/infoText: ERROR", output);
     }
 }

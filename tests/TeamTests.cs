@@ -82,7 +82,11 @@ public class TeamTests
     [Fact]
     public void TheTeamBarOpensTheWindowOnTheHeroWithItsStatsAndTabs()
     {
-        string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
+        string output = HostRun.Run(Save(""), "click CharMenuInfo#0.OnMouseUp\ntexts\nclick EquipmentMain.selectTab 1\ntexts\nquit\n");
+        // the items tab, where the window opens, shows neither the talents nor the skills
+        string items = output.Substring(0, output.IndexOf("skillList0/title"));
+        Assert.DoesNotContain("talentPanel/", items);
+        Assert.DoesNotContain("skillList", items);
         Assert.Contains("characterInformationWindow/charName: Elian", output);
         Assert.Contains("characterInformationWindow/stat-str/valueText: 11", output);
         Assert.Contains("characterInformationWindow/stat-mag/valueText: 2", output);
