@@ -64,7 +64,7 @@ public static class Program
             "SupportSpellContainer.spellSupportList 3 SpellBehaviour", "SupportSpellContainer.spellSupportList#0 SpellBehaviour.spellId=10", "SupportSpellContainer.spellSupportList#1 SpellBehaviour.spellId=41",
             "# the code names two support spells (POTIONS, 41); the arrow keys walk three support slots (CharInFight.isSpellLocked): the third is a hidden, locked slot",
             "SupportSpellContainer.spellSupportList#2 inactive SpellBehaviour.isLocked=true", "InfoFighter.barreList 3", "InfoFighter.textList 3",
-            "WinWindow.prefabCharEndFightList 5 EndFightCharBehaviour", "\"EndFightCharBehaviour/Char face\" Image", "TurnContainer.turnDetailList 11 TurnDetail") },
+            "WinWindow.prefabCharEndFightList 5 EndFightCharBehaviour", "# the heroic key shown by the win window reads its name (invented: its art is an image)", "WinWindow.heroicKey I18NText.key=KEY", "\"EndFightCharBehaviour/Char face\" Image", "TurnContainer.turnDetailList 11 TurnDetail") },
         { "CraftScene", new Scene("CraftMain Menus", "CraftMain.imageOfCrafterList 7", "CraftItemsContainer.craftItemObjectList 2", "RecipesContainer.scrollbar self",
             "SelectedRecipeContainer.loadedRecipeObject inactive", "CraftMain.craftSuccessModal inactive") },
         { "ShopScene", new Scene("ShopMain Menus", "ShopMain.itemsInShop 8 parent=itemToSellContainer", "ShopMain.gamblingButtonList 3 parent=gamblingContainer",

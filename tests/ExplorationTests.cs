@@ -100,13 +100,22 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void AQuestAt100PercentLaunchesItsHeroicDungeon()
+    public void AQuestAt100PercentLaunchesItsHeroicDungeonWhoseKeyGroupsFightGivesTheKeyThatOpensTheTreasure()
     {
-        string dir = AtQuest(5, "{\"questId\":4,\"pourcentAchieved\":100}");
+        // a stronger team (the hero at level 99), so that the heroic fights are won in a few rounds
+        string dir = Edit(AtQuest(5, "{\"questId\":4,\"pourcentAchieved\":100}"), "team.json", "\"level\":1,", "\"level\":99,");
         string output = HostRun.Run(dir, "click Menus.OnButtonClick CampaignScene\nframes 10\nkey Return\nkey Return\nkey Return\nkey Return\nframes 10\n"
-            + "click FlagManager.showPrevious\nclick QuestDetailWindow.launchQuestHeroic\nframes 30\ntexts\nquit\n");
+            + "click FlagManager.showPrevious\nclick QuestDetailWindow.launchQuestHeroic\nframes 30\ntexts\nkey Return\nkey Return\nkey Return\nkey Return\nframes 20\n"
+            + Go("Up") + Fight(6).Replace("click WinWindow", "texts\nclick WinWindow") + "click HelpWindow.close\n" + Go("Up") + "click SignModal.Hide\nframes 30\n" + Go("Up") + Fight(6)
+            + Go("Up") + "click ConfirmDialog.confirm\nframes 200\ntexts\nclick TreasureWindow.continueAfterSave\nframes 10\nquit\n");
         Assert.Contains("ExplorationScene/gameModeText: Heroic mode", output);
-        Assert.Contains("\"dungeonUniqueId\":\"heroic-4\"", File.ReadAllText(Path.Combine(dir, "dip.json")));
+        // the one group far enough from the treasure (3 monsters, the first on the way) holds the key
+        Assert.Contains("groupSelectedForHeroicKey : Group with 3 monsters", HostRun.Errors);
+        Assert.Contains("FightScene/winWindow/heroicKey: Key", output);
+        Assert.DoesNotContain("You need the heroic key", output);
+        Assert.Contains("treasureWindow/dungeonType: Heroic mode", output);
+        Assert.Contains("scene CampaignScene", output);
+        Assert.Contains("{\"questId\":4,\"pourcentAchieved\":200}", File.ReadAllText(Path.Combine(dir, "player.json")));
     }
 
     [Fact]
@@ -123,7 +132,7 @@ public class ExplorationTests
     }
 
     // A fight won with the first spell on the first monster standing (a fighter's dialog closed), a move and its frames.
-    static string Fight(int rounds) { return "click MonsterModal.launchFight\nframes 90\n" + string.Concat(System.Linq.Enumerable.Repeat("click FightDialogBoxRaycast.Click\nframes 20\nclick SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nframes 300\n", rounds)) + "click WinWindow.finishFight\nframes 30\n"; }
+    static string Fight(int rounds) { return "click MonsterModal.launchFight\nframes 90\n" + string.Concat(System.Linq.Enumerable.Repeat("click FightDialogBoxRaycast.Click\nframes 20\nclick SpellBehaviour#0.select\nclick MonsterInFight#0.PointerDown\nclick MonsterInFight#1.PointerDown\nclick MonsterInFight#2.PointerDown\nframes 300\n", rounds)) + "click WinWindow.finishFight\nframes 30\n"; }
     static string Go(string key, int frames = 60) { return "wait 1.2\nkey " + key + "Arrow\nframes " + frames + "\n"; }
 
     [Fact]
@@ -157,6 +166,9 @@ public class ExplorationTests
         Assert.Equal("[0,1,6,2,4,3]", save["visitedRoomIndex"].ToJsonString());
         Assert.Equal(4, (int)save["currentRoomIndex"]);
         Assert.Equal("[1]", save["vaseDiscoveredList"].ToJsonString());
+        // resumed in the hidden room, the hero walks back through the passage opened by the lever
+        HostRun.Run(dir, "frames 15\n" + Go("Right") + "quit\n");
+        Assert.Equal(1, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["currentRoomIndex"]);
     }
 
     [Fact]
@@ -165,16 +177,5 @@ public class ExplorationTests
         string output = HostRun.Run(HostRun.NewDataDir(), "click Menus.OnButtonClick CampaignScene\nframes 15\nclick ExplorationMain.hideIntroductionText\nframes 40\n"
             + "key Return\nkey Return\nframes 10\nkey Return\nkey Return\nwait 0.6\nclick SkillOutFight#0.useSkill\nclick CharSkillToUse.useSkillOutFight\nframes 120\ntexts\nquit\n");
         Assert.Contains("skillOutFightModal/charSkillToUse/staminaLeave: 38 / 43", output);
-    }
-
-    [Fact]
-    public void Quest4PassageOpenedByTheLeverStaysOpenWhenTheDungeonIsResumed()
-    {
-        string dir = AtQuest(4);
-        HostRun.Run(dir, Launch + "key Return\nkey Return\nkey Return\nkey Return\nframes 15\n" + Go("Up") + Fight(8) + "click HelpWindow.close\n" + Go("Right", 150) + Go("Left") + Go("Left") + "quit\n");
-        Assert.Equal(4, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["currentRoomIndex"]);
-        // resumed in the hidden room, the hero walks back through the passage
-        HostRun.Run(dir, "frames 15\n" + Go("Right") + "quit\n");
-        Assert.Equal(1, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "dip.json")))["currentRoomIndex"]);
     }
 }

@@ -291,6 +291,10 @@ public class FightMain : MonoBehaviour {
         } else {
             winWindow.gameObject.SetActive(true);
             winWindow.applyWin(FightModel.Instance.monsterGroup.monsterInPositionList);
+            if (FightModel.Instance.monsterGroup.hasHeroicKey) {
+                DungeonService.obtainHeroicKey();
+                winWindow.Invoke("displayHeroicKey", 1f);
+            }
         }
         return true;
     }
