@@ -31,7 +31,8 @@ public static class Program
         "EquipmentMain.itemOnPlaceList#0 name=Stuff-WEAPON ItemObjectOnChar.place=WEAPON", "EquipmentMain.itemOnPlaceList#1 name=Stuff-LEFT_HAND ItemObjectOnChar.place=LEFT_HAND", "EquipmentMain.itemOnPlaceList#2 name=Stuff-HELMET ItemObjectOnChar.place=HELMET", "EquipmentMain.itemOnPlaceList#3 name=Stuff-ARMOR ItemObjectOnChar.place=ARMOR",
         "EquipmentMain.itemOnPlaceList#4 name=Stuff-BELT ItemObjectOnChar.place=BELT", "EquipmentMain.itemOnPlaceList#5 name=Stuff-BOOTS ItemObjectOnChar.place=BOOTS", "EquipmentMain.itemOnPlaceList#6 name=Stuff-RING ItemObjectOnChar.place=RING", "EquipmentMain.itemOnPlaceList#7 name=Stuff-AMULET ItemObjectOnChar.place=AMULET",
             "SpellBehaviour.launcherFighter empty", "EquipmentMain.talentLevelDetail inactive",
-            "EquipmentMain.inventoryContainer at=tabList0",
+            "EquipmentMain.inventoryContainer at=tabList0", "InventoryContainer.mobileGlobalItemDetail inactive",
+            "ItemDetail.itemName parent=content", "ItemDetail.levelRequired parent=content", "ItemDetail.quantityText parent=content", "ItemDetail.priceText parent=content", "ItemDetail.categoryText parent=content", "ItemDetail.infoText parent=content",
             "\"EquipmentMain/stat-str\" StatContainer StatContainer.caract=str", "\"EquipmentMain/stat-armor\" StatContainer StatContainer.caract=armor", "\"EquipmentMain/stat-mag\" StatContainer StatContainer.caract=mag",
             "\"EquipmentMain/stat-mr\" StatContainer StatContainer.caract=mr", "\"EquipmentMain/stat-speed\" StatContainer StatContainer.caract=speed", "\"EquipmentMain/stat-crit\" StatContainer StatContainer.caract=crit",
             "\"EquipmentMain/stat-parade\" StatContainer StatContainer.caract=parade" };

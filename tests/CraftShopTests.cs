@@ -61,7 +61,8 @@ public class CraftShopTests
     public void AnItemForSaleShowsItsDetailWhenHovered()
     {
         string output = HostRun.Run(Save(), "click Menus.OnButtonClick ShopScene\nclick ItemObject#0.OnPointerEnter\ntexts\nquit\n");
-        Assert.Contains("itemDetailContainer/itemDetail/itemName: Leather armor", output);
+        Assert.Contains("itemDetailContainer/itemDetail/content/itemName: Leather armor", output);
+        Assert.DoesNotContain("mobileGlobalItemDetail", output);
     }
 
     [Fact]
@@ -102,15 +103,21 @@ public class CraftShopTests
     }
 
     [Fact]
-    public void EveryGambleAndTheRoulettesTopPrizesFindAnItemAtEveryThemeUpToTheLastQuest()
+    public void EveryGambleAndEveryInspectedElementFindAnItemAtEveryQuest()
     {
+        // the roulette's resource and item prizes draw in the gamble's ranges for the theme
         InProcess.FreshPlayer();
-        PlayerModel.Instance.player.currentQuestNumber = GameModel.Instance.GetQuestList().Count - 1;
-        foreach (GamblingType type in System.Enum.GetValues(typeof(GamblingType)))
-            for (int theme = 1; theme <= 4; theme++)
-                Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.getItemForGamblingType(type, theme)));
-        int top = PlayerModel.Instance.player.getItemLevel(PlayerModel.Instance.player.currentQuestNumber);
-        Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.selectResource(GamblingUtils.getLevelMinForTheme(4), top)));
-        Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.selectNonHeroicItem(GamblingUtils.getLevelMinForTheme(4), top)));
+        SecondaryEvent inspected = new SecondaryEvent();
+        for (int quest = 0; quest < GameModel.Instance.GetQuestList().Count; quest++)
+        {
+            PlayerModel.Instance.player.currentQuestNumber = quest;
+            foreach (GamblingType type in System.Enum.GetValues(typeof(GamblingType)))
+                Assert.NotNull(GameModel.Instance.getItem(GamblingUtils.getItemForGamblingType(type, PlayerModel.Instance.player.getCurrentTheme())));
+            foreach (SecondaryEventType type in new[] { SecondaryEventType.RESOURCE, SecondaryEventType.POTION, SecondaryEventType.ITEM })
+            {
+                inspected.secondaryEventType = type;
+                Assert.NotNull(inspected.getItemForSecondaryEvent(PlayerModel.Instance.player.getItemLevel(quest)));
+            }
+        }
     }
 }

@@ -104,8 +104,8 @@ public class TeamTests
         string output = HostRun.Run(dir, "click CharMenuInfo#0.OnMouseUp\nclick ItemObject#0.OnPointerEnter\nkey LeftShift\ntexts\n"
             + "click ItemObject#0.OnMouseUp true\nclick ItemObject#0.OnMouseUp true\nclick ItemObject#1.OnBeginDrag\nclick ItemObjectOnChar#1.OnDrop\n"
             + "click ItemObjectOnChar#0.OnMouseUp\nclick ItemObjectOnChar#0.OnMouseUp\ntexts\nquit\n");
-        Assert.Contains("itemDetail/itemName: Iron sword", output);
-        Assert.Contains("itemDetail/itemName: Wooden sword", output);
+        Assert.Contains("itemDetail/content/itemName: Iron sword", output);
+        Assert.Contains("itemDetail/content/itemName: Wooden sword", output);
         Assert.Contains("infoContainer/infoText: Level too low", output);
         Assert.Contains("stat-armor/valueText: 6%", output);
         Assert.Contains("stat-armor/valueText: 16%", output);

@@ -94,11 +94,13 @@ public class Player : LocalDataObject
     public int getItemLevel(int questNumber)
     {
         int numberOfQuests = 0;
+        int minLevel = 1;
         for (int theme = 1; theme <= 4; theme++)
         {
+            if (questNumber >= numberOfQuests) minLevel = GamblingUtils.getLevelMinForTheme(theme);
             numberOfQuests += DRUtils.getNumberOfQuestPerTheme(theme);
         }
-        return System.Math.Min(ExpCalculator.MAX_LEVEL, 1 + questNumber * ExpCalculator.MAX_LEVEL / numberOfQuests);
+        return System.Math.Min(ExpCalculator.MAX_LEVEL, System.Math.Max(minLevel, 1 + questNumber * ExpCalculator.MAX_LEVEL / numberOfQuests));
     }
 
     public void preloadWithQuests()
