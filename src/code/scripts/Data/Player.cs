@@ -97,7 +97,10 @@ public class Player : LocalDataObject
         int minLevel = 1;
         for (int theme = 1; theme <= 4; theme++)
         {
-            if (questNumber >= numberOfQuests) minLevel = GamblingUtils.getLevelMinForTheme(theme);
+            if (questNumber >= numberOfQuests)
+            {
+                minLevel = GamblingUtils.getLevelMinForTheme(theme);
+            }
             numberOfQuests += DRUtils.getNumberOfQuestPerTheme(theme);
         }
         return System.Math.Min(ExpCalculator.MAX_LEVEL, System.Math.Max(minLevel, 1 + questNumber * ExpCalculator.MAX_LEVEL / numberOfQuests));
