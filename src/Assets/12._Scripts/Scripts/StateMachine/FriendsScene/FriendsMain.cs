@@ -313,7 +313,7 @@ public class FriendsMain : FriendServiceImplementation
 			return;
 		}
 
-		Debug.LogError("Nb invitation = " + data.invitations.Count + " nb friends : " + data.friends.Count);
+		Debug.LogError("Nb invitation = " + (data.invitations != null ? data.invitations.Count : 0) + " nb friends : " + data.friends.Count);
 
 		if (data.invitations != null) {
 			foreach (FriendInvitation friend in data.invitations) {
@@ -546,6 +546,7 @@ public class FriendsMain : FriendServiceImplementation
 	
 	public void matchAcceptFailed()
 	{
+		loader.SetActive (false);
 		if(matchAcceptService != null)
 		{
 			Debug.Log("match accept error : " + matchAcceptService.response);
