@@ -317,7 +317,7 @@ public class IAManager
 		}
 
 
-		if(selectedSpell.isSingleTarget())
+		if(selectedSpell.isSingleTarget() && rankedTargetList.Count > 0)
 		{
 			List<GameObject> singleTargetList = new List<GameObject>();
 			int randSingleTarget = UnityEngine.Random.Range(0,rankedTargetList.Count);
@@ -338,6 +338,8 @@ public class IAManager
 		if(targetList.Count == 0)
 		{
 			Debug.LogError("NOT A SINGLE TARGET FOUND");
+			targetList = new List<GameObject>();
+			targetList.Add(monsterInFight.gameObject);
 		}
 		Debug.Log("IA : spell selected : "+selectedSpell.name+" with target type : "+selectedSpell.getTargetType());
 		FightModel.Instance.fightMain.launchSpell(selectedSpell, targetList.ElementAt(0).GetComponent<Fighter>(), targetList, selectedSpell.getTargetType(), FightModel.Instance.fightMain.characterObjectList);
