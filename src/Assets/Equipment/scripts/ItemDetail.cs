@@ -200,10 +200,11 @@ public class ItemDetail : MonoBehaviour
             effectOnItemList.gameObject.SetActive(false);
         }
 
-        if (infoText != null)
+        if (infoText == null)
         {
-            infoText.gameObject.SetActive(false);
+            return;
         }
+        infoText.gameObject.SetActive(false);
 
         if (item.removeAllEffects == true)
         {
