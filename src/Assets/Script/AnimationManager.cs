@@ -256,7 +256,10 @@ public class AnimationManager
 
         if (spell.projectileId != 0)
         {
-            animation.projectileId = spell.projectileId;
+            if (spell.animationId != 1 || !TalentsUtil.doesWarriorHasSpecialTalent(launcher.getFighter(), "FIRE_SHOT"))
+            {
+                animation.projectileId = spell.projectileId;
+            }
             animation.needOrientateProjectile = spell.needOrientateProjectile;
         }
 
