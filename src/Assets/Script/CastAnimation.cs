@@ -34,7 +34,7 @@ public class CastAnimation : SpellAnimation
             // si le sort fait de l'effet mais qu'il fait aussi du dommage alors l'effet est géré par getHitted
             if (effectId > 0 
                 && spell.dmg == 0
-                && effectAppliedList.ElementAt<bool>(currentTarget))
+                && effectAppliedList.ElementAt<bool>(getGameObjectTargetedList().IndexOf(targetGameObject)))
             {
                 Effect effect = GameModel.Instance.effectList.ElementAt(effectId);
                 target.applyAndPlayEffect(effect.effectId, launcher.getEffectLevel(spell.spellId), false);
