@@ -31,7 +31,7 @@ public class PassTurnAnimation : SpellAnimation
             // si le sort fait de l'effet et des dommages alors ce sont les dommages qui portent l'effet
             if (effectId > 0
                 && spell.dmg == 0
-                && effectAppliedList.ElementAt<bool>(currentTarget))
+                && effectAppliedList.ElementAt<bool>(getGameObjectTargetedList().IndexOf(targetGameObject)))
             {
                 Effect effect = GameModel.Instance.effectList.ElementAt(effectId);
                 target.applyAndPlayEffect(effect.effectId, launcher.getEffectLevel(spell.spellId), false);
