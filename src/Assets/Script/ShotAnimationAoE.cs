@@ -45,6 +45,7 @@ public class ShotAnimationAoE : ShotAnimation
 
     public override void touchTarget(int position)
     {
+        int targetIndex = 0;
         foreach (GameObject go in getGameObjectTargetedList())
         {
             go.GetComponent<Fighter>().getHittedWithDelay(spell.damageType, 0);
@@ -53,12 +54,13 @@ public class ShotAnimationAoE : ShotAnimation
             // si le sort fait de l'effet mais qu'il fait aussi du dommage alors l'effet est géré par getHitted
             if (effectId > 0
                 && spell.dmg == 0
-                && effectAppliedList.ElementAt<bool>(currentTarget))
+                && effectAppliedList.ElementAt<bool>(targetIndex))
             {
                 Fighter target = go.GetComponent<Fighter>();
                 Effect effect = GameModel.Instance.effectList.ElementAt(effectId);
                 target.applyAndPlayEffect(effect.effectId, launcher.getEffectLevel(spell.spellId), false);
             }
+            targetIndex++;
         }
         targetGameObject.GetComponent<Animator>().SetInteger("effect_animation_id", animationId);
         targetGameObject.GetComponent<Animator>().SetTrigger("playEffect");
