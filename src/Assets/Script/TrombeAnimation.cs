@@ -17,6 +17,7 @@ public class TrombeAnimation : SpellAnimation
         {
             Debug.Log("security finish");
             launcher.hasFinishAttack(0.1f);
+            return;
         }
         int targetNumber = targetList.ElementAt(currentTarget);
         hasHit = false;
