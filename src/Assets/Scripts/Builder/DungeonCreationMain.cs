@@ -519,6 +519,7 @@ public class DungeonCreationMain : SceneWithHelpWindow
 	{
 		Debug.Log("TakeSnapshot");
 		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForEndOfFrame();
 		
 		Debug.Log("get texture");
 		Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
