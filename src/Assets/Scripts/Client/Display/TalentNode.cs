@@ -40,7 +40,11 @@ public class TalentNode : MonoBehaviour {
     }
 
     public void setAsUnlocked() {
-        string s = this.GetComponent<Image>().sprite.name;
+        Sprite sprite = this.GetComponent<Image>().sprite;
+        if (sprite == null) {
+            return;
+        }
+        string s = sprite.name;
         if (!s.Contains("_gold")) {
             this.GetComponent<Image>().sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/talents/UI/" + s + "_gold");
         }
