@@ -187,7 +187,7 @@ public class IOSPlatformServices : IPlatformServices
         foreach(string achievementID in associatedachievements) {
             GK_AchievementTemplate achievement = GameCenterManager.GetAchievement(achievementID);
 
-            int initialvalue = (int)(achievement._progress * AchievementsMapper.getMaxNumberForAchievement(achievementID)) ;
+            int initialvalue = (int)((achievement != null ? achievement._progress : 0) * AchievementsMapper.getMaxNumberForAchievement(achievementID)) ;
             int newvalue = initialvalue + increment;
 
             float progress = (float)newvalue / (float)AchievementsMapper.getMaxNumberForAchievement(achievementID) ;
