@@ -14,13 +14,13 @@ namespace BrireVo
 			PlatformIntegrationManager.Instance.platformService.GetPlayerInfos (new PlayerInfosCallback (delegate(PlayerInfos playerInfos) {
 				String msg = "Impossible to load local save : " + e.Message + " - " + e.StackTrace;
 				if (PlayerModel.Instance.player == null) {
-					msg = "Impossible to load local save (player) : " + PlayerModel.Instance.player.Load ();
+					msg = "Impossible to load local save (player) : " + e.Message + " - " + e.StackTrace;
 				} else if (PlayerModel.Instance.team == null) {
-					msg = "Impossible to load local save (team) : " + PlayerModel.Instance.team.Load ();
+					msg = "Impossible to load local save (team) : " + e.Message + " - " + e.StackTrace;
 				} else if (PlayerModel.Instance.bench == null) {
-					msg = "Impossible to load local save (bench) : " + PlayerModel.Instance.bench.Load ();
+					msg = "Impossible to load local save (bench) : " + e.Message + " - " + e.StackTrace;
 				}
-				FeedbackRequest data = new FeedbackRequest ("Impossible to load local save : " + e.Message + " - " + e.StackTrace + " json player = " + PlayerModel.Instance.player.Load() + " json team = " + PlayerModel.Instance.team.Load(), 0, String.Empty, "automatic_feedback", playerInfos.name, playerInfos.platformId);
+				FeedbackRequest data = new FeedbackRequest (msg + ((PlayerModel.Instance.player != null && PlayerModel.Instance.team != null) ? " json player = " + PlayerModel.Instance.player.Load() + " json team = " + PlayerModel.Instance.team.Load() : String.Empty), 0, String.Empty, "automatic_feedback", playerInfos.name, playerInfos.platformId);
 				feedbackService = new FeedbackService (null, null, data);
 				feedbackService.Start ();
 			},
