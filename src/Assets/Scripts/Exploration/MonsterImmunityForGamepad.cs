@@ -162,6 +162,12 @@ public class MonsterImmunityForGamepad : MonoBehaviour {
 	}
 
 	public void RefreshSelectedElement() {
+		if (effectInformationList.Count == 0) {
+			return;
+		}
+		if (currentSelectedEffectIndex >= effectInformationList.Count) {
+			currentSelectedEffectIndex = effectInformationList.Count - 1;
+		}
 		if (isActive && isDisplaying) {
 			effectInformationList.ElementAt<EffectInformation>(currentSelectedEffectIndex).GetComponent<EffectInformation>().OnMouseOver();
 		}
