@@ -237,6 +237,9 @@ public class DungeonGenerator
                 else
                     counter++;
             }
+
+            if (counter < 50)
+                return;
         }
     }
 
@@ -247,6 +250,8 @@ public class DungeonGenerator
             Trap trap = selectATrap();
 
             Room interestedRoom = selectInterestedRoom(TypeRoom.TRAP_ROOM);
+            if (interestedRoom == null)
+                return;
             interestedRoom.trapId = trap.trapId;
         }
     }
