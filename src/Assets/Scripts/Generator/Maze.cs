@@ -26,6 +26,9 @@ public class MazeGenerator
 
         roomList = new List<Room>();
         possibleRoomsForTreasure = new List<Room>();
+        roomManagedInThisFloor = new List<RoomNode>();
+        roomToManageInThisFloor = new List<RoomNode>();
+        roomListAtThisLevel = new List<Room>();
         currentLevel = 1;
         maxNumberOfCase = maxRoomNumber;
 
