@@ -42,9 +42,10 @@ public class CharComparator : IComparer<Fighter> {
 		}
 		if( ob1.getFaceName().GetHashCode() > ob2.getFaceName().GetHashCode()){
 			return -1;}
-		else{
+		else if( ob1.getFaceName().GetHashCode() < ob2.getFaceName().GetHashCode()){
 			return 1;
 		}
+		return 0;
 
 	}
 
