@@ -275,7 +275,7 @@ public class Dungeon
 
         bool hasAccessToTreasure = roomHasAccessToTreasure(entranceRoom, visitedRoomByAlgo);
         if (!hasAccessToTreasure && DUNGEON_VALIDATOR_HAS_FOUND_KEY)
-            hasAccessToTreasure = roomHasAccessToTreasure(entranceRoom, visitedRoomByAlgo);
+            hasAccessToTreasure = roomHasAccessToTreasure(entranceRoom, new List<Room> { entranceRoom });
         if (!hasAccessToTreasure)
         {
             Debug.Log("WARNING : no way to treasure sorry");
@@ -306,9 +306,9 @@ public class Dungeon
                 }
                 if (topRoom.hasADoor() && !DUNGEON_VALIDATOR_HAS_FOUND_KEY)
                 {
-                    return false;
+                    // locked door: this direction is not explored
                 }
-                if (!visitedRoomByAlgo.Contains(topRoom))
+                else if (!visitedRoomByAlgo.Contains(topRoom))
                 {
                     visitedRoomByAlgo.Add(topRoom);
                     bool isRoomLinkedToTreasure = roomHasAccessToTreasure(topRoom, visitedRoomByAlgo);
@@ -333,9 +333,9 @@ public class Dungeon
                 }
                 if (rightRoom.hasADoor() && !DUNGEON_VALIDATOR_HAS_FOUND_KEY)
                 {
-                    return false;
+                    // locked door: this direction is not explored
                 }
-                if (!visitedRoomByAlgo.Contains(rightRoom))
+                else if (!visitedRoomByAlgo.Contains(rightRoom))
                 {
                     visitedRoomByAlgo.Add(rightRoom);
                     bool isRoomLinkedToTreasure = roomHasAccessToTreasure(rightRoom, visitedRoomByAlgo);
@@ -358,9 +358,9 @@ public class Dungeon
                 }
                 if (leftRoom.hasADoor() && !DUNGEON_VALIDATOR_HAS_FOUND_KEY)
                 {
-                    return false;
+                    // locked door: this direction is not explored
                 }
-                if (!visitedRoomByAlgo.Contains(leftRoom))
+                else if (!visitedRoomByAlgo.Contains(leftRoom))
                 {
                     visitedRoomByAlgo.Add(leftRoom);
                     bool isRoomLinkedToTreasure = roomHasAccessToTreasure(leftRoom, visitedRoomByAlgo);
@@ -379,14 +379,14 @@ public class Dungeon
             {
                 if (bottomRoom.hasADoor() && !DUNGEON_VALIDATOR_HAS_FOUND_KEY)
                 {
-                    return false;
+                    // locked door: this direction is not explored
                 }
-                if (bottomRoom.hasTreasure)
+                else if (bottomRoom.hasTreasure)
                 {
                     Debug.Log("treasure in room : " + bottomRoom.posX + "/" + bottomRoom.posY);
                     return true;
                 }
-                if (!visitedRoomByAlgo.Contains(bottomRoom))
+                else if (!visitedRoomByAlgo.Contains(bottomRoom))
                 {
                     visitedRoomByAlgo.Add(bottomRoom);
                     bool isRoomLinkedToTreasure = roomHasAccessToTreasure(bottomRoom, visitedRoomByAlgo);
