@@ -110,6 +110,9 @@ public class Monster : ObjectWithCaract
 		foreach (var propertyInfo in PropertyInfos) {
 			propertyInfo.SetValue(monsterClone, propertyInfo.GetValue(this, null), null);
 		}
+		foreach (var fieldInfo in monsterClone_type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			fieldInfo.SetValue(monsterClone, fieldInfo.GetValue(this));
+		}
 		return monsterClone;
 	}
 
