@@ -112,7 +112,7 @@ public class StatsInInventoryForGamePad : MonoBehaviour
     {
         Vector2 currentPos = GetCurrentPositionWithIndex(childIndex);
 
-        if (childIndex > childList.Count)
+        if (childIndex + 1 >= childList.Count)
         {
             return;
         }
@@ -144,7 +144,7 @@ public class StatsInInventoryForGamePad : MonoBehaviour
     {
         Vector2 currentPos = GetCurrentPositionWithIndex(childIndex);
 
-        if (currentPos.y < selectedArraySize.y - 1)
+        if (currentPos.y < selectedArraySize.y - 1 && childIndex + (int) selectedArraySize.x < childList.Count)
         {
             UnselectChild();
             childIndex += (int) selectedArraySize.x;
@@ -243,7 +243,7 @@ public class StatsInInventoryForGamePad : MonoBehaviour
 
     public void SelectChild()
     {
-        if (childIndex > selectedArraySize.x * selectedArraySize.y || childIndex > childList.Count)
+        if (childIndex >= selectedArraySize.x * selectedArraySize.y || childIndex >= childList.Count)
         {
             return;
         }
