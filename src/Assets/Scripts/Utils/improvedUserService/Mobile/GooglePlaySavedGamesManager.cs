@@ -27,7 +27,7 @@ public class MobileCloudManager{
 
 	public static void CheckIfCloudSaveBetter(CloudSave cloudSave){
 		Debug.Log ("Cloud: number of warriors in Cloud : "+cloudSave.team.warriorList.Count+" number in team : "+PlayerModel.Instance.team.warriorList.Count);
-		numberOfCharactersInCloud=PlayerModel.Instance.team.warriorList.Count;
+		numberOfCharactersInCloud=cloudSave.team.warriorList.Count;
 		if(!DevUtils.CLOUD_ENABLED_ON_MOBILE && !PlayerModel.Instance.settings.isCloudEnableOnMobile && !cloudSave.settings.isCloudEnableOnMobile){
 			Debug.LogError("Cloud: not enable on mobile");
 			if(PlayerModel.Instance.team.warriorList.Count==1 && cloudSave.team.warriorList.Count>1){
@@ -114,10 +114,9 @@ public class MobileCloudManager{
 		}
 		
 		
-		CloudSave localCloudSave=LitJson.JsonMapper.ToObject<CloudSave>(res.Snapshot.stringData);
-		CloudSave remoteCloudSave=LitJson.JsonMapper.ToObject<CloudSave>(res.ConflictingSnapshot.stringData);
-		
 		try{
+			CloudSave localCloudSave=LitJson.JsonMapper.ToObject<CloudSave>(res.Snapshot.stringData);
+			CloudSave remoteCloudSave=LitJson.JsonMapper.ToObject<CloudSave>(res.ConflictingSnapshot.stringData);
 			if(localCloudSave==null || localCloudSave.team==null || localCloudSave.team.warriorList==null){
 				res.Resolve(res.ConflictingSnapshot);
 				return;
