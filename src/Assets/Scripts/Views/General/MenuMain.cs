@@ -346,6 +346,10 @@ public class MenuMain : SceneWithBack
   }
 
 
+  void OnDestroy(){
+    GoogleCloudMessageService.ActionCMDRegistrationResult-=RegisterDeviceOnAndroid;
+  }
+
   public void refreshAchievement(){
     EarlyAccessFixShortcut.UpdateAchievements();
   }
