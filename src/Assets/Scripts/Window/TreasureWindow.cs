@@ -530,11 +530,11 @@ public class TreasureWindow : GenericExplorationModal
 			}
 
 			if(dropList.Contains(drop)){
-				dropList.ElementAt(dropList.IndexOf(drop)).number++;
+				dropList.ElementAt(dropList.IndexOf(drop)).number += drop.number;
 			}else{
 				dropList.Add(drop);
 			}
-			InventoryService.AddItem(drop.itemId);
+			InventoryService.AddNumberOfItem(drop.itemId, drop.number);
 
 		}
 	}
