@@ -59,7 +59,8 @@ public class InventorySpellDetailForGamepad : MonoBehaviour {
 		HideSelectedSpellDetail();
 		DecreaseCurrentSelectedSpell();
 
-		while(IsSpellLocked(currentSelectedSpell))
+		int tries = 0;
+		while(IsSpellLocked(currentSelectedSpell) && tries++ < numberOfElements)
 			DecreaseCurrentSelectedSpell();
 
 		SelectSpell();
@@ -79,7 +80,8 @@ public class InventorySpellDetailForGamepad : MonoBehaviour {
 		HideSelectedSpellDetail();
 		IncreaseCurrentSelectedSpell();
 
-		while(IsSpellLocked(currentSelectedSpell))
+		int tries = 0;
+		while(IsSpellLocked(currentSelectedSpell) && tries++ < numberOfElements)
 			IncreaseCurrentSelectedSpell();
 
 		SelectSpell();
