@@ -151,6 +151,7 @@ public class MonsterInFightCreation : ObjectInOverlay, IDropHandler, IBeginDragH
 		getMonsterEditionPanel().itemBeingDragged.transform.SetParent(GameObject.Find("Canvas").transform);
 		
 		GetComponent<CanvasGroup>().blocksRaycasts = false;
+		itemBeingDragged.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		initialPosition = getMonsterEditionPanel().itemBeingDragged.transform.localPosition;
 		
 	}
@@ -159,7 +160,7 @@ public class MonsterInFightCreation : ObjectInOverlay, IDropHandler, IBeginDragH
 		if(getMonsterEditionPanel().itemBeingDragged == null){
 			return;
 		}
-		transform.position = Input.mousePosition;
+		getMonsterEditionPanel().itemBeingDragged.transform.position = Input.mousePosition;
 	}
 
 	public void OnEndDrag(PointerEventData eventData){
@@ -171,7 +172,7 @@ public class MonsterInFightCreation : ObjectInOverlay, IDropHandler, IBeginDragH
 		
 		if(getMonsterEditionPanel().itemBeingDragged != null)
 		{
-			getMonsterEditionPanel().itemBeingDragged.transform.localPosition = initialPosition;
+			GameObject.Destroy(getMonsterEditionPanel().itemBeingDragged);
 		}
 		getMonsterEditionPanel().itemBeingDragged = null;
 		
