@@ -106,7 +106,7 @@ public class MonsterToPlace : ObjectInOverlay , IBeginDragHandler, IDragHandler,
 		
 		getMonsterEditionPanel().itemBeingDragged.transform.localPosition = initialPosition;
 
-		Destroy(this);
+		Destroy(gameObject);
 		getMonsterEditionPanel().loadMonsterList();
 	}
 
