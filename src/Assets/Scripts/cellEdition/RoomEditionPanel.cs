@@ -51,7 +51,7 @@ public class RoomEditionPanel : GenericEditionPanel {
 		themeListBox.optionSprites = sprites.ToArray();
 		themeListBox.onValueChanged = this.themeChanged;
 
-		themeListBox.SetSelectedIndex(i-1);
+		themeListBox.SetSelectedIndex(DungeonModel.Instance.dungeon.theme-1);
 	}
 
 	public void themeChanged(ListBox aListBox)
