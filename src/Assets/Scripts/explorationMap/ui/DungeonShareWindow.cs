@@ -303,6 +303,8 @@ public class DungeonShareWindow : MonoBehaviour
 
 	public void createFailed(string error){
 		Debug.Log ("publish failed : " + error);
+		loadingContainer.SetActive (false);
+		infoContainer.showInfo (Strings.Get ("AN_ERROR_OCCURED"));
 	}
 
 	public void UpdateSuccess(){
