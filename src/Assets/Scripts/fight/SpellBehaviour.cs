@@ -249,7 +249,7 @@ public class SpellBehaviour : MonoBehaviour, IPointerEnterHandler, IPointerDownH
             }
             else {
                 select();
-                if (spell.isSupportSpell) {
+                if (spell.isSupportSpell && isSelected) {
                     launcherFighter.hideCharSpells();
                 }
             }
