@@ -19,6 +19,7 @@ public class TalentDisplayer : ButtonMenuSelectable
 	public TalentLevelDetail talentLevelDetail;
 
 	int linkedTalentId = -1;
+	static int talentUpgradedFrame = -1;
 
 	void Start()
 	{
@@ -37,8 +38,9 @@ public class TalentDisplayer : ButtonMenuSelectable
 		{
 			this.LoadForTalentId(linkedTalentId);
 		}
-		if (talentLevelDetail.talentUpgraded)
+		if (talentLevelDetail.talentUpgraded || talentUpgradedFrame == Time.frameCount)
 		{
+			talentUpgradedFrame = Time.frameCount;
 			this.talentHover.forceRefresh = true;
 			refresh();
 			talentLevelDetail.talentUpgraded = false;
