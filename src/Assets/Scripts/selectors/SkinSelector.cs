@@ -73,6 +73,7 @@ public class SkinSelector : MonoBehaviour {
 		else
 			nameText.text = Strings.Get (GetName ());
 
+		selectButton.onClick.RemoveAllListeners ();
 		if (!PlayerModel.Instance.player.GetSkinManager ().HasUnlockSkin (GetProductId ()) && skin > 0) {
 			selectButton.onClick.AddListener (() => {
 				BuySkin ();
