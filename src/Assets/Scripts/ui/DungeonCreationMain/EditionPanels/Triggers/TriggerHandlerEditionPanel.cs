@@ -68,7 +68,8 @@ public class TriggerHandlerEditionPanel : GenericEditionPanel
 
     public void checkSwitchValidity()
     {
-        if((!string.Empty.Equals(idInputField.text)) && int.Parse(idInputField.text)>0)
+        int parsedSwitchId;
+        if((!string.Empty.Equals(idInputField.text)) && int.TryParse(idInputField.text, out parsedSwitchId) && parsedSwitchId>0)
         {
             int toggleSwitchId = int.Parse(idInputField.text);
 
@@ -190,7 +191,8 @@ public class TriggerHandlerEditionPanel : GenericEditionPanel
     public void checkPortalValidity()
     {
         Debug.Log("checkPortalValidity");
-        if ((!string.Empty.Equals(portalIdInputField.text)) && int.Parse(portalIdInputField.text) > 0)
+        int parsedPortalId;
+        if ((!string.Empty.Equals(portalIdInputField.text)) && int.TryParse(portalIdInputField.text, out parsedPortalId) && parsedPortalId > 0)
         {
             int portalId = int.Parse(portalIdInputField.text);
 
