@@ -27,6 +27,9 @@ public class SpellAndSkillPanel : MonoBehaviour
     {
         spellContainer.SetActive(true);
         infightButton.interactable = false;
+
+        skillContainer.SetActive(false);
+        outfightButton.interactable = true;
     }
 
     public void switchToSkills()
