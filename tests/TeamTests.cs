@@ -98,6 +98,14 @@ public class TeamTests
     }
 
     [Fact]
+    public void AFilterWithoutItemsEmptiesTheInventoryPage()
+    {
+        string output = HostRun.Run(Save("{\"itemId\":10000,\"number\":3}"), "click CharMenuInfo#0.OnMouseUp\nclick InventoryContainer#0.OnFilterChanged 3\ntexts\nquit\n");
+        Assert.Contains("tabList0/paginator: 1 / 0", output);
+        Assert.DoesNotContain("itemsContainer/ItemObject(Clone)", output);
+    }
+
+    [Fact]
     public void AnItemIsEquippedByDoubleClickOrDropAndComparedWithTheOneWorn()
     {
         string dir = Save("{\"itemId\":22,\"number\":1},{\"itemId\":13,\"number\":1}");

@@ -190,7 +190,7 @@ public class InventoryContainer : ItemListInterface, IDropHandler
         }
         if (iterations > itemList.Count)
         {
-            iterations = itemList.Count - 1;
+            iterations = itemList.Count;
         }
         ItemInventory[] itemIventoryList = itemList.GetRange(page * NUMBER_PER_PAGE, iterations).ToArray();
 
