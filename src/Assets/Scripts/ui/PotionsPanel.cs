@@ -95,7 +95,7 @@ public class PotionsPanel : ItemListInterface
 		
 		currentSelectedPotion++;
 		
-		if (currentSelectedPotion >= itemsToLoad.Count)
+		if (currentSelectedPotion >= itemsToLoad.Count - currentPage * numberOfPotionInOnePage)
 		{
 			currentSelectedPotion = 0;
 		}
@@ -152,7 +152,7 @@ public class PotionsPanel : ItemListInterface
 		
 		itemsToLoad = InventoryService.GetItemsInInventory(ItemFilter.POTION, true);
 
-		numberOfPage =(int)Mathf.Floor((float) itemsToLoad.Count / numberOfPotionInOnePage);
+		numberOfPage =(int)Mathf.Floor((float) (itemsToLoad.Count - 1) / numberOfPotionInOnePage);
 		currentPage = 0;
 
 		loadItemForPage(currentPage);
