@@ -32,6 +32,7 @@ public class TalentPanel : MonoBehaviour {
             loadedSkillTree = talentTreeCache[talentTreeName];
             loadedSkillTree.SetActive(true);
             refreshTalentTree();
+            refreshPointsNumber();
             return;
         }
 
