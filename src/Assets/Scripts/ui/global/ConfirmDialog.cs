@@ -52,7 +52,7 @@ public class ConfirmDialog : MonoBehaviourAdaptedOnMobile {
     }
 
     public void changeCancelTextKey(string cancelTextKey){
-        this.cancelButton.GetComponent<Text>().GetComponent<I18NText>().key = cancelTextKey;
+        this.cancelButton.GetComponentsInChildren<I18NText>().ElementAt(0).changeKey(cancelTextKey);
     }
 
 	public void confirm(){
