@@ -566,12 +566,18 @@ public abstract class Fighter : ButtonMenuSelectable, IDropHandler {
 		
 		if (manaCost > 0) {
 			int maxMana = getFighter().maxMana;
+			if (maxMana == 0) {
+				maxMana = 1;
+			}
 			int newManaValue = getFighter().mana - manaCost;
 			manaSlider.loadNewValue(newManaValue * 100 / maxMana);
 		}
 		
 		if (staminaCost > 0) {
 			int maxStamina = getFighter().maxStamina;
+			if (maxStamina == 0) {
+				maxStamina = 1;
+			}
 			int newStaminaValue = getFighter().stamina - staminaCost;
 			staminaSlider.loadNewValue(newStaminaValue * 100 / maxStamina);
 		}
@@ -918,6 +924,8 @@ public abstract class Fighter : ButtonMenuSelectable, IDropHandler {
 			FightModel.Instance.fightMain.nextTurn(1);
 			
 			needBackToInitialPosition = false;
+			needTranslate = false;
+			return;
 		}
 		
 		if (spellAnimation != null && !needBackToInitialPosition) {
@@ -1152,7 +1160,7 @@ public abstract class Fighter : ButtonMenuSelectable, IDropHandler {
 		yield return new WaitForSeconds(delay);
 		if (damageDisplayerInformations.damage < 0) {
 			playHealAnimation(HealType.HEAL, (-1) * damageDisplayerInformations.damage);
-			yield return null;
+			yield break;
 		}
 
 		damageText.displayDamage(damageDisplayerInformations.damage, damageDisplayerInformations.crit, damageDisplayerInformations.parade);
