@@ -65,6 +65,7 @@ public class VoteContainer : MonoBehaviour {
 		if (callbackNewVote != null) {
 			callbackNewVote(true, this.oldVote);
 		}
+		this.oldVote = OldVote.TRUE;
 
 	}
 
@@ -77,5 +78,6 @@ public class VoteContainer : MonoBehaviour {
 		if (callbackNewVote != null) {
 			callbackNewVote(false, this.oldVote);
 		}
+		this.oldVote = OldVote.FALSE;
 	}
 }
