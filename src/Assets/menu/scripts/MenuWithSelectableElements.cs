@@ -229,6 +229,9 @@ public class MenuWithSelectableElements : MonoBehaviour
 
     public void SelectPrevious (int value)
     {
+        if (childrenList.Count == 0) {
+            return;
+        }
         DecreaseCurrentSelectedItem (value);
 
         int count = 0; 
@@ -255,6 +258,9 @@ public class MenuWithSelectableElements : MonoBehaviour
 
     public void SelectNext (int value)
     {
+        if (childrenList.Count == 0) {
+            return;
+        }
         IncreaseCurrentSelectedItem (value);
 
         int count = 0; 
@@ -315,10 +321,10 @@ public class MenuWithSelectableElements : MonoBehaviour
                             if (indexCurrent == currentSelectedItem) {
                                 child2.GetComponent<ButtonMenuSelectable> ().isSelected = true;
                             }
+                            indexCurrent++;
                         }
                     }
                 }
-                indexCurrent++;
             }
         }
     }
