@@ -118,6 +118,11 @@ public class ButtonDisplayer : GamePadOnlyGameObject
 
     public void loadImageOnPlaystation()
     {
+        if (elementTodisable == null)
+        {
+            // Nothing to do
+            return;
+        }
         Image image = elementTodisable.GetComponent<Image>();
         string path = "ps/Button" + getButtonCode();
         image.sprite = SpriteCacheGetter.GetSpriteCache().GetSprite("sprites/controls/" + path);
