@@ -483,7 +483,7 @@ public class ItemObject : SelectableObject, IPointerEnterHandler, IPointerExitHa
             Debug.Log("refresh inventory");
             this.linkedList.reload();
 
-            GameObject.Destroy(this);
+            GameObject.Destroy(this.gameObject);
         }
         else
         {
@@ -493,6 +493,7 @@ public class ItemObject : SelectableObject, IPointerEnterHandler, IPointerExitHa
             else
                 Debug.LogError("initial parent not defined ! ");
             this.transform.position = this.initialPosition;
+            this.gameObject.SetActive(true);
         }
 
         if (this.itemInSceneType == ItemInScene.SHOP_BUY)
@@ -716,6 +717,7 @@ public class ItemObject : SelectableObject, IPointerEnterHandler, IPointerExitHa
         if (this.itemInSceneType == ItemInScene.UNEQUIP && displayingTooltipForComparison && this.itemDetailContainer != null)
         {
             itemDetailContainer.SetActive(false);
+            displayingTooltipForComparison = false;
         }
     }//HideComparisonToolTip
     #endregion //comparison
