@@ -259,6 +259,7 @@ public class ArenaMain : SceneWithBack {
 
             feedbackService = new FeedbackService(null, null, feedbackRequest);
             feedbackService.Start();
+            MMLoader.SetActive(false);
             infoContainer.showInfo("Technical error #A404");
         }
     }
@@ -280,6 +281,7 @@ public class ArenaMain : SceneWithBack {
 
             feedbackService = new FeedbackService(null, null, feedbackRequest);
             feedbackService.Start();
+            MMLoader.SetActive(false);
             infoContainer.showInfo("Technical error #A500");
         }
     }
