@@ -28,9 +28,11 @@ public class IABehaviourEditor : MonoBehaviour {
 	public void loadBehaviour(IABehaviour behaviour, BehaviourEditorMain delegateHandler) {
 		this.delegateHandler = delegateHandler;
 		linkedBehaviour = behaviour;
-		Spell s = GameModel.Instance.spellList.ElementAt(behaviour.spellId);
-		spellName.text = Strings.Get(s.name);
-		spellImage.sprite = Resources.Load<Sprite>(s.getSpriteName());
+		if (behaviour.spellId >= 0 && behaviour.spellId < GameModel.Instance.spellList.Count()) {
+			Spell s = GameModel.Instance.spellList.ElementAt(behaviour.spellId);
+			spellName.text = Strings.Get(s.name);
+			spellImage.sprite = Resources.Load<Sprite>(s.getSpriteName());
+		}
 
 		conditionValue.text = behaviour.priorityChange.conditionValue.ToString();
 		dropdown.Load();
