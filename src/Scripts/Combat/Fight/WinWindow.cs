@@ -57,9 +57,9 @@ public class WinWindow : GenericExplorationModal {
 
 
 
-		if(PlayerBindings.Instance.bindings.A.WasPressed)
+		if(PlayerBindings.Instance.bindings.A.WasPressed && validButton.interactable)
 		{
-			FightModel.Instance.fightMain.finishFight();
+			finishFight();
 		}
 
 
@@ -135,7 +135,7 @@ public class WinWindow : GenericExplorationModal {
 			{
 				goldRateBonus = goldRateBonus + warrior.goldBonus;
 			}
-			newGold= newGold + (newGold*goldRateBonus)/100;
+			newGold= newGold + ((monster.price/20)*goldRateBonus)/100;
 
 
 
