@@ -102,6 +102,7 @@ public class DropContainer : MonoBehaviour {
 			Destroy(item);
 		}
 		dropItemList.Clear();
+		itemSelectedIndex = 0;
 
 		int i = 0;
 		foreach (Drop drop in dropList) {
