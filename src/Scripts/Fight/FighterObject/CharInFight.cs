@@ -247,7 +247,7 @@ public class CharInFight : Fighter
         if (obj == null)
             return false;
 
-        return position == ((CharInFight)obj).position;
+        return obj is CharInFight && position == ((CharInFight)obj).position;
     }
 
     public override int GetHashCode() {
@@ -356,7 +356,7 @@ public class CharInFight : Fighter
             return;
         }
 
-        if(FightModel.Instance.fightMain.launcher.GetComponent<CharInFight>().warrior.getClasse().classeId.Equals(warrior.getClasse().classeId)) {
+        if(FightModel.Instance.fightMain.launcher.GetComponent<CharInFight>() != null && FightModel.Instance.fightMain.launcher.GetComponent<CharInFight>().warrior.getClasse().classeId.Equals(warrior.getClasse().classeId)) {
             showSpells();
         }
     }
