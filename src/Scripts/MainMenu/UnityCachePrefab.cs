@@ -10,6 +10,7 @@ public class UnityCachePrefab : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
         DontDestroyOnLoad(instance);
         DontDestroyOnLoad(this.gameObject);
     }
