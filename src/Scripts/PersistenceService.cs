@@ -47,7 +47,7 @@ public class LocalDataObject {
 		string data = ContextWriter.ReadFile(storageFile);
 		if(data == null || data.Equals("")) {
 			Debug.LogError("File not exist : " + storageFile);
-			Save();
+			SaveInBackup();
 			return ContextWriter.ReadFile(storageFile);
 		}
 
