@@ -56,6 +56,19 @@ public class SettingsTests
     }
 
     [Fact]
+    public void AnActionMissingFromTheSavedShortcutsIsAddedAndTheEditedOnesKept()
+    {
+        string dir = HostRun.NewDataDir();
+        HostRun.Run(dir, Open + "click SettingsMain.changePanelTo 3\nquit\n");
+        // a save from before action 16 was bound, with action 0 moved to G
+        string settings = Regex.Replace(Saved(dir), "\\{\"action\":16,[^}]*\\},?", "").Replace("{\"action\":0,\"key1\":" + (int)KeyCode.DownArrow + ",", "{\"action\":0,\"key1\":" + (int)KeyCode.G + ",");
+        File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
+        HostRun.Run(dir, Open + "click SettingsMain.changePanelTo 3\nquit\n");
+        Assert.Contains("{\"action\":0,\"key1\":" + (int)KeyCode.G + ",", Saved(dir));
+        Assert.Contains("{\"action\":16,", Saved(dir));
+    }
+
+    [Fact]
     public void TheSpecialKeyAndTheCodeButtonOpenTheCodePopupThatShowsTheErrorWhenNoServerAnswers()
     {
         string output = HostRun.Run(HostRun.NewDataDir(), Open + "click InfoContainer.hide\nkey LeftControl+LeftShift+S+C\ntype SettingsMain.codeField ABC-123\nclick InfoContainer.hide\nframes 2\ntexts\n"

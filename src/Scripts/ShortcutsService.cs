@@ -16,7 +16,15 @@ public class ShortcutsService {
 				return shortcut;
 			}
 		}
+		List<PlayerShortcut> savedShortcuts = GetShortcutList();
 		initShortcuts();
+		foreach(PlayerShortcut defaultShortcut in GetShortcutList()) {
+			if(!savedShortcuts.Any(s => s.action == defaultShortcut.action)) {
+				savedShortcuts.Add(defaultShortcut);
+			}
+		}
+		PlayerModel.Instance.settings.shortcutList = savedShortcuts;
+		PlayerModel.Instance.settings.Save();
 		foreach(PlayerShortcut shortcut in GetShortcutList()) {
 			if(shortcut.action == action) {
 				return shortcut;
@@ -68,7 +76,7 @@ public class ShortcutsService {
 
 	public static bool doesShortcutPressedByPlayer(ShortcutAction shortcutAction) {
 		PlayerShortcut playerShortcut = Get(shortcutAction);
-		if(Input.GetKeyUp(playerShortcut.key1)) {
+		if(Input.GetKeyUp(playerShortcut.key1) || (playerShortcut.key2 != KeyCode.None && Input.GetKey(playerShortcut.key1))) {
 			if(playerShortcut.key2 != KeyCode.None) {
 				if(Input.GetKeyUp(playerShortcut.key2)) {
 					return true;
