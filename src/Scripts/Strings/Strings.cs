@@ -171,7 +171,7 @@ public class Strings : MonoBehaviour
             string[] lines = langfile.text.Split("\n"[0]);
             foreach (string line in lines)
             {
-                var tokens = line.Split("="[0]);
+                var tokens = line.Split(new char[] { "="[0] }, 2);
                 if (tokens.Length < 2)
                 {
                     continue;
