@@ -12,7 +12,7 @@ public class TeamService {
 	public static List<Warrior> GetActiveWarriorList() {
 		List<Warrior> team = new List<Warrior>();
 		foreach(Warrior w in PlayerModel.Instance.team.warriorList) {
-			if(w.position != 0) {
+			if(w.position != -1) {
 				team.Add(w);
 			}
 		}
