@@ -75,9 +75,12 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), Vector3.forward); }
     }
 
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
     public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
+        public RenderMode renderMode { get; set; }
     }
 
     public class CanvasGroup : Behaviour

@@ -14,7 +14,12 @@ public class Fader : MonoBehaviour {
 		}
 		GameObject faderObject = new GameObject("Fader");
 		DontDestroyOnLoad(faderObject);
+		Canvas canvas = faderObject.AddComponent<Canvas>();
+		canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 		Instance = faderObject.AddComponent<Fader>();
+		Instance.image = faderObject.AddComponent<Image>();
+		Instance.image.color = Color.clear;
+		Instance.image.raycastTarget = false;
 	}
 
 	public void SetColor(Color newColor) {

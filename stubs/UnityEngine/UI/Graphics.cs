@@ -6,6 +6,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
     }
