@@ -12,7 +12,7 @@ public class SceneWithBack : GenericScene {
 		}
 	}
 
-	public void Back() {
+	public virtual void Back() {
 		if (RaycastDetector.isAnyPopupWithFocusOpened()) {
 			return;
 		}

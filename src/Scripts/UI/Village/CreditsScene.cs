@@ -9,7 +9,7 @@ public class CreditsScene : SceneWithBack {
         
     }
 
-    public void Back() {
+    public override void Back() {
         if (PlayerModel.Instance.viewToReachAfterConfiguration != null) {
             if (!PlayerModel.Instance.viewToReachAfterConfiguration.Equals(SceneManager.GetActiveScene().name)) {
                 Debug.Log("we need back to : " + PlayerModel.Instance.viewToReachAfterConfiguration);
