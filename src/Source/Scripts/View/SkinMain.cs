@@ -185,6 +185,7 @@ public class SkinMain : SceneWithBack
             if (skinSelectorGrid.transform.childCount >= j + 1)
             {
                 instance = skinSelectorGrid.transform.GetChild(j).gameObject;
+                instance.SetActive(true);
             }
             else
             {
@@ -203,6 +204,11 @@ public class SkinMain : SceneWithBack
 
             // must reset scales
             instance.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
+        }
+
+        for (int k = DevUtils.numberOfDLCReleased + lastIndex + 1; k < skinSelectorGrid.transform.childCount; k++)
+        {
+            skinSelectorGrid.transform.GetChild(k).gameObject.SetActive(false);
         }
 
         if (numberOfNotUnlockedSkin > 0)
