@@ -82,11 +82,11 @@ public class LadderScene : SceneWithBack
         {
             this.scrollDown();
         }
-        if (PlayerBindings.Instance.bindings.rightMove.Left.IsPressed)
+        if (PlayerBindings.Instance.bindings.rightMove.Left.WasPressed)
         {
             this.PaginationPrevious();
         }
-        if (PlayerBindings.Instance.bindings.rightMove.Right.IsPressed)
+        if (PlayerBindings.Instance.bindings.rightMove.Right.WasPressed)
         {
             this.PaginationNext();
         }
@@ -223,6 +223,7 @@ public class LadderScene : SceneWithBack
 
         // wait 1 second
         yield return new WaitForSeconds(1);
+        yield return new WaitForEndOfFrame();
 
         Debug.Log("get texture");
 
