@@ -61,6 +61,7 @@ public class NewsletterSubscriber : MonoBehaviour {
 		this.emailInputField.gameObject.SetActive (false);
 
 		this.thankYou.gameObject.SetActive (true);
+		closeButton.interactable = true;
 	}
 
 	public void SendMailFail () {
