@@ -106,7 +106,14 @@ public class feedbackWindow : MonoBehaviour {
 	public void ShowBack () {
 
 		Debug.Log ("show back");
-		Sprite image = Resources.Load<Sprite> (GetPathOfScreenshot ());
+		Sprite image = null;
+		string screenshotPath = GetPathOfScreenshot ();
+		if (screenshotPath != null) {
+			Texture2D texture = new Texture2D (2, 2);
+			if (texture.LoadImage (File.ReadAllBytes (screenshotPath))) {
+				image = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
+			}
+		}
 
 		if (image != null) {
 			this.screenshotPreview.gameObject.SetActive (true);
@@ -146,6 +153,8 @@ public class feedbackWindow : MonoBehaviour {
 		Debug.Log (Application.persistentDataPath);
 		if (this.GetPathOfScreenshot () == null) {
 			Debug.LogError ("impossible to get the screenshot !!");	
+			this.gameObject.SetActive (true);
+			return string.Empty;
 		}
 		
 		byte[] bytes = File.ReadAllBytes (this.GetPathOfScreenshot ());
