@@ -140,6 +140,12 @@ namespace Steamworks
     {
         static string Folder { get { return Path.Combine(Application.persistentDataPath, "steam_cloud"); } }
 
+        public static int GetFileSize(string name)
+        {
+            string path = Path.Combine(Folder, name);
+            return File.Exists(path) ? (int)new FileInfo(path).Length : 0;
+        }
+
         public static int FileRead(string name, byte[] data, int size)
         {
             string path = Path.Combine(Folder, name);

@@ -26,6 +26,7 @@ public class SteamPlatformServices : IPlatformServices
     int highScoreToPost;
 
     private SetGameStatCallback setGameStatCallback;
+    private int setGameStatValue;
     private CreateItemCallback createItemCallback;
     private UpdateItemCallback updateItemCallback;
     private GetUserVoteCallback getUserVoteCallback;
@@ -86,7 +87,7 @@ public class SteamPlatformServices : IPlatformServices
 
         PlayerInfos newPlayerInfos = new PlayerInfos();
 
-        string steamPseudo = Regex.Replace(SteamFriends.GetPersonaName(), "[^a-zA-Z-_[]\\d\\s:]", string.Empty); // remove special caracters for pseudo
+        string steamPseudo = Regex.Replace(SteamFriends.GetPersonaName(), "[^a-zA-Z\\-_\\[\\]\\d\\s:]", string.Empty); // remove special caracters for pseudo
         steamPseudo = Regex.Replace(steamPseudo, @"[^\u0000-\u007F]", string.Empty); // remove emojis
         
         newPlayerInfos.name = steamPseudo;
@@ -243,15 +244,15 @@ public class SteamPlatformServices : IPlatformServices
 
         // must store result in callback with onUserStatsStored
         setGameStatCallback = callback;
+        setGameStatValue = value;
         isSucces = SteamUserStats.StoreStats();
 
         if (!isSucces)
         {
+            setGameStatCallback = null;
             callback.error("Steam StoreStats Error");
             return;
         }
-
-        callback.success(value);
     }
 
     public void IncreaseGameState(string gameStat, int increment, SetGameStatCallback callback)
@@ -321,15 +322,18 @@ public class SteamPlatformServices : IPlatformServices
             return;
         }
 
+        SetGameStatCallback storedCallback = setGameStatCallback;
+        setGameStatCallback = null;
+
         bool isSucces = (callback.m_eResult == EResult.k_EResultOK);
 
         if (!isSucces)
         {            
-            setGameStatCallback.error("Steam onUserStatsStored Error");
+            storedCallback.error("Steam onUserStatsStored Error");
             return;
         }
 
-        setGameStatCallback.success(0);
+        storedCallback.success(setGameStatValue);
     }
 
     public void SubmitScore(string leaderboard, int highScore)
@@ -357,7 +361,7 @@ public class SteamPlatformServices : IPlatformServices
 
     public string LoadFromCloud(string fileName)
     {
-        var data = new byte[1024 * 128];
+        var data = new byte[SteamRemoteStorage.GetFileSize(fileName)];
         var readBytes = SteamRemoteStorage.FileRead(fileName, data, data.Length);
         var result = System.Text.Encoding.UTF8.GetString(data, 0, readBytes);
 
