@@ -127,9 +127,12 @@ public class DungeonModel
             }
 
             Debug.Log("number of available group : "+groupAtLeastOneCaseFarFromEntrance.Count);
-            Group lHeroicKeyGroup = groupAtLeastOneCaseFarFromEntrance.ElementAt(UnityEngine.Random.Range (0, groupAtLeastOneCaseFarFromEntrance.Count));
-            lHeroicKeyGroup.hasHeroicKey = true;
-            Debug.Log("groupSelectedForHeroicKey : "+lHeroicKeyGroup.ToString());
+            if (groupAtLeastOneCaseFarFromEntrance.Count > 0)
+            {
+                Group lHeroicKeyGroup = groupAtLeastOneCaseFarFromEntrance.ElementAt(UnityEngine.Random.Range (0, groupAtLeastOneCaseFarFromEntrance.Count));
+                lHeroicKeyGroup.hasHeroicKey = true;
+                Debug.Log("groupSelectedForHeroicKey : "+lHeroicKeyGroup.ToString());
+            }
 
         }
 
