@@ -106,5 +106,12 @@ public class MechanismEditionPanel : GenericEditionPanel {
         signPanelText.text = getRoomSelected().signPanel.text;
       }
     }
+
+    if (passwordField != null) {
+      passwordField.text = string.Empty;
+      if (getRoomSelected().hasMagicDoor) {
+        passwordField.text = getRoomSelected().password;
+      }
+    }
   }
 }
