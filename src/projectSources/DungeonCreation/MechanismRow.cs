@@ -223,7 +223,7 @@ public class MechanismRow : MonoBehaviour {
         break;
 
       case MechanismType.DOOR:
-        if (room.hasDoor && room.numberOfKeyRequired == numberOfKeyRequired) {
+        if (room.hasDoor && (mechanismType != MechanismType.DOOR || room.numberOfKeyRequired == numberOfKeyRequired)) {
           return true;
         }
         break;
@@ -251,6 +251,7 @@ public class MechanismRow : MonoBehaviour {
     currentRoom.hasTreasure   = false;
     currentRoom.hasDoor       = false;
     currentRoom.hasKey        = false;
+    currentRoom.hasMagicDoor  = false;
     currentRoom.toggleSwitch  = null;
     currentRoom.signPanel     = null;
 
