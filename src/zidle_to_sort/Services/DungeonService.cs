@@ -155,6 +155,7 @@ public class DungeonService {
     {
         if (!isRoomCleaned(roomIndex))
         {
+            if (DungeonModel.Instance.cleanedRoomIndex == null) DungeonModel.Instance.cleanedRoomIndex = new List<int>();
             DungeonModel.Instance.cleanedRoomIndex.Add(roomIndex);
         }
     }
