@@ -471,6 +471,7 @@ public class TreasureWindow : GenericExplorationModal
 		PlayerModel.Instance.exploMain.explorationShareWindow.gameObject.SetActive (true);
 		// We should only read the screen buffer after rendering is complete
 		yield return new WaitForSeconds(1);
+		yield return new WaitForEndOfFrame();
 		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply();
