@@ -68,7 +68,7 @@ public class InfiniteDungeonMain : SceneWithBack
 		}
 	}
 
-	public void Back()
+	public override void Back()
 	{
 		SceneTransition.LoadScene("CampaignScene");
 	}

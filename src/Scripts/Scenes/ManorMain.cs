@@ -36,7 +36,7 @@ public class ManorMain : SceneWithBack
 		menuWithSelectableElements.refreshSelectedElement();
 	}
 
-	public void Back()
+	public override void Back()
 	{
 		SceneTransition.LoadScene("CampaignScene");
 	}

@@ -114,7 +114,7 @@ public class LadderScene : SceneWithBack
         ladderList.GetComponent<RectTransform>().anchoredPosition = new Vector2(ladderList.GetComponent<RectTransform>().anchoredPosition.x, ypos);
     }
 
-    public void Back()
+    public override void Back()
     {
         SceneTransition.LoadScene("ArenaScene");
     }
