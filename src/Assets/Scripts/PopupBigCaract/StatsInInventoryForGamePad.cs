@@ -100,12 +100,12 @@ public class StatsInInventoryForGamePad : MonoBehaviour
 
     public Vector2 GetCurrentPositionWithIndex(int index)
     {
-        Vector2 kawaii;
-        kawaii = Vector2.zero;
-        kawaii.x = index % selectedArraySize.x;
-        kawaii.y = Mathf.Floor(index / selectedArraySize.x);
+        Vector2 position;
+        position = Vector2.zero;
+        position.x = index % selectedArraySize.x;
+        position.y = Mathf.Floor(index / selectedArraySize.x);
 
-        return kawaii;
+        return position;
     }
 
     public void SelectRight()

@@ -31,10 +31,10 @@ public class SceneWithMenu : SceneWithBack
             menu.transform.localScale = new Vector3(1, 1, 1);
             
 
-            RectTransform test = menu.GetComponent<RectTransform>();
-            test.offsetMin = new Vector2(0f, 0f);
-            test.offsetMax = new Vector2(0f, 0f);
-            test.sizeDelta = new Vector2(0f, 0f);
+            RectTransform menuRect = menu.GetComponent<RectTransform>();
+            menuRect.offsetMin = new Vector2(0f, 0f);
+            menuRect.offsetMax = new Vector2(0f, 0f);
+            menuRect.sizeDelta = new Vector2(0f, 0f);
 
             founded = true;
         }
