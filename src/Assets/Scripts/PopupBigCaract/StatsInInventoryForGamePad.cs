@@ -100,19 +100,19 @@ public class StatsInInventoryForGamePad : MonoBehaviour
 
     public Vector2 GetCurrentPositionWithIndex(int index)
     {
-        Vector2 kawaii;
-        kawaii = Vector2.zero;
-        kawaii.x = index % selectedArraySize.x;
-        kawaii.y = Mathf.Floor(index / selectedArraySize.x);
+        Vector2 position;
+        position = Vector2.zero;
+        position.x = index % selectedArraySize.x;
+        position.y = Mathf.Floor(index / selectedArraySize.x);
 
-        return kawaii;
+        return position;
     }
 
     public void SelectRight()
     {
         Vector2 currentPos = GetCurrentPositionWithIndex(childIndex);
 
-        if (childIndex > childList.Count)
+        if (childIndex + 1 >= childList.Count)
         {
             return;
         }
@@ -144,7 +144,7 @@ public class StatsInInventoryForGamePad : MonoBehaviour
     {
         Vector2 currentPos = GetCurrentPositionWithIndex(childIndex);
 
-        if (currentPos.y < selectedArraySize.y - 1)
+        if (currentPos.y < selectedArraySize.y - 1 && childIndex + (int) selectedArraySize.x < childList.Count)
         {
             UnselectChild();
             childIndex += (int) selectedArraySize.x;
@@ -243,7 +243,7 @@ public class StatsInInventoryForGamePad : MonoBehaviour
 
     public void SelectChild()
     {
-        if (childIndex > selectedArraySize.x * selectedArraySize.y || childIndex > childList.Count)
+        if (childIndex >= selectedArraySize.x * selectedArraySize.y || childIndex >= childList.Count)
         {
             return;
         }

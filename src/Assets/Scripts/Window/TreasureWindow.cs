@@ -471,6 +471,7 @@ public class TreasureWindow : GenericExplorationModal
 		PlayerModel.Instance.exploMain.explorationShareWindow.gameObject.SetActive (true);
 		// We should only read the screen buffer after rendering is complete
 		yield return new WaitForSeconds(1);
+		yield return new WaitForEndOfFrame();
 		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply();
@@ -530,11 +531,11 @@ public class TreasureWindow : GenericExplorationModal
 			}
 
 			if(dropList.Contains(drop)){
-				dropList.ElementAt(dropList.IndexOf(drop)).number++;
+				dropList.ElementAt(dropList.IndexOf(drop)).number += drop.number;
 			}else{
 				dropList.Add(drop);
 			}
-			InventoryService.AddItem(drop.itemId);
+			InventoryService.AddNumberOfItem(drop.itemId, drop.number);
 
 		}
 	}
