@@ -131,13 +131,16 @@ public class FightTests
     }
 
     [Fact]
-    public void DamageGrowsWithACritHalvesOnAParryAndShrinksWithArmor()
+    public void DamageGrowsWithACritHalvesOnAParryShrinksWithArmorAndGrowsWithTheDamageTheTargetReceives()
     {
         FightMain fight = StartFight(0);
         Spell sword = GameModel.Instance.spellList[0];
         int damage = DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), false, false);
         Assert.True(DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), true, false) > damage);
         Assert.True(DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), false, true) < damage);
+        Monster(fight, 0).getEffectManager().addEffect(new Effect { effectId = 90, damageReceivedAmplification = 50 }, 1);
+        Assert.True(DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), false, false) > damage);
+        Monster(fight, 0).getEffectManager().effectAppliedList.Clear();
         Monster(fight, 0).monster.armor += 20;
         Assert.True(DamageCalculator.getDamage(sword, Hero(fight), Monster(fight, 0), false, false) < damage);
     }

@@ -39,9 +39,11 @@ public class TeamTests
     public void AHeroFromTheBenchTakesTheTeamHerosPlace()
     {
         string dir = Save("");
+        File.WriteAllText(Path.Combine(dir, "team.json"), File.ReadAllText(Path.Combine(dir, "team.json")).Replace("\"exp\":0", "\"exp\":60"));
         AddHero(dir, "bench.json");
         string output = HostRun.Run(dir, "click RightMenu.manageTeam\ntexts\nclick TrapResultOnChar#2.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\n"
             + "click TrapResultOnChar#5.OnBeginDrag\nclick TrapResultOnChar#0.OnDrop\ntexts\nquit\n");
+        Assert.Contains("characterListContainer/TrapResultOnChar(Clone)/expSlider/hoverText: 60 / 150", output);
         Assert.Contains("benchListContainer/TrapResultOnChar(Clone)/charName: Thorgrim", output);
         Assert.Contains("benchListContainer/TrapResultOnChar(Clone)/charName: Elian", output);
         Assert.Contains("\"classeId\":1", File.ReadAllText(Path.Combine(dir, "team.json")));

@@ -497,7 +497,7 @@ public class EffectManager {
 	public int getDamageReceivedAmplification() {
 		int result = 0;
 		foreach (EffectApplied e in this.effectAppliedList) {
-			result = result + e.effect.getDamageDealtAmplificiation (e.level);
+			result = result + e.effect.getDamageReceivedAmplification (e.level);
 		}
 		return result;
 	}

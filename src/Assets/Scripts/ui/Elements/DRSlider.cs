@@ -55,8 +55,8 @@ public class DRSlider : ObjectInOverlay {
 
 	public void loadSliderValue (int min, int value, int max) {
 		GetComponent<Slider> ().minValue = (float)min;
-		GetComponent<Slider> ().value = (float)value;
 		GetComponent<Slider> ().maxValue = (float)max;
+		GetComponent<Slider> ().value = (float)value;
 	}
 
 	override public void OnMouseOver () {
